@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Level 2-3: a solved mini-game starts a rotating platform rather than a moving one.
+/// </summary>
+public class Level2_3 : MonoBehaviour {
+
+    bool onceminigame;
+    /// <summary>
+    /// botenter is reset in Start but no zone check here reads it.
+    /// </summary>
+    bool botenter;
+    bool oncelevelComplete;
+    public GameObject Rotation1x;
+
+    public Text Leveltxt1;
+    public Text Leveltxt2;
+
+    void Awake()
+    {
+        Application.targetFrameRate = 60;
+
+        // for Single Player always use SinglePlayer
+        MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
+
+        // this is only for Single Peroid (not planning to change)
+        LevelEditorManager.levelact = LevelEditorManager.LevelAct.Act2;
+        LevelManager.levels = LevelManager.Level.Level23;
+        GameObject.Find("UIManager").GetComponent<UIManager>().enabled = true;
+    }
+
+    void Start()
+    {
+        onceminigame = false;
+        oncelevelComplete = false;
+        botenter = false;
+        AllObjectSet();
+        
+        // for Single Player always use SinglePlayer
+        MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
+        playerMovement.isGameWon = false;
+
+        LanguageSet();
+        GameObject.Find("MiniGameUI").GetComponent<MiniGameUI1>().LanguageSetText("Level_Editor_Correct_Lvl_23_IfCond");
+    }
+
+    void AllObjectSet()
+    {
+        foreach (Transform tmp in GameObject.Find("Platforms").GetComponentsInChildren<Transform>())
+        {
+            if (tmp.GetComponent<ObjectManager>())
+            {
+                tmp.GetComponent<ObjectManager>().SetObj();
+            }
+        }
+    }
+
+    private void Update()
+    {
+        // onceminigame stops swithOn being called again on every later frame while MiniGameDone
+        // stays true.
+        if (MiniGameUI1.MiniGameDone == true && onceminigame == false)
+        {
+            Rotation1x.GetComponent<rotatingPlatform>().swithOn();
+            onceminigame = true;
+        }
+        if (playerMovement.isGameWon == true && oncelevelComplete == false)
+        {
+            Debug.Log("come once");
+            // Raises saved progress to 9 only when it is lower, so replays keep later unlocks.
+            if (PlayerPrefs.GetInt("LevelSet") < 9)
+            {
+                PlayerPrefs.SetInt("LevelSet", 9);
+                PlayerPrefs.Save();
+            }
+            oncelevelComplete = true;
+        }
+    }
+
+    void LanguageSet()
+    {
+        Leveltxt1.text = LanguageController.LanguageControllerObj.GetString("Single_Player_Win_2_3_1");
+        Leveltxt2.text = LanguageController.LanguageControllerObj.GetString("Single_Player_Win_2_3_2");
+    }
+}

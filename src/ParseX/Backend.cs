@@ -1,0 +1,289 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace ParseX {
+	/// <summary>
+	/// Single persistent instance that posts JSON to baseUrl plus "/" plus the function name. Flags
+	/// set from worker threads are handled on the main thread in Update.
+	/// </summary>
+	public class Backend : MonoBehaviour {
+		public static Backend Instance;
+		public string baseUrl;
+		public string gcmSenderId;
+		[NonSerialized]
+		public bool saveCurrentUser = false;
+		[NonSerialized]
+		public bool deleteCurrentUserAndReload = false;
+
+		public string error;
+
+		private void Awake() {
+			// A second copy destroys itself, so the first instance and its restored user stay in
+			// place across scene loads.
+			if (Instance) {
+				Destroy(gameObject);
+				return;
+			}
+			Instance = this;
+			ParseUser.RestoreUser();
+			DontDestroyOnLoad(gameObject);
+		}
+
+		private void OnEnable() {
+		}
+
+		private void OnDisable() {
+			if (Instance == this) {
+				Instance = null;
+			}
+		}
+
+		private void TestUser() {
+			ParseUser user = new ParseUser ();
+			user.Username = "Tom";
+			user.Password = "PW";
+			user.Email = "1@2.3";
+			Task t = user.SignUpAsync ();
+			t.ContinueWith (t1 => {
+				Dictionary<string, object> dict = new Dictionary<string, object>();
+				Task<string> register = ParseCloud.CallFunctionAsync<string>("createPlayer", dict);
+				return register;
+			}).Unwrap().ContinueWith((t2) => {
+				print("Register player result: " + t2.Result);
+			});
+		}
+
+
+		private void Test() {
+			List<ParseObject> l = new List<ParseObject> ();
+			l.Add (new ParseObject("Huuh"));
+
+			string s = Prime31.Json.encode (convertFromParseObjects (l));
+			print (s);
+			ParseQuery<ParseObject> query = new ParseQuery<ParseObject>("Game").WhereEqualTo("serverName", "Spiel 4");
+			query.FirstAsync ().ContinueWith ((t) => {
+				if (t.IsFaulted || t.IsCanceled) {
+					Debug.Log ("BACK! " + t.IsFaulted + " " + t.IsCanceled + "   " + t.Exception.Source + " " + t.Exception.Message + " " + t.Exception.StackTrace);
+				}
+				var obj = t.Result;
+				string id = obj.Get<string>("_id");
+				Debug.Log(id);
+				int i = 345;
+				obj ["serverName"] = "" + i;
+				obj ["level"] = 567;
+				obj.SaveAsync ();
+			});
+		}
+
+		public static bool ValidateRemoteCertificateTrustEverything(System.Object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors policyErrors) {
+			// Accepts a certificate only when there are no policy errors.
+			return policyErrors == SslPolicyErrors.None;
+		}
+
+		/// <summary>
+		/// Retries only while the result equals default(T). A reply that really is null, 0 or false
+		/// therefore also uses up every try, and once tries is 0 or less the call returns
+		/// default(T) straight away.
+		/// </summary>
+		public Task<T> send<T> (string function, object contents, int tries) {
+			return Task.Run (() => {
+				while (tries > 0) {
+					tries--;
+					T res = send<T>(function, contents).Result;
+					if (!Equals(res, default(T))) {
+						return res;
+					}
+				}
+				return default(T);
+			});
+		}
+
+		public Task<T> send<T> (string function, object contents) {
+			return Task.Run (() => {
+				try {
+					string json = Prime31.Json.encode (convertFromParseObjects (contents));
+					Debug.Log("Sending to Backend: " + function + " " + json);
+					// The handler is added for every request and removed again on each exit path
+					// below, so requests that overlap keep it registered while they run.
+					ServicePointManager.ServerCertificateValidationCallback += (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+					HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Instance.baseUrl + "/" + function);
+					request.Method = "POST";
+					request.MediaType = "HTTP/1.1";
+					request.ContentType = "application/json";
+					request.UserAgent = "Utopolis Client";
+					if (ParseUser.CurrentUser != null) {
+						// The server tells players apart by this header, which carries the current
+						// user's _id.
+						request.Headers.Add("userid", ParseUser.CurrentUser.Get<string>("_id"));
+					}
+					// Both timeouts are in milliseconds, so connecting and each read or write may
+					// take up to 5 seconds.
+					request.Timeout = 5000;
+					request.ReadWriteTimeout = 5000;
+
+					byte[] byteArray = Encoding.UTF8.GetBytes(json);
+					request.ContentLength = byteArray.Length;
+					Stream dataStream = request.GetRequestStream();
+					dataStream.Write(byteArray, 0, byteArray.Length);
+					dataStream.Close();
+					HttpWebResponse response = null;
+					try { 
+						response = (HttpWebResponse) request.GetResponse ();
+					} catch (WebException e) {
+						string s = "";
+						try {
+							dataStream = e.Response.GetResponseStream();
+							StreamReader sr = new StreamReader(dataStream, UTF8Encoding.UTF8);
+							s = sr.ReadToEnd();
+							sr.Close();
+						} catch (Exception) {
+						}
+						error = "Error sending " + function + ": " + e.Status + " " + e.Message + "    " + s;
+						Debug.LogError ("Error sending " + function + ": " + e.Status + " " + e.Message + "    " + s);
+						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						return default(T);
+					} catch (Exception e) {
+						error = "Error sending " + function + ": " + e.Message;
+						Debug.LogError ("Error sending " + function + ": " + e.Message);
+						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						return default(T);
+					}
+					Debug.Log("Backend answer");
+					error = "Returned";
+					string res;
+					try {
+						dataStream = response.GetResponseStream();
+						StreamReader sr = new StreamReader(dataStream, UTF8Encoding.UTF8);
+						res = sr.ReadToEnd();
+						sr.Close();
+					} catch (WebException e) {
+						error = "Error reading answer " + function + ": " + e.Status + " " + e.Message;
+						Debug.LogError ("Error reading answer " + function + ": " + e.Status + " " + e.Message);
+						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						return default(T);
+					} catch (Exception e) {
+						error = "Error reading answer " + function + ": " + e.Message;
+						Debug.LogError ("Error reading answer " + function + ": " + e.Message);
+						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						return default(T);
+					}
+					ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+					Debug.Log("Backend answer for " + function + ": " + res);
+					object o = convertToParseObjects (Prime31.Json.decode(res));
+					// A reply holding the key invalidUser makes Update drop the stored user and
+					// reload scene 0 on the main thread.
+					if (o is IDictionary<string, object> && ((IDictionary<string, object>) o).ContainsKey("invalidUser")) {
+						Debug.LogWarning("Backend states that Current User is Invalid! Restarting Client.");
+						deleteCurrentUserAndReload = true;
+						return default(T);
+					}
+					// A reply of the wrong type is logged and becomes default(T), so the caller
+					// cannot tell it apart from a failed request.
+					if (!(o is T)) {
+						Debug.Log ("Result is not " + typeof(T).FullName + " but " +  o.GetType().FullName);
+						return default(T);
+					}
+					T r = (T) o;
+					return r;
+				} catch (Exception e) {
+					error = "Error in Backend: " + function + ": " + e.Message;
+					Debug.LogError ("Error in Backend: " + function + ": " + e.Message);
+					return default(T);
+				}
+			});
+		}
+
+		public object convertToParseObjects(object obj) {
+			if (obj is IDictionary) {
+				IDictionary d = (IDictionary) obj;
+				// A dictionary that has _id becomes a ParseObject as it is, without converting its
+				// nested values; dictionaries without _id are rebuilt one level at a time.
+				if (d.Contains("_id")) {
+					return new ParseObject (d);
+				} else {
+					IDictionary d2 = new Dictionary<string, object>();
+					foreach (string k in d.Keys) {
+						d2[k] = convertToParseObjects (d[k]);
+					}
+					return d2;
+				}
+			} else if (obj is IList) {
+				IList l = (IList) obj;
+				List<object> l2 = new List<object>();
+				foreach (var e in l) {
+					l2.Add (convertToParseObjects(e));
+				}
+				return l2;
+			}
+			return obj;
+		}
+
+		/// <summary>
+		/// Does the reverse of convertToParseObjects, turning ParseObjects into plain dictionaries
+		/// so the JSON encoder can write them.
+		/// </summary>
+		public object convertFromParseObjects(object obj) {
+			if (obj is ParseObject) {
+				IDictionary d = new Dictionary<string, object> ();
+				foreach (string k in ((ParseObject) obj).props.Keys) {
+					d [k] = convertFromParseObjects (((ParseObject) obj).props [k]);
+				}
+				return d;
+			} else if (obj is IDictionary) {
+				IDictionary d = (IDictionary) obj;
+				IDictionary d2 = new Dictionary<string, object>();
+				foreach (string k in d.Keys) {
+					d2[k] = convertFromParseObjects (d[k]);
+				}
+				return d2;
+			} else if (obj is IList) {
+				IList l = (IList) obj;
+				List<object> l2 = new List<object>();
+				foreach (var e in l) {
+					l2.Add (convertFromParseObjects(e));
+				}
+				return l2;
+			}
+			return obj;
+		}
+
+		void Update() {
+			if (saveCurrentUser) {
+				saveCurrentUser = false;
+				if (ParseUser.current == null) {
+					Debug.LogWarning("Current == Null");
+				}
+				if (ParseUser.CurrentUser == null) {
+					Debug.LogWarning("CurrentUser == Null");
+				}
+				// These checks only log. Line 491 still reads CurrentUser, so a null user throws
+				// here.
+				if (!ParseUser.current.ContainsKey("_id")) {
+					Debug.LogWarning("_id ist not contained in current");
+				}
+				if (!ParseUser.CurrentUser.ContainsKey("_id")) {
+					Debug.LogWarning("_id ist not contained in CurrentUser");
+				}
+				PlayerPrefs.SetString("UserObjectId", ParseUser.CurrentUser ["_id"] as string);
+				PlayerPrefs.Save ();
+			}
+
+			if (deleteCurrentUserAndReload) {
+				deleteCurrentUserAndReload = false;
+				ParseUser.current = null;
+				PlayerPrefs.DeleteKey("UserObjectId");
+				// Loading scene 0 starts the client again with no stored user id.
+				Application.LoadLevel(0);
+				return;
+			}
+		}
+	}
+}
