@@ -364,10 +364,10 @@ public class ArduinoController : MonoBehaviour
         if (player != null && !playerMovement.isGameOver)
         {
             //Left Button == Jump
-            if (left && playerMovement.currPlayer == Player.Max) { player.jump(); }
+            if (left && playerMovement.currPlayer == playerMovement.playerType.character) { player.jump(); }
 
         //Right Button is 0 and has '1' when being unpressed
-        if (right !=  lastRight && right && playerMovement.currPlayer == Player.Max) { player.actionButton(); }
+        if (right !=  lastRight && right && playerMovement.currPlayer == playerMovement.playerType.character) { player.actionButton(); }
 
             //Heat
             if (heat && !lastHeat &&  Time.time > lastHeatTime + 1) { player.actionButton(); lastHeatTime = Time.time; }

@@ -44,7 +44,7 @@ public class Level1_1 : MonoBehaviour {
 	
 		Intro2Obj.SetActive (true);
 
-		if(playerMovement.currMainChracter == playerMovement.MainCharacter.John)
+		if(playerMovement.currMainChracter == playerMovement.MainCharacter.Max)
 			Handheld.PlayFullScreenMovie("00_Prolog_M.mp4",Color.black,FullScreenMovieControlMode.CancelOnInput);
 		else if(playerMovement.currMainChracter == playerMovement.MainCharacter.Lily)
 			Handheld.PlayFullScreenMovie("00_Prolog_L.mp4",Color.black,FullScreenMovieControlMode.CancelOnInput);

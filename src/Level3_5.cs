@@ -56,7 +56,7 @@ public class Level3_5 : MonoBehaviour {
     /// plays and the coroutine just ends after one frame.
     /// </summary>
     public IEnumerator Movieplay() {
-        if (playerMovement.currMainChracter == playerMovement.MainCharacter.Buck) {
+        if (playerMovement.currMainChracter == playerMovement.MainCharacter.Max) {
             // CancelOnInput lets the player skip the movie with any input.
             Handheld.PlayFullScreenMovie("01_Epilog_M.mp4", Color.black, FullScreenMovieControlMode.CancelOnInput);
         }

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using JsonFx.Json;
 using System.IO;
 using Random = UnityEngine.Random;
+using ParseX;
 
 /// <summary>
 /// Holds the level data model and does the save and load of levels to a local file and the online

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using JsonFx.Json;
+using ParseX;
 
 public class LevelEditorUI : MonoBehaviour {
 	public GameObject EditorUI;

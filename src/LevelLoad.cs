@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using LevelEditor;
+using LevelEditorObj = LevelEditor.LevelEditorObj;
 using System.Linq;
 
 public class LevelLoad : MonoBehaviour
@@ -61,7 +61,7 @@ public class LevelLoad : MonoBehaviour
 	public void LevelInitilize() {
 		Load = new LevelEditorObj();
 		if(local==true){
-		Load = JsonFx.Json.JsonReader.Deserialize<LevelEditorObj>(this.gameObject.GetComponent<LevelEditor.LevelEditor>().LevelRead());
+		Load = JsonFx.Json.JsonReader.Deserialize<LevelEditorObj>(this.gameObject.GetComponent<LevelEditor>().LevelRead());
 		}
 		else{
 		Load = JsonFx.Json.JsonReader.Deserialize<LevelEditorObj>(LevelBrowserUI.LevelDataParse); 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using AssemblyCSharp;
 
 public class MoveObj : MonoBehaviour {
     //Inspector Property

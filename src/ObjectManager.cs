@@ -72,7 +72,7 @@ public class ObjectManager : MonoBehaviour
 		// Level1 draws from floorMats and every other level group from floorMats23. Random.Range
 		// with ints excludes the upper bound, so a list of 4 gives an index from 0 to 3, and an
 		// empty list throws.
-		if (LevelEditorManager.levelact == Levelgroup.Level1) {
+		if (LevelEditorManager.levelact == LevelEditorManager.LevelAct.Act1) {
 			transform.renderer.material = floorMats [Random.Range (0, floorMats.Length)];
 		}else
 			transform.renderer.material = floorMats23 [Random.Range (0, floorMats23.Length)];

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using ParseX;
 
 public class TempRate : MonoBehaviour
 {

@@ -50,7 +50,7 @@ public class UIManager : MonoBehaviour
 		// Character selection is shown for the level editor, multiplayer, a single-player run with
 		// no saved choice, and Level11 whether loaded directly or through the Loading scene;
 		// otherwise the saved choice is applied without showing the menu.
-		if( MainMenu.sc == MainMenu.SceneMode.LevelEditor || MainMenu.sc == MainMenu.SceneMode.Multiplayer || (MainMenu.sc == MainMenu.SceneMode.SinglePlayer && !PlayerPrefs.HasKey("SelectedPlayer")) || (Application.loadedLevelName=="Level11") || (Application.loadedLevelName == "Loading" && SceneLoading.LoadLevelName=="Level11"))
+		if( MainMenu.sc == MainMenu.SceneMode.LevelEditor || MainMenu.sc == MainMenu.SceneMode.LevelBrowser || (MainMenu.sc == MainMenu.SceneMode.SinglePlayer && !PlayerPrefs.HasKey("SelectedPlayer")) || (Application.loadedLevelName=="Level11") || (Application.loadedLevelName == "Loading" && SceneLoading.LoadLevelName=="Level11"))
 		{
 			CharacterSelectiontxt.text = LanguageController.LanguageControllerObj.GetString("Level_Editor_Interface_SelectCharacter");
 			ChracterSelection.SetActive(true);
@@ -511,7 +511,7 @@ public class UIManager : MonoBehaviour
 		// Same conditions as in OnEnable: in these modes the choice is read from the selection
 		// toggles; otherwise the saved PlayerPrefs name is used, with anything but "Max" giving
 		// Lily.
-		if( MainMenu.sc == MainMenu.SceneMode.LevelEditor || MainMenu.sc == MainMenu.SceneMode.Multiplayer || !PlayerPrefs.HasKey("SelectedPlayer") || PlayerPrefs.GetInt("LevelSet") == 16 || Application.loadedLevelName=="Level11" || ((Application.loadedLevelName == "Loading" && SceneLoading.LoadLevelName=="Level11"))) 
+		if( MainMenu.sc == MainMenu.SceneMode.LevelEditor || MainMenu.sc == MainMenu.SceneMode.LevelBrowser || !PlayerPrefs.HasKey("SelectedPlayer") || PlayerPrefs.GetInt("LevelSet") == 16 || Application.loadedLevelName=="Level11" || ((Application.loadedLevelName == "Loading" && SceneLoading.LoadLevelName=="Level11"))) 
 		{
 			CharacterSelecteion();
 			print("Set Character to " + PlayerPrefs.GetString("SelectedPlayer"));

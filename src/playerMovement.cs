@@ -790,7 +790,7 @@ public class playerMovement : MonoBehaviour
                     }
            return;
         }
-        else if (MainMenu.sc == MainMenu.SceneMode.Story) {
+        else if (MainMenu.sc == MainMenu.SceneMode.LevelBrowser) {
 
             if (MiniGameUI1.MiniGameDone) {
 
@@ -812,7 +812,7 @@ public class playerMovement : MonoBehaviour
             GameObject.Find("LevelEditorManager").GetComponent<LevelEditorUI>().LevelUploadPopupOpen();
             SoundManager.soundManagerObject.LevelEndWin();
         }
-        else if (MainMenu.sc == MainMenu.SceneMode.Story)
+        else if (MainMenu.sc == MainMenu.SceneMode.LevelBrowser)
         { 
             GameObject.Find("LevelLoadUI").GetComponent<LevelLoadUI>().ActiveRatingObject();
         }

@@ -25,6 +25,10 @@ namespace ParseX {
 
 		public string error;
 
+		// Callbacks of the level service, queued by worker threads and run by Update on the main
+		// thread.
+		private static ConcurrentQueue<Action> mainThreadActions = new ConcurrentQueue<Action>();
+
 		private void Awake() {
 			// A second copy destroys itself, so the first instance and its restored user stay in
 			// place across scene loads.
@@ -256,6 +260,11 @@ namespace ParseX {
 		}
 
 		void Update() {
+			// Only this thread dequeues, so Count can't go stale before Dequeue.
+			while (mainThreadActions.Count > 0) {
+				mainThreadActions.Dequeue()();
+			}
+
 			if (saveCurrentUser) {
 				saveCurrentUser = false;
 				if (ParseUser.current == null) {
@@ -284,6 +293,95 @@ namespace ParseX {
 				Application.LoadLevel(0);
 				return;
 			}
+		}
+
+		/// <summary>
+		/// Saves a new level with rating 0, plus the fields in meta (creator, device). done gets the
+		/// level's _id, or "" when the save failed.
+		/// </summary>
+		public static void SaveLevel(string name, string act, string size, string levelJson, Action<string> done, Dictionary<string, string> meta) {
+			ParseObject level = new ParseObject("Level");
+			if (meta != null) {
+				foreach (string k in meta.Keys) {
+					level[k] = meta[k];
+				}
+			}
+			level["name"] = name;
+			level["type"] = act;
+			level["size"] = size;
+			level["data"] = levelJson;
+			level["rating"] = 0;
+			saveLevel(level, done);
+		}
+
+		/// <summary>
+		/// Stores stars as the rating of the level id. done gets the level's _id, or "" when that
+		/// failed (the server answers an error for an unknown id).
+		/// </summary>
+		public static void RateLevel(string id, int stars, Action<string> done) {
+			ParseObject level = new ParseObject("Level");
+			level["_id"] = id;
+			level["rating"] = stars;
+			saveLevel(level, done);
+		}
+
+		private static void saveLevel(ParseObject level, Action<string> done) {
+			level.SaveAsync().ContinueWith(t => {
+				// SaveAsync's task carries the reply: the list of saved objects, each with its _id.
+				Task<object> reply = t as Task<object>;
+				IList saved = (reply != null && reply.Status == TaskStatus.RanToCompletion) ? reply.Result as IList : null;
+				ParseObject o = (saved != null && saved.Count > 0) ? saved[0] as ParseObject : null;
+				string id = (o != null) ? o.props["_id"] as string : null;
+				mainThreadActions.Enqueue(() => done(id ?? ""));
+			});
+		}
+
+		/// <summary>
+		/// done gets _id -> the fields of every level whose fields equal all filter entries; it is
+		/// empty when none matches or the query failed.
+		/// </summary>
+		public static void GetLevels(Dictionary<string, string> filter, Action<Dictionary<string, Dictionary<string, string>>> done) {
+			ParseQuery<ParseObject> query = ParseObject.GetQuery("Level");
+			if (filter != null) {
+				foreach (string k in filter.Keys) {
+					query.WhereEqualTo(k, filter[k]);
+				}
+			}
+			query.FindAsync().ContinueWith(t => {
+				Dictionary<string, Dictionary<string, string>> levels = new Dictionary<string, Dictionary<string, string>>();
+				if (t.Status == TaskStatus.RanToCompletion) {
+					foreach (ParseObject o in t.Result) {
+						Dictionary<string, string> fields = levelFields(o);
+						levels[fields["_id"]] = fields;
+					}
+				}
+				mainThreadActions.Enqueue(() => done(levels));
+			});
+		}
+
+		/// <summary>
+		/// done gets the level's data and all its fields, _id among them; "" and an empty dictionary
+		/// when there is no such level or the query failed.
+		/// </summary>
+		public static void LoadLevel(string id, Action<string, Dictionary<string, string>> done) {
+			ParseObject.GetQuery("Level").WhereEqualTo("_id", id).FirstAsync().ContinueWith(t => {
+				ParseObject o = (t.Status == TaskStatus.RanToCompletion) ? t.Result : null;
+				Dictionary<string, string> fields = (o != null) ? levelFields(o) : new Dictionary<string, string>();
+				string data = fields.ContainsKey("data") ? fields["data"] : "";
+				mainThreadActions.Enqueue(() => done(data, fields));
+			});
+		}
+
+		/// <summary>
+		/// The level's fields as strings, read from props so createdAt stays the server's ISO-8601
+		/// text and rating a whole number.
+		/// </summary>
+		private static Dictionary<string, string> levelFields(ParseObject level) {
+			Dictionary<string, string> fields = new Dictionary<string, string>();
+			foreach (string k in level.props.Keys) {
+				fields[k] = Convert.ToString(level.props[k], System.Globalization.CultureInfo.InvariantCulture);
+			}
+			return fields;
 		}
 	}
 }

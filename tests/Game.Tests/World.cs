@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a fresh engine with its own PlayerPrefs file and the first scenes registered.</summary>
+public abstract class World : IDisposable
+{
+	protected readonly string prefsFile = Path.GetTempFileName ();
+
+	protected World ()
+	{
+		Scenes.Setup (prefsFile);
+	}
+
+	public virtual void Dispose ()
+	{
+		File.Delete (prefsFile);
+	}
+
+	protected static T Find<T> (string name) where T : Component
+	{
+		GameObject go = GameObject.Find (name);
+		Assert.True (go != null, name + " is not in the scene");
+		return go.GetComponent<T> ();
+	}
+}
