@@ -3,17 +3,16 @@
 // Art and sounds are blank placeholders registered under their paths.
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Scenes
 {
-	/// <summary>The folder that holds Resources/ (the game's src/ folder).</summary>
-	public static string FindDataPath ()
+	/// <summary>The folder that holds Resources/: the game's src/ folder beside start/.</summary>
+	public static string FindDataPath ([CallerFilePath] string source = "")
 	{
-		for (DirectoryInfo d = new DirectoryInfo (AppContext.BaseDirectory); d != null; d = d.Parent)
-			if (Directory.Exists (Path.Combine (d.FullName, "src", "Resources"))) return Path.Combine (d.FullName, "src");
-		throw new DirectoryNotFoundException ("src/Resources");
+		return Path.GetFullPath (Path.Combine (Path.GetDirectoryName (source), "..", "src"));
 	}
 
 	/// <summary>Clears the engine, points it at the game's data and registers the first scenes.</summary>
