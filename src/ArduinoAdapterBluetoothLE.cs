@@ -44,7 +44,7 @@ public class ArduinoAdapterBluetoothLE : MonoBehaviour
 
     private void Disconnect(Action<string> action)
     {
-        BluetoothLEHardwareInterface.DisconnectPeripheral(deviceName, action);
+        BluetoothLEHardwareInterface.DisconnectPeripheral(_connectedID, action);
         if (ArduinoController.Instance)
         {
             ArduinoController.Instance.lastSensorType = ArduinoController.SensorType.Unknown;

@@ -23,8 +23,8 @@ public bool once;
 				{
 					childFX.transform.renderer.material.color = new Color(0f, 0.8f, 0f, 0.6f);
 				}
-				SoundManager.soundManagerObject.CheckPoint();
 			}
+			SoundManager.soundManagerObject.CheckPoint();
 			once = true;	
 		}
 		
@@ -40,8 +40,8 @@ public bool once;
 				{
 					childFX.transform.renderer.material.color = new Color(0f, 0.8f, 0f, 0.6f);
 				}
-				SoundManager.soundManagerObject.CheckPoint();
 			}
+			SoundManager.soundManagerObject.CheckPoint();
 			once = true;	
 		}
 		

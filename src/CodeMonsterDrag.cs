@@ -94,6 +94,7 @@ public class CodeMonsterDrag : MonoBehaviour, IBeginDragHandler, IEventSystemHan
 			if(GTemp != null && GTemp.GetComponent<CodeMonsterProperty>()){
 				GTemp.GetComponent<CodeMonsterProperty>().Reset();
 			}	
+			GTemp = null;
 		}
 	}
 }

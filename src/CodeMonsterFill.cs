@@ -57,6 +57,7 @@ public class CodeMonsterFill : MonoBehaviour, IEventSystemHandler, IPointerDownH
 		// Only objects tagged CM_Icon are placed.
 		if(originalObj != null && originalObj.tag == "CM_Icon"){
 			MonsterObj = originalObj;
+			CorrectStatus = false;
 			if(MonsterObj != null){
 				// While in the slot, the icon is hidden and its parent Button cannot be pressed.
 				MonsterObj.GetComponent<Image>().enabled = false;

@@ -109,10 +109,9 @@ public class GamePlayUI : MonoBehaviour {
            go = Resources.Load("Prefabs/Levels/Level_1") as GameObject;
            if (go != null)
            {
-               Instantiate(go);
+               go = Instantiate(go) as GameObject;
            }
            Camera.main.GetComponent<floorTextureRandomization>().TextureLoad(1);
-           // Enables layerManager on the prefab asset, not on the instance Instantiate returned.
            go.transform.FindChild("frontGrass Manager").GetComponent<layerManager>().enabled = true ;
        }
        else if (levelno[0] == '2')
@@ -120,7 +119,7 @@ public class GamePlayUI : MonoBehaviour {
            go = Resources.Load("Prefabs/Levels/Level_2") as GameObject;
            if (go != null)
            {
-               Instantiate(go);
+               go = Instantiate(go) as GameObject;
            }
            Camera.main.GetComponent<floorTextureRandomization>().TextureLoad(2);
             go.transform.FindChild("frontGrass Manager").GetComponent<layerManager>().enabled = true ;
@@ -130,7 +129,7 @@ public class GamePlayUI : MonoBehaviour {
            go = Resources.Load("Prefabs/Levels/Level_3") as GameObject;
            if (go != null)
            {
-               Instantiate(go);
+               go = Instantiate(go) as GameObject;
            }
            Camera.main.GetComponent<floorTextureRandomization>().TextureLoad(3);
             go.transform.FindChild("frontGrass Manager").GetComponent<layerManager>().enabled = true ;

@@ -27,6 +27,7 @@ public class Level1_4 : MonoBehaviour {
         MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
 
         // this is only for Single Peroid
+        LevelEditorManager.levelact = LevelEditorManager.LevelAct.Act1;
         LevelManager.levels = LevelManager.Level.Level14;
         GameObject.Find("UIManager").GetComponent<UIManager>().enabled = true;
     }

@@ -163,7 +163,7 @@ public class LevelBrowserUI : MonoBehaviour
         yield return new WaitForSeconds(1.6f);
         // Restarts itself so the dots repeat; started by name so StopCoroutine with the same name
         // can end it.
-        StartCoroutine(textchnage());
+        StartCoroutine("textchnage");
     }
 
     IEnumerator SetScorllBarSize()

@@ -171,7 +171,7 @@ public class LevelEditorManager : MonoBehaviour
                 var cPoint = Instantiate(CheckPoint, new Vector3((-17) + (i*4) * 3, -2.5f, 5f),Quaternion.identity) as GameObject;
                 cPoint.name = "CheckPoint_0" + val;
                 cPoint.transform.SetParent(GameObject.Find("Platforms").transform);
-                levelobjarray[(i * 4), 1] = CheckPoint;
+                levelobjarray[(i * 4), 1] = cPoint;
                 levelobjarray[(i*4), 0].layer = 10;
                 val++;
                 checkpointvalue--;

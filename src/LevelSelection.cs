@@ -92,6 +92,7 @@ public class LevelSelection : MonoBehaviour {
 			SpriteState spriteState = new SpriteState();
 			spriteState.highlightedSprite = UnlockBtnHover;
 			spriteState.pressedSprite = UnlockBtnHover;			
+			LevelSelectionBtn[i].spriteState = spriteState;
 			LevelSelectionBtn[i].interactable = true;
 
 			// Index 5 is the first level of act 2, and index 10 is the first level of act 3.

@@ -24,7 +24,7 @@ public class Switch : MonoBehaviour {
 	/// With fromcollider left at -1 the state toggles; any other value sets it to switchon instead.
 	/// </summary>
 	public void animateSwitch(bool switchon = false, int fromcollider = -1) {
-        
+        isAnimationRunning = true;
         if(fromcollider==-1)
             isSwitchOn = !isSwitchOn;
         else

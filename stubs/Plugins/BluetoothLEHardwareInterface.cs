@@ -235,12 +235,10 @@ public class BluetoothLEHardwareInterface
 		}
 	}
 
-	/// <summary>Takes the link down. The caller passes its device name here, so a name finds the peripheral too.</summary>
+	/// <summary>Takes the link to the peripheral of that address down.</summary>
 	public static void DisconnectPeripheral (string address, Action<string> action)
 	{
 		Connection c = FindConnection (address);
-		if (c == null)
-			c = connections.Find (x => SameName (x.peripheral.name, address));
 		if (c != null)
 			LinkDown (c, action);
 		else if (action != null)
@@ -335,11 +333,6 @@ public class BluetoothLEHardwareInterface
 				return found;
 		}
 		return null;
-	}
-
-	static bool SameName (string name, string wanted)
-	{
-		return name != null && wanted != null && (name == wanted || name.TrimEnd ('\r', '\n', '\0', (char)0x05, (char)0x12, ' ') == wanted);
 	}
 
 	// "FFF4", "fff4" and "0000fff4-0000-1000-8000-00805f9b34fb" are the same UUID.

@@ -1,72 +1,42 @@
 // A small replacement of the outside NGUI plug-in's JSON class (NGUIJson), written for this project
 // from what its caller in src/ArduinoController.cs uses: NGUIJson.jsonDecode(string).
-// The work is handed on to System.Text.Json.
-using System;
+// The parsing is handed on to the Prime31.Json replacement beside it.
 using System.Collections;
-using System.Text.Json;
+using System.Collections.Generic;
 
 public class NGUIJson
 {
-	private static readonly JsonDocumentOptions documentOptions = new JsonDocumentOptions {
-		AllowTrailingCommas = true,
-		CommentHandling = JsonCommentHandling.Skip
-	};
-
 	/// <summary>
 	/// Reads JSON text into a Hashtable for objects, an ArrayList for arrays, double for numbers,
 	/// string, bool and null. Text that does not parse gives null.
 	/// </summary>
 	public static object jsonDecode(string json)
 	{
-		if (json == null)
-		{
-			return null;
-		}
-		try
-		{
-			using (JsonDocument doc = JsonDocument.Parse(json, documentOptions))
-			{
-				return readValue(doc.RootElement);
-			}
-		}
-		catch (JsonException)
-		{
-			return null;
-		}
-		catch (ArgumentException)
-		{
-			return null;
-		}
+		return convert(Prime31.Json.decode(json));
 	}
 
-	private static object readValue(JsonElement element)
+	private static object convert(object value)
 	{
-		switch (element.ValueKind)
+		Dictionary<string, object> dict = value as Dictionary<string, object>;
+		if (dict != null)
 		{
-			case JsonValueKind.Object:
-				Hashtable table = new Hashtable();
-				foreach (JsonProperty property in element.EnumerateObject())
-				{
-					table[property.Name] = readValue(property.Value);
-				}
-				return table;
-			case JsonValueKind.Array:
-				ArrayList list = new ArrayList();
-				foreach (JsonElement item in element.EnumerateArray())
-				{
-					list.Add(readValue(item));
-				}
-				return list;
-			case JsonValueKind.String:
-				return element.GetString();
-			case JsonValueKind.Number:
-				return element.GetDouble();
-			case JsonValueKind.True:
-				return true;
-			case JsonValueKind.False:
-				return false;
-			default:
-				return null;
+			Hashtable table = new Hashtable();
+			foreach (KeyValuePair<string, object> pair in dict)
+			{
+				table[pair.Key] = convert(pair.Value);
+			}
+			return table;
 		}
+		List<object> items = value as List<object>;
+		if (items != null)
+		{
+			ArrayList list = new ArrayList();
+			foreach (object item in items)
+			{
+				list.Add(convert(item));
+			}
+			return list;
+		}
+		return value is long ? (double)(long)value : value;
 	}
 }

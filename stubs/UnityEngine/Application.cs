@@ -125,8 +125,10 @@ namespace UnityEngine
 				if (name.StartsWith ("+")) {
 					Host.Build (name.Substring (1));
 				} else {
-					foreach (GameObject go in Engine.SceneObjects ())
-						if (go.transform.parent == null && !go.keepOnLoad && !go.isAsset) Engine.DestroyNow (go);
+					// As in Unity, every behaviour of the unloaded scene gets OnDisable before any gets OnDestroy.
+					List<GameObject> unloaded = Engine.SceneObjects ().FindAll (go => go.transform.parent == null && !go.keepOnLoad && !go.isAsset);
+					foreach (GameObject go in unloaded) if (go.activeSelf) go.SetActive (false);
+					foreach (GameObject go in unloaded) Engine.DestroyNow (go);
 					loadedLevelName = name;
 					Engine.levelLoadTime = Time.time;
 					Host.Build (name);

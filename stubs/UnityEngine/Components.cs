@@ -37,7 +37,12 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+		// As in Unity, the first read of material gives this renderer its own copy of the shared one.
+		[NonSerialized] Material own;
+		public Material material {
+			get { if (sharedMaterial != null && !ReferenceEquals (own, sharedMaterial)) own = sharedMaterial = new Material (sharedMaterial); return sharedMaterial; }
+			set { sharedMaterial = own = value; }
+		}
 		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value [0] : null; } }
 		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value [0] : null; } }
 		public Bounds bounds { get { return new Bounds (transform.position, transform.lossyScale); } }
@@ -162,7 +167,8 @@ namespace UnityEngine
 				foreach (Component c in go.components) {
 					Collider col = c as Collider;
 					float d;
-					if (col == null || !col.enabled || !col.bounds.IntersectRay (ray, out d) || d > best) continue;
+					// As in Unity, a ray that starts inside a collider does not hit that collider.
+					if (col == null || !col.enabled || !col.bounds.IntersectRay (ray, out d) || d < 0f || d > best) continue;
 					best = d;
 					found = true;
 					hit = new RaycastHit { collider = col, distance = d, point = ray.GetPoint (d), normal = -ray.direction };

@@ -117,7 +117,8 @@ namespace UnityEngine
 
 		public Component AddComponent (Type type)
 		{
-			if (type == typeof(RectTransform) && !(transform is RectTransform)) {
+			if (type == typeof(RectTransform) && transform is RectTransform) return transform;
+			if (type == typeof(RectTransform)) {
 				RectTransform r = new RectTransform ();
 				r.CopyLinks (transform);
 				components [0] = r;

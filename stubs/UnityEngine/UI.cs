@@ -78,6 +78,8 @@ namespace UnityEngine.UI
 
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 
+		public SpriteState spriteState { get; set; }
+
 		// The target graphic as an Image; unset, the Image on the same object (the editor's default).
 		public Image image {
 			get { return m_TargetGraphic != null ? m_TargetGraphic as Image : GetComponent<Image> (); }

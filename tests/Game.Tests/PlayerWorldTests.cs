@@ -1,0 +1,860 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The hero (playerMovement) and the level's world objects, in a small level built in code.</summary>
+public class PlayerWorldTests : World
+{
+	playerMovement pm;
+	UIManager ui;
+	GameObject maxBody;
+	Rigidbody body { get { return pm.GetComponent<Rigidbody> (); } }
+	Transform facing { get { return pm.transform.GetChild (0); } }
+
+	static readonly string[] Sounds = { "CheckPoint", "Effect_CantHit", "FallDown", "LevelEnd_Win", "Switch", "CharacterChange", "Effect_Minigame_CodemonsterPickup" };
+
+	/// <summary>An inactive object; engine components only, scripts are added after (so they wake with their fields set).</summary>
+	static GameObject Obj (string name, Transform parent = null, string tag = null, params Type[] types)
+	{
+		GameObject go = Host.Create (name, parent, types);
+		if (tag != null) go.tag = tag;
+		if (go.GetComponent<Renderer> () != null) go.GetComponent<Renderer> ().material = new Material { name = name };
+		return go;
+	}
+	static GameObject On (GameObject go) { go.SetActive (true); return go; }
+	static T Add<T> (GameObject go) where T : Component { return go.AddComponent<T> (); }
+	static GameObject Box (string name, Vector3 at, string tag = null, Transform parent = null, bool trigger = false)
+	{
+		GameObject go = Obj (name, parent, tag, typeof(BoxCollider), typeof(MeshRenderer));
+		go.transform.position = at;
+		go.GetComponent<BoxCollider> ().isTrigger = trigger;
+		return go;
+	}
+	static AudioSource[] Playing (string clip) { return UnityEngine.Object.FindObjectsOfType<AudioSource> ().Where (a => a.isPlaying && a.clip != null && a.clip.name == clip).ToArray (); }
+
+	/// <summary>
+	/// The level's common part: camera, sound, level and particle managers, the UI manager (kept
+	/// disabled: only its handlers are called here) and the hero with Max, Lily and the four robots,
+	/// standing at the origin on a floor when asked.
+	/// </summary>
+	void Level (LevelManager.Level level = LevelManager.Level.Level11, bool floor = true)
+	{
+		MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
+		MiniGameUI1.MiniGameEnble = MiniGameUI1.MiniGameDone = false;
+		CodeMonsterManager.CodeMonsterTypeList.Clear ();
+		LevelManager.levels = level;
+		playerMovement.currMainChracter = playerMovement.MainCharacter.Max;
+		foreach (string s in Sounds) Host.Resource ("Sound/" + s, new AudioClip ());
+		foreach (string fx in new[] { "ChangeBot", "CollectCM", "HitObstacle", "JumpLanding" }) Host.Resource ("Particals/" + fx, new GameObject (fx));
+		GameObject cam = On (Obj ("Main Camera", null, "MainCamera", typeof(Camera)));
+		cam.transform.position = new Vector3 (0, 1, -10);
+		On (Scenes.SoundManager ());
+		Add<EventSystem> (On (Obj ("EventSystem")));
+		Add<LevelManager> (On (Obj ("LevelManager")));
+		Add<ParticalManager> (On (Obj ("ParticalManager")));
+		if (floor) On (Box ("Floor", new Vector3 (0, -0.6f, 0))).transform.localScale = new Vector3 (20, 1, 1);
+
+		GameObject u = Obj ("UIManager");
+		ui = Add<UIManager> (u);
+		ui.enabled = false;
+		ui.GameOver = Obj ("GameOver", u.transform);
+		ui.LevelEndScreenUI = Obj ("LevelEnd", u.transform);
+		ui.CodeMonsterText = Add<Text> (On (Obj ("CMText", u.transform)));
+		ui.CharacterInimg = Add<Image> (Obj ("CharacterIn", u.transform));
+		On (u);
+
+		GameObject p = Obj ("Player", null, "Player", typeof(Rigidbody), typeof(CapsuleCollider));
+		p.GetComponent<CapsuleCollider> ().center = new Vector3 (0, 0.5f, 0);
+		GameObject max = On (Obj ("Max", p.transform, null, typeof(Animator)));
+		max.transform.localEulerAngles = new Vector3 (0, 90, 0);
+		GameObject lily = On (Obj ("Lily", p.transform, null, typeof(Animator)));
+		maxBody = On (Obj ("MaxBody", max.transform));
+		GameObject bot = On (Obj ("Bot", p.transform));
+		pm = Add<playerMovement> (p);
+		pm.walkSpeed = 5f;
+		pm.jumpSpeed = 1.2f;
+		pm.jumpPadForce = 50f;
+		pm.cameraFollowSpeed = 1f;
+		pm.Max = max;
+		pm.Lily = lily;
+		pm.MaxCharacter = new[] { maxBody };
+		pm.LilyCharacter = new[] { On (Obj ("LilyBody", lily.transform)) };
+		pm.BotCharacter = new[] { "Kelvin", "Dezibel", "Lumen", "Newton" }.Select (n => Obj ("Bot_" + n, bot.transform, "Bot", typeof(Animator))).ToArray ();
+		pm.KelvinHandFlame = Obj ("KelvinHandFlame", p.transform);
+		On (p);
+		Host.Frame ();
+		pm.MainCharacterSet ();
+	}
+
+	void Press (KeyCode key)
+	{
+		Input.SetKey (key, true);
+		Host.Frame ();
+		Input.SetKey (key, false);
+		Host.Frame ();
+	}
+
+	void Become (playerMovement.playerType type)
+	{
+		playerMovement.currPlayer = type;
+		pm.ChnageCharacter ();
+		Host.Seconds (0.5f);
+	}
+
+	// --- playerMovement ---------------------------------------------------------------------
+
+	[Fact]
+	public void WalkingSetsTheSpeedAndFacingFromTheInput ()
+	{
+		Level ();
+		playerMovement.inputHorizontal = 1f;
+		Host.Frame ();
+		Assert.Equal (5f, body.velocity.x, 3);
+		Assert.Equal (90f, facing.eulerAngles.y, 1);
+		playerMovement.inputHorizontal = -0.5f;
+		Host.Frame ();
+		Assert.Equal (-2.5f, body.velocity.x, 3);
+		Assert.Equal (270f, facing.eulerAngles.y, 1);
+		playerMovement.inputHorizontal = 0f;
+		Host.Frame ();
+		Assert.Equal (0f, body.velocity.x, 3);
+		Assert.Equal (270f, facing.eulerAngles.y, 1);
+	}
+
+	[Theory]
+	[InlineData ("Untagged", playerMovement.playerType.character, 12f)]
+	[InlineData (null, playerMovement.playerType.character, 0f)]
+	[InlineData ("fallPlane", playerMovement.playerType.character, 0f)]
+	[InlineData ("Untagged", playerMovement.playerType.Kelvin, 0f)]
+	public void TheHeroJumpsOnlyFromTheGroundInHumanForm (string floorTag, playerMovement.playerType form, float rise)
+	{
+		Level (floor: floorTag != null);
+		if (floorTag != null) GameObject.Find ("Floor").tag = floorTag;
+		if (form != playerMovement.playerType.character) Become (form);
+		Input.SetKey (KeyCode.Space, true);
+		Host.Frame ();
+		Input.SetKey (KeyCode.Space, false);
+		Assert.Equal (rise, body.velocity.y, 3);
+	}
+
+	[Fact]
+	public void ChangingCharacterSwapsTheHeroForTheRobotAndBack ()
+	{
+		Level ();
+		ui.PlayerKelvinClicked ();
+		Assert.NotNull (pm.transform.Find ("ChangeBot(Clone)"));
+		Host.Seconds (0.2f);
+		Assert.True (maxBody.activeSelf);
+		Host.Seconds (0.3f);
+		Assert.False (maxBody.activeSelf);
+		Assert.Equal (new[] { "Bot_Kelvin" }, GameObject.FindGameObjectsWithTag ("Bot").Select (b => b.name));
+		ui.PlayerMaxClicked ();
+		Host.Seconds (0.5f);
+		Assert.True (maxBody.activeSelf);
+		Assert.Empty (GameObject.FindGameObjectsWithTag ("Bot"));
+	}
+
+	static obstacle Obstacle (string kind, float x)
+	{
+		foreach (string k in new[] { kind, "Coal", "Glass" })
+			for (int i = 0; i < 5; i++) Host.Resource ("Materials/Obstacles/" + k + "/" + k + i, new Material { name = k + i });
+		GameObject go = Box (kind, new Vector3 (x, 0.5f, 0), kind + "_Obstacle");
+		obstacle o = Add<obstacle> (go);
+		On (go);
+		Host.Frame ();
+		return o;
+	}
+
+	[Theory]
+	[InlineData (LevelManager.Level.Level11, playerMovement.playerType.Newton, "Wood", "sorry", "Wood", 5, "Wood")]
+	[InlineData (LevelManager.Level.Level21, playerMovement.playerType.Newton, "Wood", "hit", "Wood", 4, "Wood0")]
+	[InlineData (LevelManager.Level.Level33, playerMovement.playerType.Lumen, "Wood", "hit", "Coal", 4, "Coal4")]
+	[InlineData (LevelManager.Level.Level31, playerMovement.playerType.Kelvin, "Stone", "hit", "Glass", 4, "Glass0")]
+	public void TheRobotsActionHitsOrRefusesByItsPowerOverTheObstacle (LevelManager.Level level, playerMovement.playerType robot, string kind, string state, string nameAfter, int life, string material)
+	{
+		Level (level);
+		obstacle o = Obstacle (kind, 1.2f);
+		Become (robot);
+		Press (KeyCode.X);
+		Host.Seconds (1f);
+		Assert.True (GameObject.Find ("Bot_" + robot).GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName (state));
+		Assert.Equal (state == "sorry", Playing ("Effect_CantHit").Length == 1);
+		Assert.Equal (nameAfter, o.name);
+		Assert.Equal (life, o.myLife.GlobalLife);
+		Assert.Equal (material, o.renderer.material.name);
+	}
+
+	[Fact]
+	public void AHitAtTheLastLifeDestroysTheObstacleAndAPushHitsTheBlockBehind ()
+	{
+		Level (LevelManager.Level.Level21);
+		obstacle wood = Obstacle ("Wood", 1.2f);
+		wood.myLife.GlobalLife = 1;
+		Become (playerMovement.playerType.Newton);
+		Press (KeyCode.X);
+		Host.Seconds (1f);
+		Assert.True (wood == null);
+		Assert.Equal (new Vector3 (1.2f, 0.5f, -1f), GameObject.Find ("HitObstacle(Clone)").transform.position);
+
+		obstacle metal = Obstacle ("Metal", 1.2f), behind = Obstacle ("Wood", 2.4f);
+		metal.BotAttack (LevelManager.LevelManagerObject.NewtwonDestroyPower (2, "Metal_Obstacle"));
+		Assert.Equal (5, metal.myLife.GlobalLife);
+		Assert.Equal (4, behind.myLife.GlobalLife);
+	}
+
+	/// <summary>A switch piece (lever "SwitchUpdated" under it) and the part it works, side by side under one parent.</summary>
+	static Switch SwitchSet (string tag, Transform root)
+	{
+		GameObject piece = Obj ("SwitchPiece", root, null, typeof(BoxCollider));
+		GameObject lever = Obj ("SwitchUpdated", piece.transform, tag, typeof(BoxCollider));
+		lever.GetComponent<BoxCollider> ().isTrigger = true;
+		Switch sw = Add<Switch> (lever);
+		sw.Handle = On (Obj ("Handle", lever.transform, null, typeof(MeshRenderer)));
+		sw.leftRed = On (Obj ("Red", lever.transform, null, typeof(MeshRenderer)));
+		sw.rightGreen = On (Obj ("Green", lever.transform, null, typeof(MeshRenderer)));
+		On (lever);
+		On (piece);
+		return sw;
+	}
+
+	static Func<bool> Part (string tag, Transform root, Switch sw)
+	{
+		GameObject part = Obj ("Part", root, null, typeof(BoxCollider), typeof(MeshRenderer));
+		switch (tag) {
+		case "switch_MovingPlatform":
+			movingPlatform mp = Add<movingPlatform> (part);
+			On (part);
+			return () => mp.isSwitchOn;
+		case "switch_RotatingPlatform":
+			rotatingPlatform rp = Add<rotatingPlatform> (part);
+			On (part);
+			return () => rp.isSwitchOn;
+		case "switch_jumpPad":
+			jumpPad jp = Add<jumpPad> (part);
+			jp.platform = On (Obj ("PadTop", part.transform));
+			jp.spring = On (Obj ("Spring", part.transform));
+			On (part);
+			return () => part.tag == "jumpPad";
+		default:
+			LightArea la = Add<LightArea> (part);
+			la.tutorial = new GameObject[0];
+			la.SwitchObj = sw;
+			On (part);
+			return () => la.isSwitchOn;
+		}
+	}
+
+	[Theory]
+	[InlineData ("switch_MovingPlatform", false)]
+	[InlineData ("switch_RotatingPlatform", false)]
+	[InlineData ("switch_jumpPad", false)]
+	[InlineData ("Switch_LightArea", false)]
+	[InlineData ("switch_MovingPlatform", true)]
+	public void TheHeroWorksASwitchOnceItsLeverIsIdleAndARobotRefuses (string tag, bool robot)
+	{
+		Level ();
+		Transform root = On (Obj ("SwitchSet")).transform;
+		root.position = new Vector3 (0, 0, 10);
+		Switch sw = SwitchSet (tag, root);
+		Func<bool> switched = Part (tag, root, sw);
+		Host.Frame ();
+		if (robot) Become (playerMovement.playerType.Kelvin);
+		pm.SendMessage ("OnTriggerEnter", sw.GetComponent<Collider> ());
+		Press (KeyCode.X);
+		Press (KeyCode.X);
+		Host.Seconds (0.4f);
+		Assert.Equal (!robot, sw.isSwitchOn);
+		Assert.False (sw.isAnimationRunning);
+		Assert.Equal (!robot, switched ());
+		Assert.Equal (robot || tag == "Switch_LightArea" ? 0 : 1, Playing ("Switch").Length);
+		if (robot) Assert.Single (Playing ("Effect_CantHit"));
+	}
+
+	/// <summary>The mini game's panel as far as opening and closing it goes (issue 8 builds the game itself).</summary>
+	static MiniGameUI1 MiniGame ()
+	{
+		Add<EasyTouch> (On (Obj ("EasyTouch")));
+		On (Obj ("MiniGameBg", null, null, typeof(RectTransform)));
+		On (Obj ("SideBar", null, null, typeof(RectTransform)));
+		GameObject games = Obj ("MiniGame", null, null, typeof(RectTransform), typeof(ScrollRect));
+		On (Obj ("Game0", games.transform, null, typeof(RectTransform)));
+		On (games);
+		GameObject m = Obj ("MiniGameUI");
+		MiniGameUI1 g = Add<MiniGameUI1> (m);
+		g.CodeMonsterButton = new GameObject[0];
+		g.BlackBg = Obj ("BlackBg", m.transform);
+		g.BigPopup = Obj ("BigPopup", m.transform);
+		g.SmallPopup = Obj ("SmallPopup", m.transform);
+		g.Correct_Popup = Obj ("Correct", m.transform);
+		On (m);
+		return g;
+	}
+
+	[Theory]
+	[InlineData (false)]
+	[InlineData (true)]
+	public void TheTerminalOpensTheMiniGameUnlessItsSwitchCutThePower (bool switchedOff)
+	{
+		Level ();
+		MiniGame ();
+		Transform root = On (Obj ("TerminalSet")).transform;
+		root.position = new Vector3 (0, 0, 10);
+		Switch sw = SwitchSet ("Switch_Terminal", root);
+		GameObject t = Obj ("Terminal", root, null, typeof(BoxCollider));
+		SpriteRenderer highlight = On (Obj ("BHighlight", t.transform, null, typeof(SpriteRenderer))).GetComponent<SpriteRenderer> ();
+		highlight.enabled = false;
+		Add<Terminal> (t);
+		On (t);
+		Host.Frame ();
+		if (switchedOff) {
+			pm.SendMessage ("OnTriggerEnter", sw.GetComponent<Collider> ());
+			Press (KeyCode.X);
+			Host.Seconds (0.4f);
+			pm.SendMessage ("OnTriggerExit", sw.GetComponent<Collider> ());
+		}
+		pm.SendMessage ("OnTriggerEnter", t.GetComponent<Collider> ());
+		Assert.True (highlight.enabled);
+		Press (KeyCode.X);
+		Assert.False (highlight.enabled);
+		Assert.Equal (!switchedOff, MiniGameUI1.MiniGameEnble);
+		playerMovement.inputHorizontal = 1f;
+		Host.Seconds (0.3f);
+		Assert.Equal (switchedOff ? 5f : 0f, body.velocity.x, 3);
+		if (!switchedOff) Assert.Equal (-150f, GameObject.Find ("MiniGameBg").GetComponent<RectTransform> ().anchoredPosition.x, 1);
+	}
+
+	static GameObject CheckPointAt (string name, Vector3 at)
+	{
+		GameObject platforms = GameObject.Find ("Platforms") ?? On (Obj ("Platforms"));
+		GameObject cp = Box (name, at, "CheckPoint", platforms.transform, true);
+		foreach (string light in new[] { "beacon", "Licht", "Light Barrier" }) On (Obj (light, cp.transform, null, typeof(MeshRenderer)));
+		Add<CheckPoint> (cp);
+		return On (cp);
+	}
+
+	[Theory]
+	[InlineData (false, new[] { "CheckPoint_02", "CheckPoint_01" }, "CheckPoint_01")]
+	[InlineData (true, new[] { "CheckPoint_02", "CheckPoint_01" }, "CheckPoint_02")]
+	[InlineData (false, new string[0], null)]
+	public void AFallEndsPlayAndRespawnsAtTheLastCheckPoint (bool sequence, string[] entered, string respawn)
+	{
+		Level ();
+		CheckPointAt ("CheckPoint_01", new Vector3 (10, 3, 5));
+		CheckPointAt ("CheckPoint_02", new Vector3 (20, 4, 5));
+		GameObject fall = On (Box ("FallPlane", new Vector3 (0, -20, 0), "fallPlane"));
+		Host.Frame ();
+		pm.isChekPointFollowSequence = sequence;
+		foreach (string cp in entered) pm.SendMessage ("OnTriggerEnter", GameObject.Find (cp).GetComponent<Collider> ());
+		pm.transform.position = new Vector3 (5, -19, 0);
+		playerMovement.inputHorizontal = 1f;
+		pm.SendMessage ("OnCollisionEnter", new Collision (fall.GetComponent<Collider> ()));
+		Host.Frame ();
+		Assert.True (playerMovement.isGameOver);
+		Assert.True (ui.GameOver.activeSelf);
+		Assert.Equal (0f, playerMovement.inputHorizontal);
+		Assert.Single (Playing ("FallDown"));
+		Host.Seconds (2f);
+		Assert.True (ui.GameOver.activeSelf);
+		Host.Seconds (0.2f);
+		Assert.False (playerMovement.isGameOver);
+		Assert.False (ui.GameOver.activeSelf);
+		Vector3 at = respawn == null ? new Vector3 (0, 2, 0) : GameObject.Find (respawn).transform.position + new Vector3 (0, 1, -5);
+		Assert.Equal (at, pm.transform.position);
+	}
+
+	[Theory]
+	[InlineData (playerMovement.playerType.character)]
+	[InlineData (playerMovement.playerType.Dezibel)]
+	public void OnlyTheHeroPicksUpACodeMonster (playerMovement.playerType form)
+	{
+		Level ();
+		GameObject cm = Box ("CodeMonstersCards", new Vector3 (0, 0, 10), "CodeMonsters", null, true);
+		MeshRenderer look = On (Obj ("body", cm.transform, null, typeof(MeshRenderer))).GetComponent<MeshRenderer> ();
+		Add<ObjectManager> (cm).ObjType = ObjectManager.ObjectType.CodeMonsters;
+		cm.GetComponent<ObjectManager> ().currcodemonster = CodeMonsterManager.CodeMonsterType.CodeMonstersCards;
+		On (cm);
+		if (form != playerMovement.playerType.character) Become (form);
+		pm.SendMessage ("OnTriggerEnter", cm.GetComponent<Collider> ());
+		Host.Frame ();
+		bool picked = form == playerMovement.playerType.character;
+		Assert.Equal (picked ? new[] { CodeMonsterManager.CodeMonsterType.CodeMonstersCards } : new CodeMonsterManager.CodeMonsterType[0], CodeMonsterManager.CodeMonsterTypeList);
+		Assert.Equal (picked, ui.CodeMonsterText.text.StartsWith ("1/"));
+		Assert.Equal (!picked, look.enabled);
+		Assert.Equal (!picked, cm.GetComponent<Collider> ().enabled);
+		Assert.Equal (picked, GameObject.Find ("CollectCM(Clone)") != null);
+		Assert.Equal (picked ? 1 : 0, Playing ("Effect_Minigame_CodemonsterPickup").Length);
+	}
+
+	[Fact]
+	public void ASwitchedOnJumpPadLaunchesTheHeroAndSprings ()
+	{
+		Level ();
+		GameObject pad = Box ("JumpPad", new Vector3 (0, 0, 10));
+		jumpPad jp = Add<jumpPad> (pad);
+		jp.platform = On (Obj ("PadTop", pad.transform));
+		jp.spring = On (Obj ("Spring", pad.transform));
+		On (pad);
+		body.velocity = new Vector3 (0, -7, 0);
+		pm.SendMessage ("OnTriggerEnter", pad.GetComponent<Collider> ());
+		Assert.Equal (-7f, body.velocity.y);
+		jp.swithOn ();
+		pm.SendMessage ("OnTriggerEnter", pad.GetComponent<Collider> ());
+		Assert.Equal (18.8f * 50f * Time.fixedDeltaTime, body.velocity.y, 3);
+		Assert.True (facing.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("isLongJump"));
+		Host.Seconds (0.4f);
+		Assert.Equal (2.175f, jp.platform.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void TheHeroRidesAMovingPlatformUntilHeLeavesIt ()
+	{
+		Level ();
+		GameObject p = Box ("Platform", new Vector3 (0, -1, 0), "movingPlatform");
+		movingPlatform mp = Add<movingPlatform> (p);
+		mp.LeftBoundry = -2f;
+		mp.RightBoundry = 2f;
+		On (p);
+		pm.SendMessage ("OnCollisionEnter", new Collision (p.GetComponent<Collider> ()));
+		Assert.Equal (p.transform, pm.transform.parent);
+		mp.swithOn ();
+		Host.Seconds (1f);
+		Assert.Equal (-1f, pm.transform.position.x, 2);
+		pm.SendMessage ("OnCollisionExit", new Collision (p.GetComponent<Collider> ()));
+		Host.Seconds (0.5f);
+		Assert.Null (pm.transform.parent);
+		Assert.Equal (-1f, pm.transform.position.x, 2);
+	}
+
+	[Theory]
+	[InlineData (true, 2.5f, true)]
+	[InlineData (false, 2.5f, false)]
+	[InlineData (true, 12f, false)]
+	public void TheEndPointWinsOnlyOnceTheMiniGameIsDone (bool done, float portalHeight, bool win)
+	{
+		Level ();
+		GameObject end = On (Obj ("EndPoint", null, "endPoint", typeof(MeshCollider)));
+		end.transform.position = new Vector3 (0, 0, 10);
+		On (Obj ("Portal", null, "LevelExitPortal")).transform.position = new Vector3 (0, portalHeight, 10);
+		MiniGameUI1.MiniGameDone = done;
+		playerMovement.inputHorizontal = 1f;
+		pm.SendMessage ("OnCollisionEnter", new Collision (end.GetComponent<Collider> ()));
+		Assert.Equal (0f, playerMovement.inputHorizontal);
+		Host.Seconds (1.5f);
+		Assert.Equal (win, ui.LevelEndScreenUI.activeSelf);
+		Assert.Equal (win, playerMovement.isGameWon);
+		Assert.Equal (!win, end.GetComponent<Collider> ().enabled);
+		Assert.Equal (win ? 1 : 0, Playing ("LevelEnd_Win").Length);
+	}
+
+	// --- world objects ----------------------------------------------------------------------
+
+	[Fact]
+	public void AMovingPlatformLoopsBetweenItsBoundsWhileSwitchedOnAndResetsWhenDisabled ()
+	{
+		GameObject p = Box ("Platform", Vector3.zero);
+		movingPlatform mp = Add<movingPlatform> (p);
+		mp.LeftBoundry = -2f;
+		mp.RightBoundry = 2f;
+		On (p);
+		Host.Seconds (1f);
+		Assert.Equal (0f, p.transform.position.x);
+		mp.swithOn ();
+		Host.Seconds (2.04f);
+		Assert.Equal (-2f, p.transform.position.x, 0.05f);
+		Host.Seconds (3f);
+		Assert.Equal (1f, p.transform.position.x, 0.1f);
+		mp.swithOn ();
+		Host.Seconds (1f);
+		Assert.Equal (1f, p.transform.position.x, 0.1f);
+		p.SetActive (false);
+		Assert.Equal (0f, p.transform.position.x);
+		Assert.False (mp.isSwitchOn);
+	}
+
+	[Fact]
+	public void ARotatingPlatformSpinsWhileSwitchedOn ()
+	{
+		GameObject p = Box ("Rotor", Vector3.zero);
+		rotatingPlatform rp = Add<rotatingPlatform> (p);
+		On (p);
+		Host.Seconds (0.5f);
+		Assert.Equal (0f, p.transform.eulerAngles.z, 1);
+		rp.swithOn ();
+		Host.Seconds (1f);
+		Assert.Equal (50f, p.transform.eulerAngles.z, 0.5f);
+		rp.Reset ();
+		Host.Seconds (0.5f);
+		Assert.Equal (0f, p.transform.eulerAngles.z, 1);
+	}
+
+	[Fact]
+	public void AJumpPadTogglesToATriggerAndSpringsUpThenBack ()
+	{
+		GameObject pad = Box ("JumpPad", Vector3.zero);
+		jumpPad jp = Add<jumpPad> (pad);
+		jp.platform = On (Obj ("PadTop", pad.transform));
+		jp.spring = On (Obj ("Spring", pad.transform));
+		On (pad);
+		jp.swithOn ();
+		Assert.Equal ("jumpPad", pad.tag);
+		Assert.True (pad.GetComponent<Collider> ().isTrigger);
+		jp.startAnimation ();
+		Host.Seconds (0.4f);
+		Assert.Equal (new Vector3 (1, 0.5f, 1), jp.spring.transform.localScale);
+		Host.Seconds (0.7f);
+		Assert.Equal (0f, jp.platform.transform.position.y);
+		Assert.Equal (Vector3.zero, jp.spring.transform.localScale);
+		jp.Restart ();
+		Assert.Equal ("Untagged", pad.tag);
+		Assert.False (pad.GetComponent<Collider> ().isTrigger);
+	}
+
+	[Fact]
+	public void ASwitchMovesItsHandleAndLampsAndIsBusyUntilDone ()
+	{
+		Switch sw = SwitchSet ("switch_MovingPlatform", null);
+		Host.Frame ();
+		Color red = new Color (0.8f, 0, 0, 1), gray = new Color (0.2f, 0.2f, 0.2f, 1), green = new Color (0, 0.8f, 0, 1);
+		Assert.Equal (red.ToString (), sw.leftRed.renderer.material.color.ToString ());
+		sw.animateSwitch ();
+		Assert.True (sw.isAnimationRunning);
+		Host.Seconds (0.3f);
+		Assert.False (sw.isAnimationRunning);
+		Assert.Equal (15f, sw.Handle.transform.localEulerAngles.z, 1);
+		Assert.Equal (gray.ToString (), sw.leftRed.renderer.material.color.ToString ());
+		Assert.Equal (green.ToString (), sw.rightGreen.renderer.material.color.ToString ());
+		sw.Restart ();
+		Host.Seconds (0.3f);
+		Assert.False (sw.isSwitchOn);
+		Assert.Equal (345f, sw.Handle.transform.localEulerAngles.z, 1);
+		Assert.Equal (red.ToString (), sw.leftRed.renderer.material.color.ToString ());
+		Assert.Equal (gray.ToString (), sw.rightGreen.renderer.material.color.ToString ());
+	}
+
+	[Fact]
+	public void ALightAreaFadesOutForLumenAndBackWhenHeLeavesOnceTheLeverIsIdle ()
+	{
+		Level ();
+		Transform root = On (Obj ("LightSet")).transform;
+		root.position = new Vector3 (0, 0, 10);
+		Switch sw = SwitchSet ("Switch_LightArea", root);
+		GameObject area = Obj ("Area", root, "LightArea", typeof(SphereCollider), typeof(MeshRenderer));
+		LightArea la = Add<LightArea> (area);
+		GameObject tutorial = On (Obj ("Tutorial", root));
+		la.tutorial = new[] { tutorial };
+		la.SwitchObj = sw;
+		On (area);
+		Become (playerMovement.playerType.Lumen);
+		pm.SendMessage ("OnTriggerEnter", area.GetComponent<Collider> ());
+		Assert.False (tutorial.activeSelf);
+		Host.Seconds (1f);
+		Assert.Equal (0.5f, area.renderer.material.color.a, 0.05f);
+		Host.Seconds (1.1f);
+		Assert.False (area.renderer.enabled);
+		sw.animateSwitch ();
+		pm.SendMessage ("OnTriggerExit", area.GetComponent<Collider> ());
+		Assert.True (la.isSwitchOn);
+		Host.Seconds (0.3f);
+		pm.SendMessage ("OnTriggerExit", area.GetComponent<Collider> ());
+		Assert.False (la.isSwitchOn);
+		Assert.True (area.renderer.enabled);
+		Assert.True (tutorial.activeSelf);
+		Host.Seconds (2.1f);
+		Assert.Equal (1f, area.renderer.material.color.a, 3);
+	}
+
+	[Fact]
+	public void ACheckPointLightsGreenOnceWithOneSoundAndAPortalLightsWhenTheMiniGameIsDone ()
+	{
+		Level ();
+		GameObject cp = CheckPointAt ("CheckPoint_01", new Vector3 (10, 3, 5));
+		GameObject portal = Box ("Portal", new Vector3 (30, 0, 5), "LevelExitPortal", null, true);
+		On (Obj ("Leuchte", portal.transform, null, typeof(MeshRenderer)));
+		Add<CheckPoint> (portal);
+		On (portal);
+		Host.Frame ();
+		pm.SendMessage ("OnTriggerEnter", cp.GetComponent<Collider> ());
+		Host.Frame ();
+		Color lit = new Color (0f, 0.8f, 0f, 0.6f);
+		foreach (string light in new[] { "beacon", "Licht", "Light Barrier" }) Assert.Equal (lit, cp.transform.Find (light).renderer.material.color);
+		Assert.Single (Playing ("CheckPoint"));
+		cp.GetComponent<CheckPoint> ().CheckPointEnter (cp);
+		Host.Frame ();
+		Assert.Single (Playing ("CheckPoint"));
+
+		pm.SendMessage ("OnTriggerEnter", portal.GetComponent<Collider> ());
+		Assert.Equal (Color.white, portal.transform.Find ("Leuchte").renderer.material.color);
+		MiniGameUI1.MiniGameDone = true;
+		pm.SendMessage ("OnTriggerEnter", portal.GetComponent<Collider> ());
+		Host.Frame ();
+		Assert.Equal (lit, portal.transform.Find ("Leuchte").renderer.material.color);
+		Assert.Equal (2, Playing ("CheckPoint").Length);
+	}
+
+	static Camera MainCamera (Vector3 at)
+	{
+		GameObject cam = Obj ("Main Camera", null, "MainCamera", typeof(Camera));
+		cam.transform.position = at;
+		return On (cam).GetComponent<Camera> ();
+	}
+
+	[Fact]
+	public void TheBackgroundLayerMovesItsFarTileToTheNearEndAsTheCameraPans ()
+	{
+		Camera cam = MainCamera (new Vector3 (0, 0, -10));
+		GameObject tile = new GameObject ("Tile");
+		tile.transform.localScale = new Vector3 (10, 1, 1);
+		GameObject l = Obj ("Layer");
+		layerManager lm = Add<layerManager> (l);
+		lm.prefabGameObject = new[] { Host.Prefab (tile) };
+		lm.noOfGameObjectsInScene = 7;
+		lm.xOffset = 10f;
+		lm.zDifference = 0.1f;
+		lm.checkingTimeRate = 0.1f;
+		On (l);
+		Func<float[]> xs = () => l.transform.Cast<Transform> ().Select (t => t.position.x).OrderBy (x => x).ToArray ();
+		Host.Seconds (0.5f);
+		Assert.Equal (new float[] { -30, -20, -10, 0, 10, 20, 30 }, xs ());
+		cam.transform.position = new Vector3 (5, 0, -10);
+		Host.Seconds (0.5f);
+		Assert.Equal (new float[] { -20, -10, 0, 10, 20, 30, 40 }, xs ());
+		Transform last = l.transform.Cast<Transform> ().First (t => t.position.x == 40f);
+		Assert.Equal (0.6f, last.position.z, 3);
+	}
+
+	[Theory]
+	[InlineData (1, "forest")]
+	[InlineData (2, "city")]
+	public void FloorTexturesArePickedFromTheSetOnceAndTheComponentLeaves (int set, string material)
+	{
+		GameObject f = Obj ("Floors");
+		floorTextureRandomization ft = Add<floorTextureRandomization> (f);
+		ft.floorMats = new[] { new Material { name = "forest" } };
+		ft.floorMats23 = new[] { new Material { name = "city" } };
+		On (f);
+		GameObject a = On (Obj ("GroundBoxForrest1", null, null, typeof(MeshRenderer))), b = On (Obj ("GroundBoxForrest2", null, null, typeof(MeshRenderer))), other = On (Obj ("Wall", null, null, typeof(MeshRenderer)));
+		ft.TextureLoad (set);
+		Host.Frame ();
+		Assert.Equal (material, a.renderer.material.name);
+		Assert.Equal (material, b.renderer.material.name);
+		Assert.Equal ("Wall", other.renderer.material.name);
+		Assert.Null (f.GetComponent<floorTextureRandomization> ());
+	}
+
+	[Fact]
+	public void TheEditorCameraPansAgainstTheSwipeWithinItsLimits ()
+	{
+		Add<EasyTouch> (On (Obj ("EasyTouch")));
+		GameObject cam = Obj ("Main Camera", null, "MainCamera", typeof(Camera));
+		cam.transform.position = new Vector3 (20, 10, -10);
+		Add<CameraMovement> (cam);
+		On (cam);
+		Host.Frame ();
+		CameraMovement.CamStartPos = Vector3.zero;
+		CameraMovement.CamEndPos = new Vector3 (100, 50, 0);
+		Input.mousePosition = new Vector3 (500, 400, 0);
+		Input.SetMouseButton (0, true);
+		Host.Frame ();
+		Input.mousePosition = new Vector3 (450, 380, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (25, 12, -10), cam.transform.position);
+		Input.mousePosition = new Vector3 (-2000, 2000, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (86, 6.25f, -10), cam.transform.position);
+		Input.SetMouseButton (0, false);
+		Host.Frame ();
+		Input.mousePosition = new Vector3 (500, 400, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (86, 6.25f, -10), cam.transform.position);
+	}
+
+	[Fact]
+	public void TheArrowBobsBetweenItsBoundsEveryHalfSecond ()
+	{
+		GameObject a = Obj ("Arrow");
+		arrowanim arrow = Add<arrowanim> (a);
+		arrow.TopBoundry = 1f;
+		arrow.BottomBoundry = -1f;
+		On (a);
+		float[] ys = Enumerable.Range (0, 150).Select (i => { Host.Frame (); return a.transform.position.y; }).ToArray ();
+		Assert.Equal (1f, ys.Max (), 3);
+		Assert.Equal (-1f, ys.Min (), 3);
+		Assert.Equal (1f, ys [25], 3);
+		Assert.Equal (ys [60], ys [110], 3);
+	}
+
+	[Fact]
+	public void EffectsDestroyOrHideThemselvesAfterTheirTime ()
+	{
+		GameObject auto = Obj ("Auto"), fx = Obj ("Fx");
+		Add<AutoDestroy> (auto).destroyAfterSeconds = 1f;
+		Add<ParticalDestory> (fx).destroytime = 0.5f;
+		GameObject[] shuriken = new[] { false, true }.Select (only => {
+			GameObject go = Obj ("Shuriken", null, null, typeof(ParticleSystem));
+			go.GetComponent<ParticleSystem> ().duration = 1.2f;
+			go.GetComponent<ParticleSystem> ().Play ();
+			Add<CFX_AutoDestructShuriken> (go).OnlyDeactivate = only;
+			return On (go);
+		}).ToArray ();
+		On (auto);
+		On (fx);
+		Host.Seconds (0.4f);
+		Assert.True (auto && fx && shuriken [0] && shuriken [1].activeSelf);
+		Host.Seconds (0.2f);
+		Assert.True (fx == null);
+		Host.Seconds (0.5f);
+		Assert.True (auto == null);
+		Assert.True (shuriken [0] && shuriken [1].activeSelf);
+		Host.Seconds (0.5f);
+		Assert.True (shuriken [0] == null);
+		Assert.True (shuriken [1] && !shuriken [1].activeSelf);
+	}
+
+	[Fact]
+	public void ThePlayerManagerShowsAndHidesThePlayPartsWithItself ()
+	{
+		GameObject m = Obj ("PlayerManager");
+		PlayerManager pmg = Add<PlayerManager> (m);
+		GameObject[] parts = { pmg.Play_UI = Obj ("UI"), pmg.Play_Player = Obj ("Player"), pmg.Play_SoundManager = Obj ("Sound") };
+		On (m);
+		Assert.All (parts, p => Assert.True (p.activeSelf));
+		m.SetActive (false);
+		Assert.All (parts, p => Assert.False (p.activeSelf));
+	}
+
+	[Fact]
+	public void EasyScalerPulsesTheScaleBackAndForth ()
+	{
+		GameObject g = Obj ("Pulse");
+		EasyScaler e = Add<EasyScaler> (g);
+		e.scale = new Vector3 (2, 2, 2);
+		e.time = 1f;
+		On (g);
+		Host.Seconds (1.02f);
+		Assert.Equal (2f, g.transform.localScale.x, 0.01f);
+		Host.Seconds (1f);
+		Assert.Equal (1f, g.transform.localScale.x, 0.01f);
+		Host.Seconds (1f);
+		Assert.Equal (2f, g.transform.localScale.x, 0.01f);
+	}
+
+	[Fact]
+	public void TextSizeAdaptorBlanksTheKeywordAndFitsTheImageOverIt ()
+	{
+		GameObject canvas = On (Obj ("Canvas", null, null, typeof(RectTransform), typeof(Canvas)));
+		GameObject go = Obj ("Hint", canvas.transform, null, typeof(RectTransform));
+		Text text = Add<Text> (go);
+		text.text = "Press [X] now";
+		text.fontSize = 20;
+		Image icon = Add<Image> (On (Obj ("Icon", canvas.transform, null, typeof(RectTransform))));
+		GameObject label = On (Obj ("Text", icon.transform, null, typeof(RectTransform)));
+		Add<Text> (label);
+		TextSizeAdaptor a = Add<TextSizeAdaptor> (go);
+		a.placeholder = icon;
+		a.key = "[X]";
+		On (go);
+		Host.Frames (3);
+		Assert.Equal ("Press     now", text.text);
+		Assert.Equal (new Vector2 (30, 20), icon.rectTransform.sizeDelta);
+		Assert.Equal (new Vector3 (75, -18, 0), icon.transform.localPosition);
+		Assert.Equal (30f, label.GetComponent<RectTransform> ().sizeDelta.y);
+		Assert.Equal (TextAnchor.MiddleCenter, label.GetComponent<Text> ().alignment);
+	}
+
+	[Fact]
+	public void TheTimerCountsDownFromNinetySecondsOnceResetAndStopsAtZero ()
+	{
+		GameObject g = Obj ("Timer");
+		TimerCount timer = Add<TimerCount> (g);
+		timer._text = Add<Text> (On (Obj ("Time", g.transform)));
+		On (g);
+		Host.Seconds (2f);
+		Assert.Equal ("", timer._text.text);
+		timer.ResetTimer ();
+		Host.Seconds (1f);
+		Assert.Equal ("01:29", timer._text.text);
+		Host.Seconds (90f);
+		Assert.Equal ("00:00", timer._text.text);
+		float left = timer.seconds;
+		Assert.InRange (left, 0f, 1f);
+		Host.Seconds (1f);
+		Assert.Equal (left, timer.seconds);
+	}
+
+	[Fact]
+	public void TheScrollCentersOnTheItemStepByStepThenStops ()
+	{
+		GameObject cam = Obj ("MiniGameCamera", null, null, typeof(Camera));
+		cam.transform.position = new Vector3 (0, 0, -10);
+		cam.GetComponent<Camera> ().orthographic = true;
+		cam.GetComponent<Camera> ().orthographicSize = 400f;
+		On (cam);
+		GameObject view = Obj ("View", null, null, typeof(RectTransform), typeof(ScrollRect));
+		RectTransform vr = (RectTransform)view.transform;
+		vr.sizeDelta = new Vector2 (100, 200);
+		RectTransform content = (RectTransform)On (Obj ("Content", view.transform, null, typeof(RectTransform))).transform;
+		content.sizeDelta = new Vector2 (100, 1000);
+		content.localPosition = new Vector3 (0, -400, 0);
+		view.GetComponent<ScrollRect> ().content = content;
+		RectTransform item = (RectTransform)On (Obj ("Item", content, null, typeof(RectTransform))).transform;
+		item.localPosition = new Vector3 (0, 300, 0);
+		ScrollRect3DCenter center = Add<ScrollRect3DCenter> (view);
+		On (view);
+		Func<float> screenY = () => cam.GetComponent<Camera> ().WorldToScreenPoint (item.position).y;
+		Assert.Equal (300f, screenY (), 1);
+		center.StartCoroutine (center.CenterOnItem (item));
+		Host.Frame ();
+		Assert.InRange (screenY (), 301f, 320f);
+		Host.Seconds (0.5f);
+		float y = screenY ();
+		Assert.InRange (400f - y, 0f, 50f);
+		Host.Seconds (0.5f);
+		Assert.Equal (y, screenY ());
+	}
+
+	[Fact]
+	public void ObjectManagerSwitchesPiecesBetweenEditorAndPlayState ()
+	{
+		GameObject mover = Obj ("Mover", null, null, typeof(BoxCollider));
+		mover.AddComponent<ObjectManager> ().ObjType = ObjectManager.ObjectType.HorizontalMover1X;
+		GameObject deck = Obj ("Deck", mover.transform, null, typeof(MeshCollider));
+		deck.GetComponent<Collider> ().enabled = false;
+		movingPlatform mp = Add<movingPlatform> (deck);
+		mp.enabled = false;
+		mp.LeftBoundry = -2f;
+		On (deck);
+		On (mover);
+		Switch sw = SwitchSet ("switch_MovingPlatform", null);
+		GameObject piece = sw.transform.parent.gameObject;
+		piece.AddComponent<ObjectManager> ().ObjType = ObjectManager.ObjectType.SwitchHorizontal;
+		Collider lever = sw.GetComponent<Collider> ();
+		lever.enabled = false;
+		On (Scenes.SoundManager ());
+		GameObject cp = CheckPointAt ("CheckPoint_01", new Vector3 (0, 0, 5));
+		cp.AddComponent<ObjectManager> ().ObjType = ObjectManager.ObjectType.CheckPoint;
+		Host.Frame ();
+
+		foreach (GameObject g in new[] { mover, piece }) g.GetComponent<ObjectManager> ().SetObj ();
+		Assert.False (mover.GetComponent<Collider> ().enabled);
+		Assert.True (deck.GetComponent<Collider> ().enabled && mp.enabled);
+		Assert.False (piece.GetComponent<Collider> ().enabled);
+		Assert.True (lever.enabled);
+		mp.swithOn ();
+		sw.animateSwitch ();
+		cp.GetComponent<CheckPoint> ().CheckPointEnter (cp);
+		Host.Seconds (0.5f);
+
+		foreach (GameObject g in new[] { mover, piece, cp }) g.GetComponent<ObjectManager> ().Reset ();
+		Assert.Equal (0f, deck.transform.position.x);
+		Host.Seconds (0.3f);
+		Assert.True (mover.GetComponent<Collider> ().enabled);
+		Assert.False (deck.GetComponent<Collider> ().enabled || mp.enabled || mp.isSwitchOn);
+		Assert.True (piece.GetComponent<Collider> ().enabled);
+		Assert.False (lever.enabled || sw.isSwitchOn);
+		Assert.False (cp.GetComponent<CheckPoint> ().once);
+		Assert.Equal (new Color (1, 0, 0, .66f), cp.transform.Find ("beacon").renderer.material.color);
+	}
+}
