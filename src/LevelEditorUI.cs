@@ -838,7 +838,7 @@ public class LevelEditorUI : MonoBehaviour {
 			EditorUICanvas.SetActive (false);
             GameObject.Find("UIManager").GetComponent<UIManager>().gameplay.SetActive(false);
             // The scene is left only after the save coroutine finishes.
-            yield return StartCoroutine (LevelDataSave ());
+            yield return StartCoroutine (GetComponent<LevelEditor> ().LevelDataSave ());
 			BackToMenu();
 		}
 		else

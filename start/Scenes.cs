@@ -81,6 +81,7 @@ public static class Scenes
 		menu.Credits = Add<Text> ("Credits", c);
 		menu.Coding = Add<Text> ("Coding", c);
 		menu.Optiontxt = Add<Text> ("Options", c);
+		menu.Optiontxt.text = "Options";
 		menu.Mastertxt = Add<Text> ("Master", c);
 		menu.Musictxt = Add<Text> ("Music", c);
 		menu.Sfxtxt = Add<Text> ("Sfx", c);
@@ -92,6 +93,11 @@ public static class Scenes
 		menu.MusicVolSlider = Add<Slider> ("MusicVolSlider", c);
 		menu.AmbientVolSlider = Add<Slider> ("AmbientVolSlider", c);
 		menu.SfxVolSlider = Add<Slider> ("SfxVolSlider", c);
+		// The scene's listeners of the other three sliders (the global one gets its own in code).
+		global::SoundManager sounds = sound.GetComponent<global::SoundManager> ();
+		menu.MusicVolSlider.onValueChanged.AddListener (sounds.MusicVolSet);
+		menu.AmbientVolSlider.onValueChanged.AddListener (sounds.AmbientVolSet);
+		menu.SfxVolSlider.onValueChanged.AddListener (sounds.EffectsVolSet);
 		ToggleGroup languages = Add<ToggleGroup> ("Languages", c);
 		menu.LanguageToggle = new[] { Add<Toggle> ("English", languages.transform), Add<Toggle> ("Deutsch", languages.transform) };
 		foreach (Toggle t in menu.LanguageToggle) t.group = languages;

@@ -226,14 +226,17 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
 		public bool loop, mute, playOnAwake = true;
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float startedAt, left;
+		/// <summary>A clip that does not loop ends after its length (audio runs in unscaled time).</summary>
+		public bool isPlaying { get { return playing && (loop || Time.unscaledTime - startedAt < left); } }
 		public bool isPaused { get; private set; }
 		/// <summary>The clips played with PlayOneShot, in order.</summary>
 		public readonly List<AudioClip> oneShots = new List<AudioClip> ();
-		public void Play () { isPlaying = clip != null; isPaused = false; }
-		public void Stop () { isPlaying = false; isPaused = false; }
-		public void Pause () { if (isPlaying) { isPlaying = false; isPaused = true; } }
-		public void UnPause () { if (isPaused) { isPlaying = true; isPaused = false; } }
+		public void Play () { playing = clip != null; isPaused = false; startedAt = Time.unscaledTime; left = clip != null ? clip.length : 0f; }
+		public void Stop () { playing = false; isPaused = false; }
+		public void Pause () { if (isPlaying) { left -= Time.unscaledTime - startedAt; playing = false; isPaused = true; } }
+		public void UnPause () { if (isPaused) { startedAt = Time.unscaledTime; playing = true; isPaused = false; } }
 		public void PlayOneShot (AudioClip c) { oneShots.Add (c); }
 		public void PlayOneShot (AudioClip c, float volumeScale) { oneShots.Add (c); }
 	}
@@ -253,18 +256,18 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		string state = "idle";
 		float stateStart;
+		bool triggered;
 
-		public void SetTrigger (string name) { parameters [name] = true; Play (name.ToLowerInvariant ()); }
-		public void ResetTrigger (string name) { parameters.Remove (name); }
+		/// <summary>The trigger is used up at once: its state starts, and the parameter reads false.</summary>
+		public void SetTrigger (string name) { parameters.Remove (name); Play (name.ToLowerInvariant ()); triggered = true; }
 		public void SetBool (string name, bool value) { parameters [name] = value; }
 		public bool GetBool (string name) { object v; return parameters.TryGetValue (name, out v) && v is bool && (bool)v; }
 		public void SetFloat (string name, float value) { parameters [name] = value; }
-		public float GetFloat (string name) { object v; return parameters.TryGetValue (name, out v) && v is float ? (float)v : 0f; }
-		public void SetInteger (string name, int value) { parameters [name] = value; }
-		public int GetInteger (string name) { object v; return parameters.TryGetValue (name, out v) && v is int ? (int)v : 0; }
-		public void Play (string stateName) { state = stateName; stateStart = Time.time; }
+		public void Play (string stateName) { state = stateName; stateStart = Time.time; triggered = false; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer)
 		{
+			// A state that a trigger started goes back to the default state when it has played through.
+			if (triggered && (Time.time - stateStart) * speed >= 1f) Play ("idle");
 			return new AnimatorStateInfo { state = state, normalizedTime = Math.Min (1f, (Time.time - stateStart) * speed) };
 		}
 	}

@@ -47,6 +47,7 @@ public class FirstScenesTests : World
 		MainMenu menu = Object.FindObjectOfType<MainMenu> ();
 		Assert.Equal (0, PlayerPrefs.GetInt ("LanguageId", -1));
 		Assert.Equal ("Single Player", menu.SinglePlayer.text);
+		Assert.Equal ("Options", menu.Optiontxt.text);
 		Assert.Equal ("logo_en", menu.logoImage.sprite.name);
 
 		menu.LanguageSelection (1);
@@ -80,6 +81,13 @@ public class FirstScenesTests : World
 		Assert.Equal (0.4f, PlayerPrefs.GetFloat ("GlobalVol"));
 		Assert.Equal (0.2f, music.volume, 4);
 		Assert.Equal (0.4f, Find<AudioSource> ("SFX1").volume, 4);
+
+		menu.MusicVolSlider.value = 1f;
+		menu.AmbientVolSlider.value = 0.5f;
+		menu.SfxVolSlider.value = 0.25f;
+		Assert.Equal (0.4f, music.volume, 4);
+		Assert.Equal (0.2f, Find<AudioSource> ("BackGroundSound").volume, 4);
+		Assert.Equal (0.1f, Find<AudioSource> ("SFX1").volume, 4);
 	}
 
 	[Fact]

@@ -451,29 +451,22 @@ public class HardwareSoundTests : World
 		sound.ResumeSound ();
 		Assert.Equal ("Jump", Playing ("SFX1"));
 		Assert.Equal ("Switch", Playing ("SFX2"));
+		Assert.Null (Playing ("SFX3"));
 	}
 
 	[Fact]
-	public void EffectsTakeTheFirstFreePlayerAndResumeOnlyWhatWasPlaying ()
+	public void EffectsTakeTheFirstFreePlayerAndASeventhIsHeardOnceAnEffectHasEnded ()
 	{
 		SoundManager sound = Sound ();
 		Press (sound.playJump, 6);
 		sound.playSwitch ();
 		Host.Frame ();
 		Assert.All (Enumerable.Range (1, 6), i => Assert.Equal ("Jump", Playing ("SFX" + i)));
-		Audio ("SFX2").Stop ();
-		Audio ("SFX3").Stop ();
+		Host.Seconds (1f);
 		sound.playSwitch ();
 		Host.Frame ();
-		Assert.Equal ("Switch", Playing ("SFX2"));
-
-		sound.PauseSounds ();
-		sound.ResumeSound ();
-		Assert.Equal ("Switch", Playing ("SFX2"));
-		Assert.Null (Playing ("SFX3"));
-		Audio ("SFX1").Stop ();
-		sound.ResumeSound ();
-		Assert.Null (Playing ("SFX1"));
+		Assert.Equal ("Switch", Playing ("SFX1"));
+		Assert.Null (Playing ("SFX2"));
 	}
 
 	// ---- expansion file ----

@@ -157,6 +157,7 @@ public class LevelEditorTests : World
 		manager.Terminal = Res ("Prefabs/Terminal/LevelSwitchTerminal");
 		manager.DeathZone = Res ("Editor/DeathZone");
 		managerObject.AddComponent<LevelEditor> ();
+		managerObject.AddComponent<Filtertxt> ();
 		LevelEditorUI ui = managerObject.AddComponent<LevelEditorUI> ();
 		ui.Grid = grid;
 		ui.EditorUI = Host.Create ("EditorUI", c, typeof(RectTransform)).AddComponent<ToggleGroup> ().gameObject;
@@ -484,22 +485,23 @@ public class LevelEditorTests : World
 	}
 
 	[Fact]
-	public void SaveWritesTheLevelFileAndUploadsItAndALocalLoadBuildsTheLevelFromIt ()
+	public void SaveWritesTheLocalLevelFileAndUploadsItAndALocalLoadBuildsTheLevelFromIt ()
 	{
 		LevelEditorUI ui = Editor ();
 		StartLevel (ui);
 		Drag (Cell (8, 0), Cell (8, 3));
-		LevelEditor.levelname = "Hill";
 		Application.dataPath = Path.Combine (temp, "Assets");
 		using (BackendServer.Server server = new BackendServer.Server (0)) {
 			GameObject backend = Host.Create ("Backend");
 			backend.AddComponent<ParseX.Backend> ().baseUrl = server.BaseUrl;
 			backend.SetActive (true);
-			LevelEditor editor = ui.GetComponent<LevelEditor> ();
-			editor.StartCoroutine (editor.LevelDataSave ());
+			ui.LevelSaveUIOpen ();
+			InputField name = Scenes.Add<InputField> ("LevelNameInput");
+			name.text = "Hill";
+			ui.GetLevelName (name);
+			Until (() => Application.loadedLevelName == "MainMenu");
 
-			string file = Path.Combine (temp, "testData", "1.txt");
-			string saved = File.ReadAllText (file);
+			string saved = File.ReadAllText (Path.Combine (temp, "testData", "1.txt"));
 			LevelEditor.LevelEditorObj level = JsonFx.Json.JsonReader.Deserialize<LevelEditor.LevelEditorObj> (saved);
 			Assert.Equal ("Hill", level.LevelName);
 			Assert.Equal ("Small", level.LevelSize);
@@ -508,18 +510,15 @@ public class LevelEditorTests : World
 			Assert.Contains (level.ObjectDetails, o => o.ObjectName == "Floor" && o.X == 8 && o.Y == 3);
 			Assert.Equal (3, level.ObjectDetails.Count (o => o.ObjectName == "CheckPoint"));
 			Assert.Contains (level.ObjectDetails, o => o.ObjectName == "Portal" && o.ObjectTag == "LevelExitPortal" && o.X == 27 && o.Y == 1);
-			Assert.Equal (saved, editor.LevelRead ());
 
 			Dictionary<string, Dictionary<string, string>> online = null;
-			for (int i = 0; i < 500 && online == null; i++) {
-				Host.Frame ();
-				if (i == 0 || (i % 50 == 0)) ParseX.Backend.GetLevels (new Dictionary<string, string> { { "name", "Hill" } }, l => { if (l.Count > 0) online = l; });
-				Thread.Sleep (10);
-			}
-			Assert.NotNull (online);
+			ParseX.Backend.GetLevels (new Dictionary<string, string> { { "name", "Hill" } }, l => online = l);
+			Until (() => online != null);
 			Dictionary<string, string> record = online.Values.Single ();
 			Assert.Equal ("Act1", record ["type"]);
 			Assert.Equal ("Small", record ["size"]);
+			Assert.Equal ("Jane Doe", record ["creator"]);
+			Assert.Equal (SystemInfo.deviceUniqueIdentifier, record ["device"]);
 			Assert.Equal (saved, record ["data"]);
 		}
 

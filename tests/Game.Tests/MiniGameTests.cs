@@ -53,7 +53,7 @@ public class MiniGameTests : World
 		CodeMonsterManager.CodeMonsterTypeList.Clear ();
 		CodeMonsterManager.CodeMonsterTypeList.AddRange (collected);
 		foreach (string clip in new[] { "Music_Minigame", "Effect_Minigame_CodemonsterPickup", "Effect_Correct_Mini", "Effect_Incorrect_Mini", "BackGroundAct1" })
-			Host.Resource ("Sound/" + clip, new AudioClip ());
+			Host.Resource ("Sound/" + clip, new AudioClip { length = 10f });
 		for (int i = 0; i < 17; i++) Host.Resource ("CodeMonsterIcon/" + (CM)i, new Sprite ());
 		Host.Create ("LanguageController").AddComponent<LanguageController> ().gameObject.SetActive (true);
 		Scenes.SoundManager ().SetActive (true);

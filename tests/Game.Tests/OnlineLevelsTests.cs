@@ -41,17 +41,6 @@ public class OnlineLevelsTests : World
 		return backend;
 	}
 
-	/// <summary>Runs frames until done holds (the HTTP calls run on worker threads).</summary>
-	static void Until (Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew ();
-		while (!done ()) {
-			Assert.True (watch.Elapsed.TotalSeconds < 20, "timed out waiting for the backend");
-			Host.Frame ();
-			Thread.Sleep (2);
-		}
-	}
-
 	static T Wait<T> (Task<T> task) { Until (() => task.IsCompleted); return task.Result; }
 
 	/// <summary>Fills the component's unset public GameObject, Text and Image fields with objects
@@ -224,29 +213,6 @@ public class OnlineLevelsTests : World
 		InputField field = Scenes.Add<InputField> ("LevelNameInput");
 		field.text = text;
 		return field;
-	}
-
-	[Fact]
-	public void UploadingANamedLevelSavesItOnTheServerAndLoadsTheMenu ()
-	{
-		LevelEditorUI ui = Editor ();
-		ui.LevelSaveUIOpen ();
-		ui.GetLevelName (Name ("Hill Run"));
-		Until (() => Application.loadedLevelName == "MainMenu");
-
-		Dictionary<string, string> level = Assert.Single (Levels ()).Value;
-		Assert.Equal ("Hill Run", level ["name"]);
-		Assert.Equal ("Act2", level ["type"]);
-		Assert.Equal ("Medium", level ["size"]);
-		Assert.Equal ("Jane Sample", level ["creator"]);
-		Assert.Equal (SystemInfo.deviceUniqueIdentifier, level ["device"]);
-		LevelEditor.LevelEditorObj data = JsonFx.Json.JsonReader.Deserialize<LevelEditor.LevelEditorObj> (level ["data"]);
-		Assert.Equal ("Hill Run", data.LevelName);
-		Assert.Equal (1, data.MiniGameDifficulty);
-		Assert.Collection (data.ObjectDetails,
-			o => Assert.Equal ("Floor 4 3", o.ObjectName + " " + o.X + " " + o.Y),
-			o => Assert.Equal ("Portal LevelExitPortal 10 4", o.ObjectName + " " + o.ObjectTag + " " + o.X + " " + o.Y));
-		Assert.NotNull (Object.FindObjectOfType<MainMenu> ());
 	}
 
 	[Theory]

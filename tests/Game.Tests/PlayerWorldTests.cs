@@ -141,6 +141,24 @@ public class PlayerWorldTests : World
 	}
 
 	[Fact]
+	public void TheHeroLandsWithDustAndJumpsAgain ()
+	{
+		Level ();
+		Input.SetKey (KeyCode.Space, true);
+		Host.Frame ();
+		Input.SetKey (KeyCode.Space, false);
+		pm.transform.position = new Vector3 (0, 3, 0);  // carried up, as the physics engine would
+		Host.Frame ();
+		Assert.Null (GameObject.Find ("JumpLanding(Clone)"));
+		pm.transform.position = Vector3.zero;
+		body.velocity = Vector3.zero;
+		Host.Frame ();
+		Assert.NotNull (GameObject.Find ("JumpLanding(Clone)"));
+		Press (KeyCode.Space);
+		Assert.Equal (12f, body.velocity.y, 3);
+	}
+
+	[Fact]
 	public void ChangingCharacterSwapsTheHeroForTheRobotAndBack ()
 	{
 		Level ();
@@ -185,6 +203,20 @@ public class PlayerWorldTests : World
 		Assert.Equal (nameAfter, o.name);
 		Assert.Equal (life, o.myLife.GlobalLife);
 		Assert.Equal (material, o.renderer.material.name);
+	}
+
+	[Fact]
+	public void ARobotHitsAgainOnceItsSwingHasPlayed ()
+	{
+		Level (LevelManager.Level.Level21);
+		obstacle o = Obstacle ("Wood", 1.2f);
+		Become (playerMovement.playerType.Newton);
+		Press (KeyCode.X);
+		Host.Seconds (1f);
+		Press (KeyCode.X);
+		Host.Seconds (1f);
+		Assert.Equal (3, o.myLife.GlobalLife);
+		Assert.Equal ("Wood1", o.renderer.material.name);
 	}
 
 	[Fact]

@@ -268,7 +268,9 @@ public class SinglePlayerTests : World
 		int act = scene [5] - '0', index = (act - 1) * 5 + scene [6] - '0';
 		PlayerPrefs.SetString ("SelectedPlayer", "Lily");
 		PlayerPrefs.SetInt ("LevelSet", index);
+		PlayerPrefs.SetFloat ("MusicVol", 0.5f);
 		UIManager ui = Load (scene, script, act);
+		Assert.Equal (0.5f, Find<AudioSource> ("ActBackGroundSound").volume);
 		Assert.Equal (MainMenu.SceneMode.SinglePlayer, MainMenu.sc);
 		Assert.Equal ((LevelEditorManager.LevelAct)(act - 1), LevelEditorManager.levelact);
 		Assert.Equal (index, (int)LevelManager.levels);

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +20,17 @@ public abstract class World : IDisposable
 	public virtual void Dispose ()
 	{
 		File.Delete (prefsFile);
+	}
+
+	/// <summary>Runs frames until done holds (the HTTP calls run on worker threads).</summary>
+	protected static void Until (Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew ();
+		while (!done ()) {
+			Assert.True (watch.Elapsed.TotalSeconds < 20, "timed out");
+			Host.Frame ();
+			Thread.Sleep (2);
+		}
 	}
 
 	protected static T Find<T> (string name) where T : Component
