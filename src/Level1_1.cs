@@ -49,7 +49,7 @@ public class Level1_1 : MonoBehaviour {
 		else if(playerMovement.currMainChracter == playerMovement.MainCharacter.Lily)
 			Handheld.PlayFullScreenMovie("00_Prolog_L.mp4",Color.black,FullScreenMovieControlMode.CancelOnInput);
 
-		// If the character is neither John nor Lily, no movie plays, but the controller screen
+		// If the character is neither Max nor Lily, no movie plays, but the controller screen
 		// still follows.
 		yield return new WaitForEndOfFrame();
 		StartCoroutine ("ShowIntroController");

@@ -69,7 +69,7 @@ public class ObjectManager : MonoBehaviour
 
 	private void FloorPorperty()
 	{
-		// Level1 draws from floorMats and every other level group from floorMats23. Random.Range
+		// Act1 draws from floorMats and every other act from floorMats23. Random.Range
 		// with ints excludes the upper bound, so a list of 4 gives an index from 0 to 3, and an
 		// empty list throws.
 		if (LevelEditorManager.levelact == LevelEditorManager.LevelAct.Act1) {

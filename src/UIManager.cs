@@ -47,7 +47,7 @@ public class UIManager : MonoBehaviour
 		ismovieplay = false;
 		gameplay.SetActive(false);
 		player = GameObject.FindGameObjectWithTag("Player");
-		// Character selection is shown for the level editor, multiplayer, a single-player run with
+		// Character selection is shown for the level editor, the level browser, a single-player run with
 		// no saved choice, and Level11 whether loaded directly or through the Loading scene;
 		// otherwise the saved choice is applied without showing the menu.
 		if( MainMenu.sc == MainMenu.SceneMode.LevelEditor || MainMenu.sc == MainMenu.SceneMode.LevelBrowser || (MainMenu.sc == MainMenu.SceneMode.SinglePlayer && !PlayerPrefs.HasKey("SelectedPlayer")) || (Application.loadedLevelName=="Level11") || (Application.loadedLevelName == "Loading" && SceneLoading.LoadLevelName=="Level11"))

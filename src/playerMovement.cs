@@ -758,7 +758,7 @@ public class playerMovement : MonoBehaviour
  
     /// <summary>
     /// In every mode, the win flow only proceeds once the mini game is done. Otherwise the editor
-    /// or story mode opens its mini-game status UI, and single player does nothing.
+    /// or level browser opens its mini-game status UI, and single player does nothing.
     /// </summary>
     private void GameWin(  GameObject g)
     {

@@ -301,10 +301,8 @@ namespace ParseX {
 		/// </summary>
 		public static void SaveLevel(string name, string act, string size, string levelJson, Action<string> done, Dictionary<string, string> meta) {
 			ParseObject level = new ParseObject("Level");
-			if (meta != null) {
-				foreach (string k in meta.Keys) {
-					level[k] = meta[k];
-				}
+			foreach (string k in meta.Keys) {
+				level[k] = meta[k];
 			}
 			level["name"] = name;
 			level["type"] = act;
@@ -342,10 +340,8 @@ namespace ParseX {
 		/// </summary>
 		public static void GetLevels(Dictionary<string, string> filter, Action<Dictionary<string, Dictionary<string, string>>> done) {
 			ParseQuery<ParseObject> query = ParseObject.GetQuery("Level");
-			if (filter != null) {
-				foreach (string k in filter.Keys) {
-					query.WhereEqualTo(k, filter[k]);
-				}
+			foreach (string k in filter.Keys) {
+				query.WhereEqualTo(k, filter[k]);
 			}
 			query.FindAsync().ContinueWith(t => {
 				Dictionary<string, Dictionary<string, string>> levels = new Dictionary<string, Dictionary<string, string>>();

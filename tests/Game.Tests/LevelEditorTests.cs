@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -86,18 +84,6 @@ public class LevelEditorTests : World
 		return go;
 	}
 
-	/// <summary>Gives every public UI field of a component that the scene leaves empty an object of its own.</summary>
-	static void Fill (Component m, Transform parent)
-	{
-		foreach (FieldInfo f in m.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
-			if (f.GetValue (m) != null || f.IsDefined (typeof(HideInInspector))) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue (m, UI (f.Name, parent));
-			else if (f.FieldType == typeof(GameObject[])) f.SetValue (m, new[] { UI (f.Name + 0, parent), UI (f.Name + 1, parent), UI (f.Name + 2, parent) });
-			else if (typeof(Component).IsAssignableFrom (f.FieldType) && f.FieldType.Namespace == "UnityEngine.UI")
-				f.SetValue (m, Host.Create (f.Name, parent, typeof(RectTransform)).AddComponent (f.FieldType));
-		}
-	}
-
 	static void On (params GameObject[] roots)
 	{
 		foreach (GameObject root in roots) {
@@ -117,10 +103,10 @@ public class LevelEditorTests : World
 		for (int i = 0; i < 3; i++) mini.MiniGametype [i] = UI ("Game" + i, games);
 		UI ("SideBar", canvas);
 		mini.CompileText = Host.Create ("CompileText", canvas, typeof(RectTransform)).AddComponent<Text> ().gameObject;
-		Fill (mini, canvas);
+		Wire (mini, canvas);
 		UIManager manager = Host.Create ("UIManager", canvas, typeof(RectTransform)).AddComponent<UIManager> ();
 		manager.enabled = false;
-		Fill (manager, canvas);
+		Wire (manager, canvas);
 		GameObject player = Host.Create ("Player");
 		player.tag = "Player";
 		player.AddComponent<Rigidbody> ();
@@ -128,7 +114,7 @@ public class LevelEditorTests : World
 		playerMovement movement = player.AddComponent<playerMovement> ();
 		movement.enabled = false;
 		Host.Create ("Bot", player.transform);
-		Fill (movement, player.transform);
+		Wire (movement, player.transform);
 		return new[] { levelManager, player };
 	}
 
@@ -179,7 +165,7 @@ public class LevelEditorTests : World
 			UI ("Icon", slot.transform);
 			typeof(LevelEditorUI).GetField (level + "InventoryMinigame").SetValue (ui, inventory);
 		}
-		Fill (ui, c);
+		Wire (ui, c);
 
 		GameObject camera = Host.Create ("Main Camera");
 		camera.tag = "MainCamera";
@@ -548,7 +534,7 @@ public class LevelEditorTests : World
 		load.local = true;
 		load.Player = play [1];
 		load.LoadingText = Host.Create ("LoadingText", canvas.transform, typeof(RectTransform)).AddComponent<Text> ().gameObject;
-		Fill (load, canvas.transform);
+		Wire (load, canvas.transform);
 		GameObject endPoint = Host.Create ("endPoint");
 		endPoint.transform.position = new Vector3 (0f, -2f, 5f);
 		On (Host.Create ("Platforms"), endPoint, canvas, play [0]);

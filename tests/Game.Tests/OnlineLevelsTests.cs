@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using ParseX;
@@ -43,20 +41,6 @@ public class OnlineLevelsTests : World
 
 	static T Wait<T> (Task<T> task) { Until (() => task.IsCompleted); return task.Result; }
 
-	/// <summary>Fills the component's unset public GameObject, Text and Image fields with objects
-	/// named as the field, under parent; the GameObjects (popups, panels) start inactive.</summary>
-	static void Wire (Component c, Transform parent)
-	{
-		foreach (FieldInfo f in c.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
-			if (f.GetValue (c) != null) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue (c, Host.Create (f.Name, parent, typeof(RectTransform)));
-			if (f.FieldType != typeof(Text) && f.FieldType != typeof(Image)) continue;
-			GameObject go = Host.Create (f.Name, parent, typeof(RectTransform));
-			f.SetValue (c, go.AddComponent (f.FieldType));
-			go.SetActive (true);
-		}
-	}
-
 	static void Language () { Host.Create ("LanguageController").AddComponent<LanguageController> ().gameObject.SetActive (true); }
 
 	static string SaveLevel (string name, string data, string device, string type = "Act1")
@@ -67,10 +51,10 @@ public class OnlineLevelsTests : World
 		return id;
 	}
 
-	static Dictionary<string, Dictionary<string, string>> Levels (Dictionary<string, string> filter = null)
+	static Dictionary<string, Dictionary<string, string>> Levels ()
 	{
 		Dictionary<string, Dictionary<string, string>> levels = null;
-		Backend.GetLevels (filter, l => levels = l);
+		Backend.GetLevels (new Dictionary<string, string> (), l => levels = l);
 		Until (() => levels != null);
 		return levels;
 	}
@@ -158,7 +142,7 @@ public class OnlineLevelsTests : World
 		ParseUser.current = new ParseUser ();
 		ParseUser.current ["_id"] = "Gone";
 		PlayerPrefs.SetString ("UserObjectId", "Gone");
-		Backend.GetLevels (null, l => { });
+		Backend.GetLevels (new Dictionary<string, string> (), l => { });
 		Until (() => rebuilt);
 		Assert.False (PlayerPrefs.HasKey ("UserObjectId"));
 		Assert.Null (ParseUser.CurrentUser);
@@ -197,7 +181,7 @@ public class OnlineLevelsTests : World
 		GameObject editor = Host.Create ("LevelEditor");
 		LevelEditorUI ui = editor.AddComponent<LevelEditorUI> ();
 		editor.AddComponent<Filtertxt> ();
-		Wire (ui, canvas.transform);
+		Wire (ui, canvas.transform, "InternetConnectionPopup");
 		ui.EditorUICanvas.SetActive (true);
 		canvas.SetActive (true);
 		editor.SetActive (true);
@@ -423,7 +407,7 @@ public class OnlineLevelsTests : World
 		for (int k = 0; k < 5; k++) ui.StarBtn [k] = stars.GetChild (k).gameObject.AddComponent<Button> ();
 		ui.ActiveStar = new Sprite { name = "star_y" };
 		ui.DeactiveStar = new Sprite { name = "star_n" };
-		Wire (ui, canvas.transform);
+		Wire (ui, canvas.transform, "RatingObj", "InternetConnectionObj");
 		canvas.SetActive (true);
 		go.SetActive (true);
 		Host.Frame ();

@@ -29,31 +29,6 @@ public class SinglePlayerTests : World
 
 	static readonly string[] hidden = { "ExitPopup", "GameOver", "GameWin", "InstructionBoard", "LevelEndScreenUI", "gameplay", "pausemenu", "unlock", "loading", "IntroObj", "Intro2Obj", "IntroController", "SmallPopup", "BigPopup", "TempExit" };
 
-	/// <summary>A UI object with an image and a text, and a text child (GetChild(0)).</summary>
-	static GameObject Panel (string name, Transform parent, bool active)
-	{
-		GameObject go = Host.Create (name, parent, typeof(RectTransform), typeof(Image), typeof(Text));
-		Host.Create ("Label", go.transform, typeof(RectTransform), typeof(Text)).SetActive (true);
-		go.SetActive (active);
-		return go;
-	}
-
-	/// <summary>Fills the serialized fields not set yet with blank UI objects, as the scene file would.</summary>
-	static void Wire (MonoBehaviour target, Transform parent)
-	{
-		foreach (FieldInfo f in target.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
-			Type t = f.FieldType;
-			if (f.GetValue (target) != null) continue;
-			if (t == typeof(GameObject)) f.SetValue (target, Panel (f.Name, parent, !hidden.Contains (f.Name)));
-			else if (t == typeof(GameObject[])) f.SetValue (target, f.Name.EndsWith ("_UI") ? new[] { Panel (f.Name + "0", parent, true), Panel (f.Name + "1", parent, true) } : new GameObject[0]);
-			else if (t == typeof(Sprite)) f.SetValue (target, new Sprite { name = f.Name });
-			else if (typeof(Component).IsAssignableFrom (t)) {
-				GameObject go = Panel (f.Name, parent, true);
-				f.SetValue (target, go.GetComponent (t) ?? go.AddComponent (t));
-			}
-		}
-	}
-
 	static GameObject Child (string name, Transform parent, params Type[] types)
 	{
 		GameObject go = Host.Create (name, parent, types);
@@ -74,7 +49,7 @@ public class SinglePlayerTests : World
 		LevelSelection s = Host.Create ("LevelSelection").AddComponent<LevelSelection> ();
 		s.LevelSelectionBtn = Enumerable.Range (1, 15).Select (i => Panel ("Level" + i, canvas, true).AddComponent<Button> ()).ToArray ();
 		foreach (Button b in s.LevelSelectionBtn) b.interactable = false;
-		Wire (s, canvas);
+		Wire (s, canvas, hidden);
 		s.Act2img.color = s.Act3img.color = new Color (0.5f, 0.5f, 0.5f, 1f);
 		canvas.gameObject.SetActive (true);
 		s.gameObject.SetActive (true);
@@ -117,11 +92,11 @@ public class SinglePlayerTests : World
 		ui.ChracterSelection = Panel ("ChracterSelection", canvas, false);
 		ToggleGroup group = ui.ChracterSelection.AddComponent<ToggleGroup> ();
 		foreach (string who in new[] { "Max", "Lily" }) Panel ("Select" + who, ui.ChracterSelection.transform, true).AddComponent<Toggle> ().group = group;
-		Wire (ui, canvas);
+		Wire (ui, canvas, hidden);
 		GameObject mini = Host.Create ("MiniGameUI");
 		if (script != null) {
 			Child ("SideBar", canvas);
-			Wire (mini.AddComponent<MiniGameUI1> (), canvas);
+			Wire (mini.AddComponent<MiniGameUI1> (), canvas, hidden);
 		}
 
 		GameObject level = Host.Create ("Level");
@@ -144,7 +119,7 @@ public class SinglePlayerTests : World
 				else if (n.Contains ("Obstacle")) f.SetValue (s, Child ("Obstacle", platforms, typeof(BoxCollider), typeof(obstacle)));
 				else if (n == "CodeMonsterObj") f.SetValue (s, monsters [0]);
 			}
-			Wire (s, canvas);
+			Wire (s, canvas, hidden);
 		}
 
 		GameObject player = Host.Create ("Player", null, typeof(Rigidbody), typeof(CapsuleCollider));

@@ -1,8 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
@@ -30,6 +33,32 @@ public abstract class World : IDisposable
 			Assert.True (watch.Elapsed.TotalSeconds < 20, "timed out");
 			Host.Frame ();
 			Thread.Sleep (2);
+		}
+	}
+
+	/// <summary>A UI object with an image and a text, and a text child (GetChild(0)).</summary>
+	protected static GameObject Panel (string name, Transform parent, bool active)
+	{
+		GameObject go = Host.Create (name, parent, typeof(RectTransform), typeof(Image), typeof(Text));
+		Host.Create ("Label", go.transform, typeof(RectTransform), typeof(Text)).SetActive (true);
+		go.SetActive (active);
+		return go;
+	}
+
+	/// <summary>Fills the serialized fields that the scene leaves empty with blank UI objects named as
+	/// the field, as the scene file would; the objects named in hidden start inactive.</summary>
+	protected static void Wire (Component target, Transform parent, params string[] hidden)
+	{
+		foreach (FieldInfo f in target.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
+			Type t = f.FieldType;
+			if (f.GetValue (target) != null || f.IsDefined (typeof(HideInInspector))) continue;
+			if (t == typeof(GameObject)) f.SetValue (target, Panel (f.Name, parent, !hidden.Contains (f.Name)));
+			else if (t == typeof(GameObject[])) f.SetValue (target, new[] { Panel (f.Name + "0", parent, true), Panel (f.Name + "1", parent, true) });
+			else if (t == typeof(Sprite)) f.SetValue (target, new Sprite { name = f.Name });
+			else if (typeof(Component).IsAssignableFrom (t)) {
+				GameObject go = Panel (f.Name, parent, true);
+				f.SetValue (target, go.GetComponent (t) ?? go.AddComponent (t));
+			}
 		}
 	}
 
