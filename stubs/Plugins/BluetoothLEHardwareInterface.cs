@@ -1,15 +1,14 @@
 // A plain stand-in for a device: the Bluetooth LE radio plug-in (BluetoothLEHardwareInterface),
 // written for this project from what its caller src/ArduinoAdapterBluetoothLE.cs uses. There is
 // no radio: the host (start/, tests) adds the peripherals that are in range (AddPeripheral), sends
-// what a subscribed characteristic notifies (Notify, NotifyText), switches a peripheral off
-// (RemovePeripheral) and reads what the game did with the radio (Initialized, Scanning,
-// ConnectedAddress, IsSubscribed). Reset() clears it all.
+// what a subscribed characteristic notifies (Notify, NotifyText) and reads what the game did with
+// the radio (Initialized, Scanning, ConnectedAddress, IsSubscribed). Reset() clears it all.
 //
 // Answers come synchronously, inside the call that asks for them (Initialize, each peripheral of a
 // scan, connect + services + characteristics, subscribed), as the caller is a MonoBehaviour on the
-// main thread. Only a link going down (DisconnectPeripheral, DeInitialize, RemovePeripheral) is
-// reported on the next engine frame (before Update), as the radio would: the caller's disconnect
-// action starts a new scan, which must not run inside the call that is shutting the radio down.
+// main thread. Only a link going down (DisconnectPeripheral, DeInitialize) is reported on the next
+// engine frame (before Update), as the radio would: the caller's disconnect action starts a new
+// scan, which must not run inside the call that is shutting the radio down.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,16 +42,9 @@ public class BluetoothLEHardwareInterface
 	static readonly List<Action> pending = new List<Action> ();
 	static string[] scanServices;
 	static Action<string, string> scanAction;
-	static Action<string, string, int, byte[]> scanAdvertisingAction;
 	static int scanNumber;
 
 	// ---- host side ----
-
-	/// <summary>False: Bluetooth is switched off, Initialize reports an error. Default true.</summary>
-	public static bool BluetoothOn = true;
-
-	/// <summary>The signal strength reported to a scan's advertising-info action.</summary>
-	public static int SignalStrength = -60;
 
 	/// <summary>True between a successful Initialize and DeInitialize.</summary>
 	public static bool Initialized { get; private set; }
@@ -104,18 +96,6 @@ public class BluetoothLEHardwareInterface
 			p.characteristics [serviceUUID].AddRange (characteristicUUIDs);
 	}
 
-	/// <summary>Switches a peripheral off: it leaves the range, and its link, if any, goes down.</summary>
-	public static void RemovePeripheral (string address)
-	{
-		Peripheral p = FindPeripheral (address);
-		if (p == null)
-			return;
-		peripherals.Remove (p);
-		Connection c = connections.Find (x => x.peripheral == p);
-		if (c != null)
-			LinkDown (c, null);
-	}
-
 	/// <summary>
 	/// The peripheral notifies bytes on a characteristic: they go to the game's action if it is
 	/// subscribed to that characteristic of that connected peripheral. Returns whether they did.
@@ -146,7 +126,7 @@ public class BluetoothLEHardwareInterface
 		return delivered;
 	}
 
-	/// <summary>No peripherals, no links, radio off, nothing pending; BluetoothOn again.</summary>
+	/// <summary>No peripherals, no links, radio off, nothing pending.</summary>
 	public static void Reset ()
 	{
 		peripherals.Clear ();
@@ -155,19 +135,12 @@ public class BluetoothLEHardwareInterface
 		Host.BeforeUpdate -= Deliver;
 		StopScan ();
 		Initialized = false;
-		BluetoothOn = true;
-		SignalStrength = -60;
 	}
 
 	// ---- what the game calls ----
 
 	public static void Initialize (bool asCentral, bool asPeripheral, Action action, Action<string> errorAction)
 	{
-		if (!BluetoothOn) {
-			if (errorAction != null)
-				errorAction ("Bluetooth LE is not enabled");
-			return;
-		}
 		Initialized = true;
 		if (action != null)
 			action ();
@@ -192,7 +165,6 @@ public class BluetoothLEHardwareInterface
 		Scanning = true;
 		scanServices = serviceUUIDs;
 		scanAction = action;
-		scanAdvertisingAction = actionAdvertisingInfo;
 		foreach (Peripheral p in peripherals.ToArray ()) {
 			if (!Report (p, number))
 				break;
@@ -204,7 +176,6 @@ public class BluetoothLEHardwareInterface
 		Scanning = false;
 		scanServices = null;
 		scanAction = null;
-		scanAdvertisingAction = null;
 	}
 
 	/// <summary>Connects to the peripheral of that address, then reports each service and each characteristic.</summary>
@@ -273,11 +244,8 @@ public class BluetoothLEHardwareInterface
 			&& !Array.Exists (scanServices, s => p.services.Exists (x => SameUUID (x, s))))
 			return true;
 		Action<string, string> action = scanAction;
-		Action<string, string, int, byte[]> advertising = scanAdvertisingAction;
 		if (action != null)
 			action (p.address, p.name);
-		if (advertising != null && Scanning && number == scanNumber)
-			advertising (p.address, p.name, SignalStrength, new byte[0]);
 		return Scanning && number == scanNumber;
 	}
 

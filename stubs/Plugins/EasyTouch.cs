@@ -23,13 +23,7 @@ public class EasyTouch : MonoBehaviour
 	/// <summary>The kinds of gesture a finger can make.</summary>
 	public enum GestureType
 	{
-		None,
-		Tap,
-		DoubleTap,
-		LongTap,
-		Drag,
-		Swipe,
-		Cancel
+		None
 	}
 
 	/// <summary>When false, no input is read and no event is raised.</summary>
@@ -332,10 +326,6 @@ public class Gesture
 	public Vector2 position;
 	/// <summary>How far the finger moved since the last frame, in pixels.</summary>
 	public Vector2 deltaPosition;
-
-	public Gesture()
-	{
-	}
 
 	public Gesture(int fingerIndex, Vector2 position, Vector2 deltaPosition)
 	{

@@ -3,9 +3,8 @@
 // Nothing is downloaded: the host (start/, tests) says whether the game runs on Android
 // (OnAndroid) and which folder is the expansion-file folder (ExpansionFilePath; null: external
 // storage is not available), reads how often the game asked for a fetch (FetchCount) and then puts
-// the file into that folder itself. An expansion file is a file in that folder named MainFileName
-// / PatchFileName, or, while those are null, any file "main.*.obb" / "patch.*.obb" (the store
-// names them "main.<version>.<package>.obb"). Reset() restores the defaults.
+// the file into that folder itself. An expansion file is any file "main.*.obb" / "patch.*.obb" in
+// that folder (the store names them "main.<version>.<package>.obb"). Reset() restores the defaults.
 using System;
 using System.IO;
 
@@ -19,12 +18,6 @@ public class GooglePlayDownloader
 	/// <summary>The expansion-file folder; null means external storage is not available. Default null.</summary>
 	public static string ExpansionFilePath;
 
-	/// <summary>The main expansion file's name; null: any "main.*.obb".</summary>
-	public static string MainFileName;
-
-	/// <summary>The patch expansion file's name; null: any "patch.*.obb".</summary>
-	public static string PatchFileName;
-
 	/// <summary>How many times the game asked for the expansion files to be fetched.</summary>
 	public static int FetchCount { get; private set; }
 
@@ -32,8 +25,6 @@ public class GooglePlayDownloader
 	{
 		OnAndroid = true;
 		ExpansionFilePath = null;
-		MainFileName = null;
-		PatchFileName = null;
 		FetchCount = 0;
 	}
 
@@ -52,13 +43,13 @@ public class GooglePlayDownloader
 	/// <summary>The path of the main expansion file in that folder, or null if it is not there.</summary>
 	public static string GetMainOBBPath (string expansionFilePath)
 	{
-		return Find (expansionFilePath, MainFileName, "main.");
+		return Find (expansionFilePath, "main.");
 	}
 
 	/// <summary>The path of the patch expansion file in that folder, or null if it is not there.</summary>
 	public static string GetPatchOBBPath (string expansionFilePath)
 	{
-		return Find (expansionFilePath, PatchFileName, "patch.");
+		return Find (expansionFilePath, "patch.");
 	}
 
 	public static void FetchOBB ()
@@ -68,14 +59,10 @@ public class GooglePlayDownloader
 
 	// ---- inside ----
 
-	static string Find (string folder, string fileName, string prefix)
+	static string Find (string folder, string prefix)
 	{
 		if (string.IsNullOrEmpty (folder) || !Directory.Exists (folder))
 			return null;
-		if (fileName != null) {
-			string path = Path.Combine (folder, fileName);
-			return File.Exists (path) ? path : null;
-		}
 		string[] files = Directory.GetFiles (folder, prefix + "*.obb");
 		Array.Sort (files, StringComparer.Ordinal);
 		foreach (string path in files) {

@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxPlayer }
 
 	public static class Host
 	{
@@ -83,38 +82,25 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; }
 		public static int loadedLevel { get { return Host.sceneNames.IndexOf (loadedLevelName); } }
 		public static string dataPath { get; set; }
-		public static string persistentDataPath { get; set; }
 		public static NetworkReachability internetReachability { get; set; }
-		public static RuntimePlatform platform { get; set; }
 		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isQuitting { get; private set; }
-		public static string openedURL { get; private set; }
 
 		internal static void Reset ()
 		{
 			pending.Clear ();
 			loadedLevelName = "";
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			platform = RuntimePlatform.Android;
-			isQuitting = false;
 			if (dataPath == null) dataPath = Directory.GetCurrentDirectory ();
-			if (persistentDataPath == null) persistentDataPath = Path.GetTempPath ();
 		}
 
 		public static void LoadLevel (string name) { pending.Add (new KeyValuePair<string, AsyncOperation> (name, null)); }
 		public static void LoadLevel (int index) { LoadLevel (Host.sceneNames [index]); }
-		public static AsyncOperation LoadLevelAsync (string name) { AsyncOperation op = new AsyncOperation (); pending.Add (new KeyValuePair<string, AsyncOperation> (name, op)); return op; }
 		public static AsyncOperation LoadLevelAdditiveAsync (string name)
 		{
 			AsyncOperation op = new AsyncOperation ();
 			pending.Add (new KeyValuePair<string, AsyncOperation> ("+" + name, op));
 			return op;
 		}
-		public static void LoadLevelAdditive (string name) { LoadLevelAdditiveAsync (name); }
-		public static void Quit () { isQuitting = true; }
-		public static void OpenURL (string url) { openedURL = url; }
 
 		internal static void FinishLoads ()
 		{
@@ -130,7 +116,6 @@ namespace UnityEngine
 					foreach (GameObject go in unloaded) if (go.activeSelf) go.SetActive (false);
 					foreach (GameObject go in unloaded) Engine.DestroyNow (go);
 					loadedLevelName = name;
-					Engine.levelLoadTime = Time.time;
 					Host.Build (name);
 				}
 				if (load.Value != null) load.Value.isDone = true;
@@ -140,13 +125,8 @@ namespace UnityEngine
 
 	namespace SceneManagement
 	{
-		public struct Scene { public string name { get; internal set; } public int buildIndex { get; internal set; } }
-		public static class SceneManager
-		{
-			public static void LoadScene (string name) { Application.LoadLevel (name); }
-			public static void LoadScene (int index) { Application.LoadLevel (index); }
-			public static Scene GetActiveScene () { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
-		}
+		// No members: the scripts only name the namespace (src/SceneLoading.cs), which needs a type to exist.
+		public static class SceneManager { }
 	}
 
 	public static class PlayerPrefs
@@ -176,7 +156,6 @@ namespace UnityEngine
 		public static string GetString (string key, string defaultValue = "") { return Get (key, "s") ?? defaultValue; }
 		public static bool HasKey (string key) { return values.ContainsKey (key); }
 		public static void DeleteKey (string key) { values.Remove (key); Save (); }
-		public static void DeleteAll () { values.Clear (); Save (); }
 		public static void Save ()
 		{
 			if (file == null) return;
@@ -201,65 +180,57 @@ namespace UnityEngine
 			return null;
 		}
 		public static T[] LoadAll<T> (string path) where T : Object { return Host.Under (path).OfType<T> ().ToArray (); }
-		public static Object[] LoadAll (string path) { return Host.Under (path).ToArray (); }
 		public static AsyncOperation UnloadUnusedAssets () { return new AsyncOperation { isDone = true }; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary }
 	public enum KeyCode { None, Space, X }
 
 	public struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
 	public static class Input
 	{
-		static HashSet<int> buttons = new HashSet<int> (), down = new HashSet<int> (), up = new HashSet<int> ();
+		static HashSet<int> buttons = new HashSet<int> (), down = new HashSet<int> ();
 		static HashSet<KeyCode> keys = new HashSet<KeyCode> (), keysDown = new HashSet<KeyCode> (), keysUp = new HashSet<KeyCode> ();
-		static Dictionary<string, float> axes = new Dictionary<string, float> ();
 		public static Vector3 mousePosition { get; set; }
 		public static bool multiTouchEnabled { get; set; }
 		public static Touch[] touches { get; set; } = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch (int index) { return touches [index]; }
 
 		internal static void Reset ()
 		{
-			buttons.Clear (); down.Clear (); up.Clear ();
+			buttons.Clear (); down.Clear ();
 			keys.Clear (); keysDown.Clear (); keysUp.Clear ();
-			axes.Clear ();
 			touches = new Touch[0];
 			mousePosition = Vector3.zero;
 		}
-		internal static void EndFrame () { down.Clear (); up.Clear (); keysDown.Clear (); keysUp.Clear (); }
+		internal static void EndFrame () { down.Clear (); keysDown.Clear (); keysUp.Clear (); }
 
 		/// <summary>The host presses (true) or releases (false) a mouse button for the next frame.</summary>
 		public static void SetMouseButton (int button, bool pressed)
 		{
 			if (pressed && buttons.Add (button)) down.Add (button);
-			if (!pressed && buttons.Remove (button)) up.Add (button);
+			if (!pressed) buttons.Remove (button);
 		}
 		public static void SetKey (KeyCode key, bool pressed)
 		{
 			if (pressed && keys.Add (key)) keysDown.Add (key);
 			if (!pressed && keys.Remove (key)) keysUp.Add (key);
 		}
-		public static void SetAxis (string name, float value) { axes [name] = value; }
 
 		public static bool GetMouseButton (int button) { return buttons.Contains (button); }
 		public static bool GetMouseButtonDown (int button) { return down.Contains (button); }
-		public static bool GetMouseButtonUp (int button) { return up.Contains (button); }
 		public static bool GetKey (KeyCode key) { return keys.Contains (key); }
 		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains (key); }
 		public static bool GetKeyUp (KeyCode key) { return keysUp.Contains (key); }
-		public static float GetAxis (string name) { float v; return axes.TryGetValue (name, out v) ? v : 0f; }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Screen
 	{
@@ -282,7 +253,6 @@ namespace UnityEngine
 		public static void LogWarning (object message) { Console.WriteLine ("Warning: " + message); }
 		public static void LogError (object message) { errors.Add ("" + message); Console.WriteLine ("Error: " + message); }
 		public static void LogException (Exception e) { errors.Add (e.ToString ()); }
-		public static void DrawRay (Vector3 start, Vector3 dir) { }
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
 	}
 
@@ -300,10 +270,9 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		public static void Label (string text) { GUI.shown.Add (text); }
-		public static bool Button (string text) { GUI.shown.Add ("[" + text + "]"); return false; }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput }
 
 	public static class Handheld
 	{

@@ -8,29 +8,22 @@ namespace UnityEngine
 {
 	public class Texture : Object { public int width, height; }
 	public class Texture2D : Texture { }
-	public class Sprite : Object { public Texture2D texture; }
-	public class Font : Object { }
-	public class Shader : Object { }
-	public class Mesh : Object { }
+	public class Sprite : Object { }
 	public class AudioClip : Object { public float length = 1f; }
-	public class RuntimeAnimatorController : Object { }
 
 	public class TextAsset : Object
 	{
 		readonly string content;
-		public TextAsset () : this ("") { }
 		public TextAsset (string text) { content = text; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes (content); } }
 	}
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Shader shader;
 		public Material () { }
-		public Material (Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
+		public Material (Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
 	}
 
 	public class Renderer : Component
@@ -43,21 +36,9 @@ namespace UnityEngine
 			get { if (sharedMaterial != null && !ReferenceEquals (own, sharedMaterial)) own = sharedMaterial = new Material (sharedMaterial); return sharedMaterial; }
 			set { sharedMaterial = own = value; }
 		}
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value [0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value [0] : null; } }
-		public Bounds bounds { get { return new Bounds (transform.position, transform.lossyScale); } }
-		public int sortingOrder;
 	}
 	public class MeshRenderer : Renderer { }
-	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
-	public class SpriteRenderer : Renderer
-	{
-		public Sprite sprite;
-		public Color color = Color.white;
-		public bool flipX, flipY;
-	}
-
-	public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; }
+	public class SpriteRenderer : Renderer { }
 
 	// --- physics --------------------------------------------------------------------------
 	public class Collider : Component
@@ -73,7 +54,6 @@ namespace UnityEngine
 				return new Bounds (transform.TransformPoint (LocalCenter), size);
 			}
 		}
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody> (); } }
 	}
 	public class BoxCollider : Collider
 	{
@@ -95,17 +75,15 @@ namespace UnityEngine
 		public override Vector3 LocalSize { get { return new Vector3 (radius * 2f, height, radius * 2f); } }
 		public override Vector3 LocalCenter { get { return center; } }
 	}
-	public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
+	public class MeshCollider : Collider { }
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotation = 112, FreezeAll = 126 }
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag;
-		public bool useGravity = true, isKinematic;
-		public RigidbodyConstraints constraints;
+		public Vector3 velocity;
+		public float mass = 1f;
+		public bool useGravity = true;
 		public void AddForce (Vector3 force) { AddForce (force, ForceMode.Force); }
 		public void AddForce (Vector3 force, ForceMode mode)
 		{
@@ -116,45 +94,28 @@ namespace UnityEngine
 			default: velocity += force; break;
 			}
 		}
-		public void AddForce (float x, float y, float z) { AddForce (new Vector3 (x, y, z)); }
-		public void MovePosition (Vector3 position) { transform.position = position; }
 	}
-
-	public struct ContactPoint { public Vector3 point, normal; }
 
 	public class Collision
 	{
 		public Collider collider;
-		public ContactPoint[] contacts = new ContactPoint[0];
-		public Vector3 relativeVelocity;
-		public Collision () { }
 		public Collision (Collider collider) { this.collider = collider; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3 (0f, -9.81f, 0f);
 
 		public static bool Raycast (Ray ray, out RaycastHit hit) { return Raycast (ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance) { return Raycast (ray.origin, ray.direction, out hit, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast (ray.origin, ray.direction, out hit, maxDistance, layerMask); }
-		public static bool Raycast (Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast (origin, direction, out h, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast (origin, direction, out h, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast (origin, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast (origin, direction, out hit, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
@@ -171,7 +132,7 @@ namespace UnityEngine
 					if (col == null || !col.enabled || !col.bounds.IntersectRay (ray, out d) || d < 0f || d > best) continue;
 					best = d;
 					found = true;
-					hit = new RaycastHit { collider = col, distance = d, point = ray.GetPoint (d), normal = -ray.direction };
+					hit = new RaycastHit { collider = col };
 				}
 			}
 			return found;
@@ -182,7 +143,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f;
 		public static Camera main {
 			get {
 				foreach (GameObject go in GameObject.FindGameObjectsWithTag ("MainCamera")) {
@@ -224,21 +185,17 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop;
 		bool playing;
 		float startedAt, left;
 		/// <summary>A clip that does not loop ends after its length (audio runs in unscaled time).</summary>
 		public bool isPlaying { get { return playing && (loop || Time.unscaledTime - startedAt < left); } }
 		public bool isPaused { get; private set; }
-		/// <summary>The clips played with PlayOneShot, in order.</summary>
-		public readonly List<AudioClip> oneShots = new List<AudioClip> ();
-		public void Play () { playing = clip != null; isPaused = false; startedAt = Time.unscaledTime; left = clip != null ? clip.length : 0f; }
+		/// <summary>After a pause, Play goes on with the rest of the clip.</summary>
+		public void Play () { if (!isPaused) left = clip != null ? clip.length : 0f; playing = clip != null; isPaused = false; startedAt = Time.unscaledTime; }
 		public void Stop () { playing = false; isPaused = false; }
 		public void Pause () { if (isPlaying) { left -= Time.unscaledTime - startedAt; playing = false; isPaused = true; } }
-		public void UnPause () { if (isPaused) { startedAt = Time.unscaledTime; playing = true; isPaused = false; } }
-		public void PlayOneShot (AudioClip c) { oneShots.Add (c); }
-		public void PlayOneShot (AudioClip c, float volumeScale) { oneShots.Add (c); }
 	}
 
 	// --- animation ------------------------------------------------------------------------
@@ -252,7 +209,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController;
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		string state = "idle";
 		float stateStart;
@@ -281,10 +237,6 @@ namespace UnityEngine
 		float startedAt;
 		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
 		public void Play () { playing = true; startedAt = Time.time; }
-		public void Play (bool withChildren) { Play (); }
-		public void Stop () { playing = false; }
-		public void Stop (bool withChildren) { Stop (); }
-		public bool IsAlive () { return isPlaying; }
 		public bool IsAlive (bool withChildren) { return isPlaying; }
 	}
 }

@@ -17,16 +17,11 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
-		GameObject m_CurrentSelected;
-
 		// The EventSystem enabled last (a scene has one); the host may also set it.
 		public static EventSystem current { get; set; }
 
-		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-
 		public void SetSelectedGameObject (GameObject selected, BaseEventData pointer)
 		{
-			m_CurrentSelected = selected;
 		}
 
 		protected override void OnEnable ()

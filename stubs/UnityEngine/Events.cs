@@ -17,11 +17,6 @@ namespace UnityEngine.Events
 			if (call != null) m_Calls.Add (call);
 		}
 
-		public void RemoveListener (UnityAction call)
-		{
-			m_Calls.Remove (call);
-		}
-
 		public void RemoveAllListeners ()
 		{
 			m_Calls.Clear ();
@@ -41,16 +36,6 @@ namespace UnityEngine.Events
 		public void AddListener (UnityAction<T0> call)
 		{
 			if (call != null) m_Calls.Add (call);
-		}
-
-		public void RemoveListener (UnityAction<T0> call)
-		{
-			m_Calls.Remove (call);
-		}
-
-		public void RemoveAllListeners ()
-		{
-			m_Calls.Clear ();
 		}
 
 		public void Invoke (T0 arg0)

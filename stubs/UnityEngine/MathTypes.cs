@@ -24,33 +24,15 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float mag = magnitude;
-                return mag > 1E-05f ? this / mag : zero;
-            }
-        }
-
         public static float Distance(Vector2 a, Vector2 b)
         {
             return (a - b).magnitude;
         }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
-        // Unity compares vectors approximately: equal when the squared distance is below 1e-10.
-        public static bool operator ==(Vector2 lhs, Vector2 rhs) { return (lhs - rhs).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
-
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
         public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
         public override bool Equals(object other) { return other is Vector2 && Equals((Vector2)other); }
@@ -94,11 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
         // t is clamped to [0, 1].
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -110,7 +87,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         // Unity compares vectors approximately: equal when the squared distance is below 1e-10.
@@ -181,11 +157,6 @@ namespace UnityEngine
             return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
         }
 
-        public static float Dot(Quaternion a, Quaternion b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
         // Euler angles in degrees (Unity's ZXY order), each in [0, 360).
         public Vector3 eulerAngles
         {
@@ -230,45 +201,6 @@ namespace UnityEngine
             return f;
         }
 
-        // Normalised linear interpolation; t is clamped to [0, 1].
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float sign = Dot(a, b) < 0f ? -1f : 1f;
-            Quaternion r = new Quaternion(
-                a.x + (sign * b.x - a.x) * t,
-                a.y + (sign * b.y - a.y) * t,
-                a.z + (sign * b.z - a.z) * t,
-                a.w + (sign * b.w - a.w) * t);
-            return Normalize(r);
-        }
-
-        // Spherical interpolation along the shorter arc; t is clamped to [0, 1].
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            double dot = (double)a.x * b.x + (double)a.y * b.y + (double)a.z * b.z + (double)a.w * b.w;
-            double sign = 1.0;
-            if (dot < 0) { dot = -dot; sign = -1.0; }
-            if (dot > 0.9995) return Lerp(a, b, t);
-            double theta = Math.Acos(dot);
-            double sinTheta = Math.Sin(theta);
-            double wa = Math.Sin((1.0 - t) * theta) / sinTheta;
-            double wb = sign * Math.Sin(t * theta) / sinTheta;
-            return Normalize(new Quaternion(
-                (float)(wa * a.x + wb * b.x),
-                (float)(wa * a.y + wb * b.y),
-                (float)(wa * a.z + wb * b.z),
-                (float)(wa * a.w + wb * b.w)));
-        }
-
-        private static Quaternion Normalize(Quaternion q)
-        {
-            double n = Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z + (double)q.w * q.w);
-            if (n < 1E-12) return identity;
-            return new Quaternion((float)(q.x / n), (float)(q.y / n), (float)(q.z / n), (float)(q.w / n));
-        }
-
         // Composition: rotating by (lhs * rhs) applies rhs first, then lhs.
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
@@ -291,10 +223,6 @@ namespace UnityEngine
                 (float)((xy + wz) * point.x + (1.0 - (xx + zz)) * point.y + (yz - wx) * point.z),
                 (float)((xz - wy) * point.x + (yz + wx) * point.y + (1.0 - (xx + yy)) * point.z));
         }
-
-        // As in Unity: equal when the rotations are (almost) the same quaternion.
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 0.999999f; }
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
         public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
         public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
@@ -326,8 +254,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         // t is clamped to [0, 1].
         public static Color Lerp(Color a, Color b, float t)
@@ -335,14 +261,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        // Unity compares colours like 4D vectors: approximately.
-        public static bool operator ==(Color lhs, Color rhs)
-        {
-            float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
-        }
-        public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
 
         public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
         public override bool Equals(object other) { return other is Color && Equals((Color)other); }
@@ -382,18 +300,9 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
-        public static readonly float Epsilon = float.Epsilon;
-
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
 
-        public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -422,36 +331,9 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta) return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-
-        // Like Unity: t - floor(t / length) * length, clamped to [0, length].
-        public static float Repeat(float t, float length)
-        {
-            return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
-        // 1 for zero and positive values, -1 for negative ones.
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
-
         // Half-way values go to the even integer (Math.Round), as in Unity.
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     }
 
     public struct Rect
@@ -473,12 +355,6 @@ namespace UnityEngine
         public float xMax { get { return Math.Max(x, x + width); } }
         public float yMin { get { return Math.Min(y, y + height); } }
         public float yMax { get { return Math.Max(y, y + height); } }
-
-        // Includes the min edges, excludes the max edges.
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
 
         public override string ToString()
         {
@@ -510,11 +386,6 @@ namespace UnityEngine
             set { m_Direction = value.normalized; }
         }
 
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
-        }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
@@ -532,19 +403,6 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        // Full size of the box; always twice the extents.
-        public Vector3 size
-        {
-            get { return m_Extents * 2f; }
-            set { m_Extents = value * 0.5f; }
-        }
-
         public Vector3 extents
         {
             get { return m_Extents; }
@@ -553,15 +411,6 @@ namespace UnityEngine
 
         public Vector3 min { get { return m_Center - m_Extents; } }
         public Vector3 max { get { return m_Center + m_Extents; } }
-
-        // Points on the surface count as inside.
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
 
         // Slab test. On a hit, distance is how far along the ray it enters the box; it is
         // negative when the ray starts inside (the entry point lies behind the origin).
@@ -604,15 +453,6 @@ namespace UnityEngine
         private static readonly System.Random s_Rng = new System.Random(12345);
         private static readonly object s_Lock = new object();
 
-        // A float in [0, 1], both ends included.
-        public static float value
-        {
-            get
-            {
-                lock (s_Lock) return s_Rng.Next(0, 16777217) / 16777216f;
-            }
-        }
-
         // min included, max excluded; returns min when they are equal. When max < min the
         // result lies in (max, min], as in Unity.
         public static int Range(int min, int max)
@@ -623,12 +463,6 @@ namespace UnityEngine
                 if (min < max) return s_Rng.Next(min, max);
                 return s_Rng.Next(max + 1, min + 1);
             }
-        }
-
-        // Both ends included.
-        public static float Range(float min, float max)
-        {
-            return min + (max - min) * value;
         }
     }
 }

@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None, HideAndDontSave }
 
 	public class Object
 	{
@@ -18,8 +17,6 @@ namespace UnityEngine
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID () { return instanceId; }
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
 		internal static bool Alive (Object o) { return !ReferenceEquals (o, null) && !o.destroyed; }
@@ -36,7 +33,6 @@ namespace UnityEngine
 
 		public static void Destroy (Object obj) { Destroy (obj, 0f); }
 		public static void Destroy (Object obj, float t) { if (Alive (obj)) Engine.QueueDestroy (obj, t); }
-		public static void DestroyImmediate (Object obj) { if (Alive (obj)) Engine.DestroyNow (obj); }
 		public static void DontDestroyOnLoad (Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -90,7 +86,6 @@ namespace UnityEngine
 		public string tag { get { return tagName; } set { tagName = value; } }
 		public bool CompareTag (string t) { return tagName == t; }
 		public bool activeSelf { get { return selfActive; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive (value); } }
 		public bool activeInHierarchy {
 			get {
 				if (!selfActive || destroyed) return false;
@@ -108,12 +103,6 @@ namespace UnityEngine
 			else if (was && !now) Engine.Deactivate (this);
 		}
 		internal void SetActiveFlag (bool value) { selfActive = value; }
-		public void SetActiveRecursively (bool value)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform> (true)) if (t != transform) t.gameObject.selfActive = value;
-			selfActive = !value;
-			SetActive (value);
-		}
 
 		public Component AddComponent (Type type)
 		{
@@ -134,11 +123,8 @@ namespace UnityEngine
 
 		public Component GetComponent (Type type) { foreach (Component c in components) if (type.IsInstanceOfType (c)) return c; return null; }
 		public T GetComponent<T> () { return (T)(object)GetComponent (typeof(T)); }
-		public Component GetComponent (string type) { foreach (Component c in components) if (c.GetType ().Name == type) return c; return null; }
 		public T[] GetComponents<T> () { return Collect<T> (this, false, false, true); }
-		public Component[] GetComponents (Type type) { return Array.FindAll (Collect<Component> (this, false, false, true), c => type.IsInstanceOfType (c)); }
 		public T GetComponentInChildren<T> () { T[] all = Collect<T> (this, true, false, false); return all.Length > 0 ? all [0] : default(T); }
-		public T GetComponentInChildren<T> (bool includeInactive) { T[] all = Collect<T> (this, true, includeInactive, includeInactive); return all.Length > 0 ? all [0] : default(T); }
 		public T[] GetComponentsInChildren<T> () { return Collect<T> (this, true, false, false); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) { return Collect<T> (this, true, includeInactive, includeInactive); }
 		public T GetComponentInParent<T> ()
@@ -171,10 +157,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour && Alive (c)) received |= Engine.Call (c, methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour> ()) Engine.Call (m, methodName, value, true);
 		}
 
 		public static GameObject Find (string name)
@@ -216,25 +198,19 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public bool CompareTag (string t) { return owner.CompareTag (t); }
 
-		public Component GetComponent (Type type) { return owner.GetComponent (type); }
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
-		public Component GetComponent (string type) { return owner.GetComponent (type); }
 		public T[] GetComponents<T> () { return owner.GetComponents<T> (); }
 		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
-		public T GetComponentInChildren<T> (bool includeInactive) { return owner.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T> (); }
 		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
-		public void SendMessage (string methodName, object value, SendMessageOptions options) { owner.SendMessage (methodName, value, options); }
-		public void BroadcastMessage (string methodName, object value = null) { owner.BroadcastMessage (methodName, value); }
 
 		public Renderer renderer { get { return owner.renderer; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Collider collider { get { return owner.collider; } }
 		public AudioSource audio { get { return owner.audio; } }
-		public Camera camera { get { return owner.camera; } }
 	}
 
 	public class Behaviour : Component
@@ -258,7 +234,6 @@ namespace UnityEngine
 		[NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine> ();
 		[NonSerialized] internal List<Engine.Invocation> invokes = new List<Engine.Invocation> ();
 
-		public bool useGUILayout { get; set; }
 		public static void print (object message) { Debug.Log (message); }
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine, null); }
@@ -272,14 +247,10 @@ namespace UnityEngine
 		}
 		public void StopCoroutine (string methodName) { foreach (Coroutine c in coroutines.ToArray ()) if (c.methodName == methodName) c.Stop (); }
 		public void StopCoroutine (IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray ()) if (c.routine == routine) c.Stop (); }
-		public void StopCoroutine (Coroutine routine) { if (routine != null) routine.Stop (); }
 		public void StopAllCoroutines () { foreach (Coroutine c in coroutines.ToArray ()) c.Stop (); }
 
 		public void Invoke (string methodName, float time) { invokes.Add (new Engine.Invocation (methodName, Time.time + time, -1f)); }
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { invokes.Add (new Engine.Invocation (methodName, Time.time + time, repeatRate)); }
-		public void CancelInvoke () { invokes.Clear (); }
 		public void CancelInvoke (string methodName) { invokes.RemoveAll (i => i.method == methodName); }
-		public bool IsInvoking (string methodName) { return invokes.Exists (i => i.method == methodName); }
-		public bool IsInvoking () { return invokes.Count > 0; }
 	}
 }

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform parentTransform;
@@ -55,12 +53,7 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children [index]; }
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
-		public void DetachChildren () { foreach (Transform c in children.ToArray ()) c.SetParent (null); }
-		public int GetSiblingIndex () { return parentTransform == null ? 0 : parentTransform.children.IndexOf (this); }
 		public void SetSiblingIndex (int index) { if (parentTransform == null) return; List<Transform> l = parentTransform.children; l.Remove (this); l.Insert (Math.Min (index, l.Count), this); }
-		public void SetAsLastSibling () { SetSiblingIndex (int.MaxValue); }
-		public void SetAsFirstSibling () { SetSiblingIndex (0); }
-		public bool IsChildOf (Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 
 		public Transform Find (string path)
 		{
@@ -89,7 +82,6 @@ namespace UnityEngine
 			get { Vector3 p = parentTransform == null ? Vector3.one : parentTransform.lossyScale; return new Vector3 (p.x * localScale.x, p.y * localScale.y, p.z * localScale.z); }
 		}
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint (Vector3 p)
@@ -102,24 +94,11 @@ namespace UnityEngine
 			Vector3 d = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (Div (d.x, localScale.x), Div (d.y, localScale.y), Div (d.z, localScale.z));
 		}
-		public void Translate (Vector3 translation) { Translate (translation, Space.Self); }
-		public void Translate (Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : rotation * translation; }
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z)); }
-		public void Rotate (Vector3 euler) { Rotate (euler, Space.Self); }
-		public void Rotate (Vector3 euler, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler (euler);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
 		public void Rotate (Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis (angle, axis); }
 	}
 
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2 (0.5f, 0.5f);
 		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2 (100f, 100f);
 

@@ -218,22 +218,17 @@ namespace UnityEngine.UI
 	{
 		public class SliderEvent : UnityEvent<float> { }
 
-		float m_MinValue;
-		float m_MaxValue = 1f;
 		float m_Value;
 		[NonSerialized] SliderEvent m_OnValueChanged = new SliderEvent ();
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set (m_Value); } }
-		public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set (m_Value); } }
-
-		// Clamped to minValue..maxValue; a change fires onValueChanged.
+		// Clamped to 0..1; a change fires onValueChanged.
 		public float value { get { return m_Value; } set { Set (value); } }
 
 		void Set (float input)
 		{
-			float newValue = Math.Max (Math.Min (m_MinValue, m_MaxValue), Math.Min (Math.Max (m_MinValue, m_MaxValue), input));
+			float newValue = Math.Max (0f, Math.Min (1f, input));
 			if (m_Value == newValue) return;
 			m_Value = newValue;
 			m_OnValueChanged.Invoke (newValue);
@@ -306,9 +301,8 @@ namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft, UpperCenter, UpperRight,
-		MiddleLeft, MiddleCenter, MiddleRight,
-		LowerLeft, LowerCenter, LowerRight
+		UpperLeft,
+		MiddleCenter
 	}
 
 	public class Canvas : MonoBehaviour

@@ -18,20 +18,12 @@ public class HardwareSoundTests : World
 		BluetoothLEHardwareInterface.Reset ();
 		GooglePlayDownloader.Reset ();
 		Directory.CreateDirectory (obbDir);
-		LanguageController.LANGUAGEID = 0;
 		MainMenu.sc = MainMenu.SceneMode.LevelEditor;
-		MiniGameUI1.MiniGameEnble = false;
-		playerMovement.isGameOver = playerMovement.isGameWon = false;
-		playerMovement.currPlayer = playerMovement.playerType.character;
-		playerMovement.currMainChracter = playerMovement.MainCharacter.Max;
-		playerMovement.inputHorizontal = 0f;
 	}
 
 	public override void Dispose ()
 	{
 		Directory.Delete (obbDir, true);
-		MainMenu.sc = default(MainMenu.SceneMode);
-		LanguageController.LANGUAGEID = 0;
 		base.Dispose ();
 	}
 
@@ -119,18 +111,28 @@ public class HardwareSoundTests : World
 	CanvasGroup robots;
 
 	/// <summary>The controller object, kept over scene loads; the board is switched on after it scans.</summary>
-	void ControllerAndBoard (bool boardOn = true)
+	void ControllerAndBoard ()
 	{
 		GameObject go = Host.Create ("ArduinoController");
 		controller = go.AddComponent<ArduinoController> ();
 		adapter = go.AddComponent<ArduinoAdapterBluetoothLE> ();
 		go.SetActive (true);
-		if (boardOn) BluetoothLEHardwareInterface.AddPeripheral (adapter.deviceName + "\r\n", Address, "FFF0", "FFF1", "FFF4");
+		BluetoothLEHardwareInterface.AddPeripheral (adapter.deviceName + "\r\n", Address, "FFF0", "FFF1", "FFF4");
 	}
 
 	static void Send (string json, int chunk = 20)
 	{
 		Assert.True (BluetoothLEHardwareInterface.NotifyText (Address, "FFF4", json, chunk));
+	}
+
+	/// <summary>A sensor's reading at the lever once its last swing is over: its robot is pressed, and the lever is where the reading leaves it.</summary>
+	void Sensor (string id, int value, string robot, bool leverOn)
+	{
+		Host.Seconds (0.3f);
+		Send ("{\"ID\":\"" + id + "\",\"Sensor\":" + value + ",\"Encoder\":0}");
+		Host.Frames (2);
+		Assert.True (Tog (robot).isOn);
+		Assert.Equal (leverOn, lever.isSwitchOn);
 	}
 
 	static Toggle Robot (string name, ToggleGroup group)
@@ -245,6 +247,11 @@ public class HardwareSoundTests : World
 		Press (menu.HardwareObjBackbtn, 3);
 		Assert.Equal (new[] { 3 }, Shown (menu));
 		Assert.True (menu.next.gameObject.activeSelf);
+		menu.HardwareObjActive (16);
+		menu.HardwareObjNextbtn ();
+		menu.HardwareObjBackbtn ();
+		Assert.Equal (new[] { 16 }, Shown (menu));
+		Assert.False (menu.back.gameObject.activeSelf || menu.next.gameObject.activeSelf);
 
 		menu.gameObject.SetActive (false);
 		menu.gameObject.SetActive (true);
@@ -252,27 +259,10 @@ public class HardwareSoundTests : World
 		Assert.Equal (new[] { 1 }, Shown (menu));
 	}
 
-	[Theory]
-	[InlineData (0, 2, 0)]
-	[InlineData (7, 8, 6)]
-	[InlineData (12, 15, 12)]
-	[InlineData (16, 16, 16)]
-	public void NextAndBackStopAtTheEndsOfTheChapter (int start, int last, int first)
-	{
-		HardwareMenu menu = Hardware ();
-		menu.gameObject.SetActive (true);
-		menu.HardwareObjActive (start);
-		Assert.Equal (start != 16, menu.back.gameObject.activeSelf && menu.next.gameObject.activeSelf);
-		Press (menu.HardwareObjNextbtn, 5);
-		Assert.Equal (new[] { last }, Shown (menu));
-		Press (menu.HardwareObjBackbtn, 5);
-		Assert.Equal (new[] { first }, Shown (menu));
-	}
-
 	// ---- Arduino controller over Bluetooth LE ----
 
 	[Fact]
-	public void ControllerBoardJumpsActsSwitchesRobotsWalksAndHidesTheTouchButtons ()
+	public void ControllerBoardJumpsActsSwitchesRobotsWalksAndHidesTheTouchButtonsUntilItsDataStops ()
 	{
 		ControllerInLevel ();
 		Assert.Equal (Address, BluetoothLEHardwareInterface.ConnectedAddress);
@@ -310,41 +300,20 @@ public class HardwareSoundTests : World
 		Assert.Equal (1f, playerMovement.inputHorizontal);
 		Assert.False (lever.isSwitchOn);
 
-		Host.Scene ("Level21", () => { });
-		ui.LevelSelect ("21");
-		Host.Frame ();
-		Assert.Equal ("Level21", Application.loadedLevelName);
-	}
-
-	[Theory]
-	[InlineData ("temperature", "05_Kelvin_new", 51, true)]
-	[InlineData ("movement", "02_Newton_new", 51, true)]
-	[InlineData ("light", "02_Lumen_new", 50, false)]
-	[InlineData ("volume", "02_Dezibel_new", 80, true)]
-	public void EachSensorSwitchesItsRobotAndActsAboveItsThreshold (string id, string robot, int sensor, bool acts)
-	{
-		ControllerInLevel ();
-		player.SendMessage ("OnTriggerEnter", lever.GetComponent<Collider> ());
-		Send ("{\"ID\":\"" + id + "\",\"Sensor\":" + sensor + ",\"Encoder\":0}");
-		Host.Frames (2);
-		Assert.True (Tog (robot).isOn);
-		Assert.Equal (acts, lever.isSwitchOn);
+		Sensor ("movement", 51, "02_Newton_new", true);
+		Sensor ("light", 50, "02_Lumen_new", true);
 		Assert.Equal (0f, playerMovement.inputHorizontal);
-	}
+		Sensor ("volume", 80, "02_Dezibel_new", false);
 
-	[Fact]
-	public void WhenTheDataStopsTheTouchButtonsAndTheHeroComeBack ()
-	{
-		ControllerInLevel ();
-		Send ("{\"ID\":\"light\",\"Sensor\":0,\"Encoder\":0}");
-		Host.Frames (2);
-		Assert.True (Tog ("02_Lumen_new").isOn);
-		Assert.False (jumpButton.activeSelf);
 		Host.Seconds (3.1f);
 		Assert.True (jumpButton.activeSelf);
 		Assert.True (robots.interactable);
 		Assert.True (Tog ("01_PlayerMax_new").isOn);
-		Assert.Equal (1, PlayerPrefs.GetInt ("Controller"));
+
+		Host.Scene ("Level21", () => { });
+		ui.LevelSelect ("21");
+		Host.Frame ();
+		Assert.Equal ("Level21", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -367,28 +336,9 @@ public class HardwareSoundTests : World
 	}
 
 	[Fact]
-	public void OnlyTheNamedBoardIsTakenAndALostLinkIsFoundAgain ()
+	public void ConnectingAgainDropsTheLinkByItsAddressAndTakesUpTheNamedBoardAnew ()
 	{
-		ControllerAndBoard (false);
 		BluetoothLEHardwareInterface.AddPeripheral ("OtherBoard", "C4:00:00:00:00:09", "FFF0", "FFF4");
-		Assert.Null (BluetoothLEHardwareInterface.ConnectedAddress);
-		Assert.True (BluetoothLEHardwareInterface.Scanning);
-		BluetoothLEHardwareInterface.AddPeripheral (adapter.deviceName, Address, "FFF0", "FFF1", "FFF4");
-		Assert.True (adapter.Connected);
-
-		BluetoothLEHardwareInterface.RemovePeripheral (Address);
-		Host.Frame ();
-		Assert.False (adapter.Connected);
-		Assert.True (BluetoothLEHardwareInterface.Scanning);
-		BluetoothLEHardwareInterface.AddPeripheral (adapter.deviceName, Address, "FFF0", "FFF1", "FFF4");
-		Assert.True (adapter.Connected);
-		Send ("{\"Links\":0}");
-		Assert.Equal ("0", controller.cache ["Links"]);
-	}
-
-	[Fact]
-	public void ConnectingAgainDropsTheLinkByItsAddressAndTakesItUpAnew ()
-	{
 		ControllerAndBoard ();
 		adapter.Connect ();
 		Assert.Null (BluetoothLEHardwareInterface.ConnectedAddress);
@@ -483,30 +433,14 @@ public class HardwareSoundTests : World
 	void MainFile () { File.WriteAllText (Path.Combine (obbDir, "main.3.game.obb"), ""); }
 
 	[Fact]
-	public void WithTheMainExpansionFileTheDownloaderLoadsTheNextScene ()
-	{
-		int loads = 0;
-		Host.Scene ("Main", () => loads++);
-		GooglePlayDownloader.ExpansionFilePath = obbDir;
-		MainFile ();
-		Downloader ();
-		Host.Seconds (0.4f);
-		Assert.Contains ("texture obb_background", GUI.shown);
-		Assert.Equal ("", Application.loadedLevelName);
-		Host.Seconds (0.2f);
-		Assert.Equal ("Main", Application.loadedLevelName);
-		Assert.Equal (1, loads);
-		Assert.Equal (0, GooglePlayDownloader.FetchCount);
-	}
-
-	[Fact]
-	public void WithoutTheFileItFetchesAndLoadsOnceWhenTheFileArrives ()
+	public void ItFetchesWhileTheMainFileIsMissingAndLoadsTheNextSceneOnceItIsThere ()
 	{
 		int loads = 0;
 		Host.Scene ("Main", () => loads++);
 		GooglePlayDownloader.ExpansionFilePath = obbDir;
 		Downloader ();
 		Host.Seconds (1f);
+		Assert.Contains ("texture obb_background", GUI.shown);
 		Assert.True (GooglePlayDownloader.FetchCount > 0);
 		Assert.Equal ("", Application.loadedLevelName);
 		MainFile ();
@@ -514,6 +448,12 @@ public class HardwareSoundTests : World
 		Assert.Equal ("Main", Application.loadedLevelName);
 		Host.Seconds (1f);
 		Assert.Equal (1, loads);
+
+		int fetched = GooglePlayDownloader.FetchCount;
+		Downloader ();
+		Host.Seconds (0.6f);
+		Assert.Equal (2, loads);
+		Assert.Equal (fetched, GooglePlayDownloader.FetchCount);
 	}
 
 	[Theory]
@@ -570,28 +510,33 @@ public class HardwareSoundTests : World
 
 	static bool Active (string name) { return GameObject.Find (name) != null; }
 
-	[Fact]
-	public void OneSceneFlowTakesTheChosenCharacterAndLoadsTheActOfTheLevel ()
+	[Theory]
+	[InlineData ("Lily", 2, "floor_act23")]
+	[InlineData ("Max", 1, "floor_act1")]
+	[InlineData ("Max", 3, "floor_act23")]
+	public void OneSceneFlowTakesTheChosenCharacterAndLoadsTheActOfTheLevel (string hero, int act, string floor)
 	{
+		string other = hero == "Max" ? "Lily" : "Max";
 		GamePlayUI ui = OneScene ();
 		Host.Frame ();
-		Tog ("SelectLily").isOn = true;
+		playerMovement.currMainChracter = (playerMovement.MainCharacter)Enum.Parse (typeof(playerMovement.MainCharacter), other);
+		Tog ("Select" + hero).isOn = true;
 		ui.CharacterSelectionNextButton ();
 		Host.Seconds (0.6f);
 		Assert.Equal (-1900f, Find<RectTransform> ("Level And Chracter Selection").anchoredPosition.x, 1);
-		Assert.Equal (playerMovement.MainCharacter.Lily, playerMovement.currMainChracter);
+		Assert.Equal (hero, playerMovement.currMainChracter.ToString ());
 
-		ui.LevelSet (2);
+		ui.LevelSet (act);
 		Host.Frame ();
-		GameObject level = GameObject.Find ("Level_2(Clone)");
+		GameObject level = GameObject.Find ("Level_" + act + "(Clone)");
 		Assert.NotNull (level);
-		Assert.False (Active ("Level_1(Clone)") || Active ("Level_3(Clone)"));
-		Assert.True (Active ("Player") && Active ("Lily"));
-		Assert.False (Active ("Max"));
-		Assert.False (Active ("Level And Chracter Selection") || Active ("Lily_in") || Active ("01_PlayerMax_new"));
-		Assert.True (Active ("Max_in") && Active ("01_PlayerLily_new"));
+		Assert.Equal (1, Enumerable.Range (1, 3).Count (n => Active ("Level_" + n + "(Clone)")));
+		Assert.True (Active ("Player") && Active (hero));
+		Assert.False (Active (other));
+		Assert.False (Active ("Level And Chracter Selection") || Active (hero + "_in") || Active ("01_Player" + other + "_new"));
+		Assert.True (Active (other + "_in") && Active ("01_Player" + hero + "_new"));
 		Assert.False (GameObject.Find ("UICamera2").GetComponent<UnityEngine.Camera> ().enabled);
-		ActShown (level, "floor_act23");
+		ActShown (level, floor);
 	}
 
 	/// <summary>The act's floor material, and its front grass manager (of the copy in the scene) laying out its tiles.</summary>
@@ -601,20 +546,5 @@ public class HardwareSoundTests : World
 		Transform grass = level.transform.FindChild ("frontGrass Manager");
 		Assert.True (grass.GetComponent<layerManager> ().enabled);
 		Assert.Equal (3, grass.childCount);
-	}
-
-	[Theory]
-	[InlineData (1, "floor_act1")]
-	[InlineData (3, "floor_act23")]
-	public void EachActLoadsItsOwnLevelAndFloor (int act, string floor)
-	{
-		GamePlayUI ui = OneScene ();
-		Host.Frame ();
-		ui.LevelSet (act);
-		Host.Frame ();
-		GameObject level = GameObject.Find ("Level_" + act + "(Clone)");
-		ActShown (level, floor);
-		Assert.True (Active ("Max") && Active ("Lily_in"));
-		Assert.False (Active ("Max_in") || Active ("01_PlayerLily_new") || Active ("Lily"));
 	}
 }

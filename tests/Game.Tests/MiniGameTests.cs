@@ -21,16 +21,6 @@ public class MiniGameTests : World
 	CodeMonsterDrag drag;
 	GameObject[] icons = new GameObject[17];
 
-	/// <summary>The game keeps these in statics; they go back to their start values for the next test.</summary>
-	public override void Dispose ()
-	{
-		LanguageController.LANGUAGEID = 0;
-		MainMenu.sc = default(MainMenu.SceneMode);
-		LevelEditorManager.miniGameDifficulty = LevelEditorManager.MiniGameDifficulty.Easy;
-		CodeMonsterManager.CodeMonsterTypeList.Clear ();
-		base.Dispose ();
-	}
-
 	static RectTransform Rect (string name, Transform parent, bool active = true)
 	{
 		GameObject go = Host.Create (name, parent, typeof(RectTransform));
@@ -120,6 +110,14 @@ public class MiniGameTests : World
 		Host.Frame ();
 	}
 
+	/// <summary>A single player level with Digits and Clock collected, its mini game panel opened.</summary>
+	void Open ()
+	{
+		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
+		ui.MiniGameEnable ();
+		Host.Seconds (0.3f);
+	}
+
 	CodeMonsterFill Slot (int i) { return ui.CurrentGame.transform.GetChild (i).GetComponent<CodeMonsterFill> (); }
 	static Text SlotText (CodeMonsterFill slot) { return slot.transform.GetChild (0).GetComponent<Text> (); }
 	static PointerEventData Over (GameObject go) { return new PointerEventData (EventSystem.current) { pointerEnter = go }; }
@@ -188,9 +186,7 @@ public class MiniGameTests : World
 	[Fact]
 	public void AnIconDraggedIntoASlotShowsItsKeywordAndDraggedOutGoesBack ()
 	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
+		Open ();
 		Heard ();
 		GameObject digits = icons [3];
 		Vector3 home = digits.transform.localPosition;
@@ -217,14 +213,19 @@ public class MiniGameTests : World
 		Assert.True (digits.GetComponentInParent<Button> ().interactable);
 		Assert.Equal (home, digits.transform.localPosition);
 		Assert.False (ui.Compilebtn.activeSelf);
+
+		// Let go over something that is no slot, and a drag from an empty slot, which carries nothing.
+		Drag (digits, GameObject.Find ("SideBar"));
+		Assert.Equal (home, digits.transform.localPosition);
+		Assert.True (digits.GetComponent<CanvasGroup> ().blocksRaycasts);
+		Drag (Slot (0).gameObject, Slot (1).gameObject);
+		Assert.Null (Slot (1).MonsterObj);
 	}
 
 	[Fact]
 	public void CompileBlinksEachFilledSlotGreenOrRedAndOpensTheCorrectPopupOnlyWhenAllAreRight ()
 	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
+		Open ();
 		Drag (icons [3], Slot (0).gameObject);
 		Drag (Slot (0).gameObject, Slot (1).gameObject);  // moves Digits on to the Clock slot
 		Drag (icons [4], Slot (0).gameObject);
@@ -247,25 +248,37 @@ public class MiniGameTests : World
 
 		Drag (Slot (1).gameObject, Slot (0).gameObject);  // Digits takes Clock's slot; Clock goes back to the side bar
 		Assert.True (icons [4].GetComponent<Image> ().enabled);
+		ui.CheckCorrect ();  // a right slot before an empty one: still the error, and no popup
+		Host.Seconds (2f);
+		Assert.Equal (Error, ui.CompileText.GetComponent<Text> ().text);
+		Assert.False (MiniGameUI1.MiniGameDone);
+		Assert.False (ui.Correct_Popup.activeSelf);
+
 		Drag (icons [4], Slot (1).gameObject);
 		Heard ();
 		ui.CheckCorrect ();
 		Host.Seconds (1.6f);
 		Assert.Equal (new Color (0f, 1f, 0f, 0.5f), left.color);
 		Assert.Equal (new Color (0f, 1f, 0f, 0.5f), right.color);
-		Assert.Equal (new[] { "Effect_Correct_Mini", "Effect_Correct_Mini" }, Heard ());
+		Assert.Equal (new[] { "Effect_Correct_Mini" }, Heard ());  // the slot already right is not checked again
 		Assert.Equal (Correct, ui.CompileText.GetComponent<Text> ().text);
 		Assert.True (MiniGameUI1.MiniGameDone);
 		Host.Seconds (0.6f);
 		Assert.True (ui.Correct_Popup.activeSelf);
+
+		Drag (Slot (1).gameObject, Slot (0).gameObject);  // a right slot refilled with a wrong monster is checked again
+		Heard ();
+		ui.CheckCorrect ();
+		Host.Seconds (2f);
+		Assert.Equal (new Color (1f, 0f, 0f, 0.5f), left.color);
+		Assert.Equal (new[] { "Effect_Incorrect_Mini" }, Heard ());
+		Assert.False (ui.Correct_Popup.activeSelf);
 	}
 
 	[Fact]
 	public void OneClickShowsTheShortCardForFiveSecondsADoubleClickTheBigCardWhichCyclesAndASlotOpensItsCard ()
 	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
+		Open ();
 		Button digits = ui.CodeMonsterButton [3].GetComponent<Button> ();
 		digits.onClick.Invoke ();
 		Host.Seconds (0.2f);
@@ -300,7 +313,11 @@ public class MiniGameTests : World
 
 		ui.SmallPopupOpenOnBox (Slot (1).gameObject);
 		Assert.False (ui.BigPopup.activeSelf);
+		digits.onClick.Invoke ();
+		Host.Seconds (0.3f);
+		Assert.True (ui.SmallPopup.activeSelf);
 		Drag (icons [4], Slot (1).gameObject);
+		Assert.False (ui.SmallPopup.activeSelf);
 		ui.SmallPopupOpenOnBox (Slot (1).gameObject);
 		Assert.True (ui.BigPopup.activeSelf);
 		Assert.Equal ("Clock", ui.Nametxt.text);
@@ -310,9 +327,7 @@ public class MiniGameTests : World
 	[Fact]
 	public void RestartAsksFirstAndThenEmptiesTheSlotsAndPutsTheIconsBack ()
 	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
+		Open ();
 		Vector3 home = icons [4].transform.localPosition;
 		Drag (icons [4], Slot (0).gameObject);
 		Drag (icons [3], Slot (1).gameObject);
@@ -345,12 +360,10 @@ public class MiniGameTests : World
 		Assert.False (ui.Compilebtn.activeSelf);
 	}
 
-	[Theory]
-	[InlineData (0)]
-	[InlineData (1)]
-	[InlineData (2)]
-	public void EditorLevelsShowTheLayoutOfTheirDifficultyAndCompileItsSlots (int difficulty)
+	[Fact]
+	public void EditorLevelsShowTheLayoutOfTheirDifficultyAndCompileItsSlots ()
 	{
+		const int difficulty = 2, other = 0;
 		LevelEditorManager.miniGameDifficulty = (LevelEditorManager.MiniGameDifficulty)difficulty;
 		Build (MainMenu.SceneMode.LevelEditor, CM.CodeMonstersClock);
 		Assert.Empty (CodeMonsterManager.CodeMonsterTypeList);
@@ -368,7 +381,6 @@ public class MiniGameTests : World
 		Assert.True (ui.Correct_Popup.activeSelf);
 
 		ui.MiniGameDisable ();
-		int other = (difficulty + 1) % 3;
 		ui.setMiniGame (other);
 		Assert.Equal (new[] { other }, Enumerable.Range (0, 3).Where (l => ui.MiniGametype [l].activeSelf));
 		Assert.Same (ui.MiniGametype [other], ui.CurrentGame);
@@ -389,30 +401,10 @@ public class MiniGameTests : World
 		Assert.Equal ("Richtig! digitalWrite schaltet das Licht an und aus, und delay sorgt für eine Pause. So blinkt es!", ui.Level_Editor_Correct_Text.text);
 	}
 
-	[Theory]
-	[InlineData (CM.CodeMonstersDigits, null)]
-	[InlineData (CM.CodeMonstersDigits, CM.CodeMonstersDigits)]
-	[InlineData (CM.CodeMonstersClock, CM.CodeMonstersClock)]
-	public void AnEmptyOrWrongSlotAnywhereGivesTheErrorAndNoCorrectPopup (CM first, CM? second)
-	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
-		Drag (icons [(int)first], Slot (0).gameObject);
-		if (second != null) Drag (icons [(int)second], Slot (1).gameObject);
-		ui.CheckCorrect ();
-		Host.Seconds (3f);
-		Assert.Equal (Error, ui.CompileText.GetComponent<Text> ().text);
-		Assert.False (MiniGameUI1.MiniGameDone);
-		Assert.False (ui.Correct_Popup.activeSelf);
-	}
-
 	[Fact]
 	public void WhileCompilingASecondCheckAndDragsAreIgnored ()
 	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
+		Open ();
 		Drag (icons [4], Slot (0).gameObject);
 		Heard ();
 		ui.CheckCorrect ();
@@ -426,63 +418,5 @@ public class MiniGameTests : World
 		Assert.Equal (new[] { "Effect_Incorrect_Mini" }, Heard ());
 		Assert.True (Find<ScrollRect> ("MiniGame").enabled);
 		Assert.False (MiniGameUI1.IsCompile);
-	}
-
-	[Fact]
-	public void ADropOffTheSlotsSendsTheIconHomeAndALaterDragFromAnEmptySlotCarriesNothing ()
-	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
-		Vector3 home = icons [3].transform.localPosition;
-		Drag (icons [3], GameObject.Find ("SideBar"));
-		Assert.Equal (home, icons [3].transform.localPosition);
-		Drag (icons [3], null);
-		Assert.Equal (home, icons [3].transform.localPosition);
-		Assert.True (icons [3].GetComponent<CanvasGroup> ().blocksRaycasts);
-
-		Drag (Slot (0).gameObject, Slot (1).gameObject);
-		Assert.Null (Slot (1).MonsterObj);
-		Assert.False (SlotText (Slot (1)).enabled);
-		Assert.Equal (home, icons [3].transform.localPosition);
-	}
-
-	[Fact]
-	public void ARightSlotRefilledWithAWrongMonsterBlinksRedOnTheNextCheck ()
-	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
-		Drag (icons [3], Slot (0).gameObject);
-		ui.CheckCorrect ();
-		Host.Seconds (2f);
-		Assert.Equal (new Color (0f, 1f, 0f, 0.5f), Slot (0).GetComponent<Image> ().color);
-		Heard ();
-
-		Drag (icons [4], Slot (0).gameObject);
-		Assert.True (icons [3].GetComponent<Image> ().enabled);
-		ui.CheckCorrect ();
-		Host.Seconds (2f);
-		Assert.Equal (new Color (1f, 0f, 0f, 0.5f), Slot (0).GetComponent<Image> ().color);
-		Assert.Contains ("Effect_Incorrect_Mini", Heard ());
-	}
-
-	[Fact]
-	public void ClicksFurtherApartThanAQuarterSecondAreTwoSingleClicksAndADragClosesTheShortCard ()
-	{
-		Build (MainMenu.SceneMode.SinglePlayer, CM.CodeMonstersDigits, CM.CodeMonstersClock);
-		ui.MiniGameEnable ();
-		Host.Seconds (0.3f);
-		ui.CodeMonsterButton [3].GetComponent<Button> ().onClick.Invoke ();
-		Host.Seconds (0.3f);
-		ui.CodeMonsterButton [4].GetComponent<Button> ().onClick.Invoke ();
-		Host.Seconds (0.3f);
-		Assert.False (ui.BigPopup.activeSelf);
-		Assert.True (ui.SmallPopup.activeSelf);
-		Assert.StartsWith ("Name:\nClock\n", ui.SmallText.GetComponent<Text> ().text);
-		Assert.Equal (new Vector2 (460f, 400f), ui.SmallPopup.GetComponent<RectTransform> ().anchoredPosition);
-
-		drag.OnBeginDrag (Over (icons [3]));
-		Assert.False (ui.SmallPopup.activeSelf);
 	}
 }

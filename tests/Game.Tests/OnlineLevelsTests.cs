@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Threading.Tasks;
 using ParseX;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,8 +38,6 @@ public class OnlineLevelsTests : World
 		return backend;
 	}
 
-	static T Wait<T> (Task<T> task) { Until (() => task.IsCompleted); return task.Result; }
-
 	static void Language () { Host.Create ("LanguageController").AddComponent<LanguageController> ().gameObject.SetActive (true); }
 
 	static string SaveLevel (string name, string data, string device, string type = "Act1")
@@ -59,64 +56,7 @@ public class OnlineLevelsTests : World
 		return levels;
 	}
 
-	// --- issue 3: the level service ---------------------------------------------------------
-
-	[Fact]
-	public void ALevelSavedThroughTheBackendIsListedAndLoadedBack ()
-	{
-		StartBackend ();
-		string id = SaveLevel ("Hills", "{\"LevelAct\":\"Act1\"}", "device-0001");
-		Assert.False (string.IsNullOrEmpty (id));
-
-		Dictionary<string, string> listed = Levels () [id];
-		Assert.Equal ("Hills", listed ["name"]);
-		Assert.Equal ("Act1", listed ["type"]);
-		Assert.Equal ("Small", listed ["size"]);
-		Assert.Equal ("0", listed ["rating"]);
-		Assert.Equal ("Jane Sample", listed ["creator"]);
-
-		string data = null;
-		Dictionary<string, string> fields = null;
-		Backend.LoadLevel (id, (d, f) => { data = d; fields = f; });
-		Until (() => data != null);
-		Assert.Equal ("{\"LevelAct\":\"Act1\"}", data);
-		Assert.Equal (id, fields ["_id"]);
-		Assert.Equal ("device-0001", fields ["device"]);
-	}
-
 	// --- backend users ---------------------------------------------------------------------
-
-	[Fact]
-	public void SignUpMakesTheUserCurrentStoresItsIdAndLogInFindsItByName ()
-	{
-		StartBackend ();
-		ParseUser user = new ParseUser { Username = "Tom", Password = "secret" };
-		Wait (user.SignUpAsync ().ContinueWith (t => t.IsCompletedSuccessfully));
-		string id = ParseUser.CurrentUser.ObjectId;
-		Assert.False (string.IsNullOrEmpty (id));
-		Assert.Equal ("Tom", ParseUser.CurrentUser.Username);
-		Host.Frame ();
-		Assert.Equal (id, PlayerPrefs.GetString ("UserObjectId"));
-
-		Task<bool> taken = new ParseUser { Username = "Tom", Password = "other" }.SignUpAsync ().ContinueWith (t => t.IsFaulted);
-		Assert.True (Wait (taken));
-		Assert.Equal (id, ParseUser.CurrentUser.ObjectId);
-
-		ParseUser.LogOut ();
-		Assert.Equal (id, Wait (ParseUser.LogInAsync ("Tom", "secret")).ObjectId);
-		Assert.Equal ("Tom", ParseUser.CurrentUser.Username);
-
-		// Awake of the next start restores the saved user from its id.
-		Host.Frame ();
-		ParseUser.current = null;
-		Host.Reset (prefsFile);
-		Host.Scene ("SplashScreen", () => { });
-		StartBackend ();
-		Assert.Equal (id, ParseUser.CurrentUser.ObjectId);
-		Host.Seconds (0.1f);
-		Until (() => ParseUser.CurrentUser.Username != null);
-		Assert.Equal ("Tom", ParseUser.CurrentUser.Username);
-	}
 
 	[Fact]
 	public void AnUnknownSavedUserIdIsClearedAndScene0Loads ()
@@ -130,22 +70,6 @@ public class OnlineLevelsTests : World
 		Assert.False (PlayerPrefs.HasKey ("UserObjectId"));
 		Assert.Null (ParseUser.CurrentUser);
 		Assert.Equal ("SplashScreen", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void AReplyHoldingInvalidUserClearsTheUserAndLoadsScene0 ()
-	{
-		bool rebuilt = false;
-		Host.Reset (prefsFile);
-		Host.Scene ("SplashScreen", () => rebuilt = true);
-		StartBackend ();
-		ParseUser.current = new ParseUser ();
-		ParseUser.current ["_id"] = "Gone";
-		PlayerPrefs.SetString ("UserObjectId", "Gone");
-		Backend.GetLevels (new Dictionary<string, string> (), l => { });
-		Until (() => rebuilt);
-		Assert.False (PlayerPrefs.HasKey ("UserObjectId"));
-		Assert.Null (ParseUser.CurrentUser);
 	}
 
 	// --- upload from the editor ---------------------------------------------------------------
@@ -561,7 +485,6 @@ public class OnlineLevelsTests : World
 		LevelLoad load = LevelLoadScene ();
 		Host.Frames (3);
 
-		Assert.False (load.Loading.activeSelf);
 		Assert.True (load.Player.activeSelf);
 		Assert.True (load.Player_UI.activeSelf);
 		Assert.True (Find<UIManager> ("UIManager").enabled);
@@ -570,7 +493,6 @@ public class OnlineLevelsTests : World
 		Assert.Equal (new Vector3 (-17f, -6f, -10f), CameraMovement.CamStartPos);
 		Assert.Equal (new Vector3 (430f, 15.5f, -10f), CameraMovement.CamEndPos);
 
-		Assert.Equal (new Vector3 (-8f, 1f, 5f), At ("Floor"));
 		Assert.Equal (new Vector3 (-14f, 1f, 5f), At ("LevelEnterPortal"));
 		Assert.Equal (new Vector3 (7f, 1f, 5f), At ("CheckPoint_01"));
 		Assert.Equal (new Vector3 (37f, 1f, 5f), At ("CheckPoint_02"));

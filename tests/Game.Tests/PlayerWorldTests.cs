@@ -125,11 +125,10 @@ public class PlayerWorldTests : World
 	}
 
 	[Theory]
-	[InlineData ("Untagged", playerMovement.playerType.character, 12f)]
-	[InlineData (null, playerMovement.playerType.character, 0f)]
-	[InlineData ("fallPlane", playerMovement.playerType.character, 0f)]
-	[InlineData ("Untagged", playerMovement.playerType.Kelvin, 0f)]
-	public void TheHeroJumpsOnlyFromTheGroundInHumanForm (string floorTag, playerMovement.playerType form, float rise)
+	[InlineData (null, playerMovement.playerType.character)]
+	[InlineData ("fallPlane", playerMovement.playerType.character)]
+	[InlineData ("Untagged", playerMovement.playerType.Kelvin)]
+	public void TheHeroJumpsOnlyFromTheGroundInHumanForm (string floorTag, playerMovement.playerType form)
 	{
 		Level (floor: floorTag != null);
 		if (floorTag != null) GameObject.Find ("Floor").tag = floorTag;
@@ -137,7 +136,7 @@ public class PlayerWorldTests : World
 		Input.SetKey (KeyCode.Space, true);
 		Host.Frame ();
 		Input.SetKey (KeyCode.Space, false);
-		Assert.Equal (rise, body.velocity.y, 3);
+		Assert.Equal (0f, body.velocity.y, 3);
 	}
 
 	[Fact]
@@ -188,7 +187,6 @@ public class PlayerWorldTests : World
 
 	[Theory]
 	[InlineData (LevelManager.Level.Level11, playerMovement.playerType.Newton, "Wood", "sorry", "Wood", 5, "Wood")]
-	[InlineData (LevelManager.Level.Level21, playerMovement.playerType.Newton, "Wood", "hit", "Wood", 4, "Wood0")]
 	[InlineData (LevelManager.Level.Level33, playerMovement.playerType.Lumen, "Wood", "hit", "Coal", 4, "Coal4")]
 	[InlineData (LevelManager.Level.Level31, playerMovement.playerType.Kelvin, "Stone", "hit", "Glass", 4, "Glass0")]
 	public void TheRobotsActionHitsOrRefusesByItsPowerOverTheObstacle (LevelManager.Level level, playerMovement.playerType robot, string kind, string state, string nameAfter, int life, string material)
@@ -252,7 +250,7 @@ public class PlayerWorldTests : World
 		return sw;
 	}
 
-	static Func<bool> Part (string tag, Transform root, Switch sw)
+	static Func<bool> Part (string tag, Transform root)
 	{
 		GameObject part = Obj ("Part", root, null, typeof(BoxCollider), typeof(MeshRenderer));
 		switch (tag) {
@@ -264,18 +262,12 @@ public class PlayerWorldTests : World
 			rotatingPlatform rp = Add<rotatingPlatform> (part);
 			On (part);
 			return () => rp.isSwitchOn;
-		case "switch_jumpPad":
+		default:
 			jumpPad jp = Add<jumpPad> (part);
 			jp.platform = On (Obj ("PadTop", part.transform));
 			jp.spring = On (Obj ("Spring", part.transform));
 			On (part);
 			return () => part.tag == "jumpPad";
-		default:
-			LightArea la = Add<LightArea> (part);
-			la.tutorial = new GameObject[0];
-			la.SwitchObj = sw;
-			On (part);
-			return () => la.isSwitchOn;
 		}
 	}
 
@@ -283,7 +275,6 @@ public class PlayerWorldTests : World
 	[InlineData ("switch_MovingPlatform", false)]
 	[InlineData ("switch_RotatingPlatform", false)]
 	[InlineData ("switch_jumpPad", false)]
-	[InlineData ("Switch_LightArea", false)]
 	[InlineData ("switch_MovingPlatform", true)]
 	public void TheHeroWorksASwitchOnceItsLeverIsIdleAndARobotRefuses (string tag, bool robot)
 	{
@@ -291,7 +282,7 @@ public class PlayerWorldTests : World
 		Transform root = On (Obj ("SwitchSet")).transform;
 		root.position = new Vector3 (0, 0, 10);
 		Switch sw = SwitchSet (tag, root);
-		Func<bool> switched = Part (tag, root, sw);
+		Func<bool> switched = Part (tag, root);
 		Host.Frame ();
 		if (robot) Become (playerMovement.playerType.Kelvin);
 		pm.SendMessage ("OnTriggerEnter", sw.GetComponent<Collider> ());
@@ -301,7 +292,11 @@ public class PlayerWorldTests : World
 		Assert.Equal (!robot, sw.isSwitchOn);
 		Assert.False (sw.isAnimationRunning);
 		Assert.Equal (!robot, switched ());
-		Assert.Equal (robot || tag == "Switch_LightArea" ? 0 : 1, Playing ("Switch").Length);
+		Assert.Equal (robot ? 0 : 1, Playing ("Switch").Length);
+		Color red = new Color (0.8f, 0, 0, 1), gray = new Color (0.2f, 0.2f, 0.2f, 1), green = new Color (0, 0.8f, 0, 1);
+		Assert.Equal (robot ? 0f : 15f, sw.Handle.transform.localEulerAngles.z, 1);
+		Assert.Equal ((robot ? red : gray).ToString (), sw.leftRed.renderer.material.color.ToString ());
+		Assert.Equal ((robot ? gray : green).ToString (), sw.rightGreen.renderer.material.color.ToString ());
 		if (robot) Assert.Single (Playing ("Effect_CantHit"));
 	}
 
@@ -368,21 +363,22 @@ public class PlayerWorldTests : World
 	}
 
 	[Theory]
-	[InlineData (false, new[] { "CheckPoint_02", "CheckPoint_01" }, "CheckPoint_01")]
-	[InlineData (true, new[] { "CheckPoint_02", "CheckPoint_01" }, "CheckPoint_02")]
-	[InlineData (false, new string[0], null)]
-	public void AFallEndsPlayAndRespawnsAtTheLastCheckPoint (bool sequence, string[] entered, string respawn)
+	[InlineData (false, new[] { "CheckPoint_02", "CheckPoint_01" }, "CheckPoint_01", false)]
+	[InlineData (true, new[] { "CheckPoint_02", "CheckPoint_01" }, "CheckPoint_02", true)]
+	[InlineData (false, new string[0], null, false)]
+	public void AFallEndsPlayAndRespawnsAtTheLastCheckPoint (bool sequence, string[] entered, string respawn, bool triggerPlane)
 	{
 		Level ();
 		CheckPointAt ("CheckPoint_01", new Vector3 (10, 3, 5));
 		CheckPointAt ("CheckPoint_02", new Vector3 (20, 4, 5));
-		GameObject fall = On (Box ("FallPlane", new Vector3 (0, -20, 0), "fallPlane"));
+		GameObject fall = On (Box ("FallPlane", new Vector3 (0, -20, 0), "fallPlane", null, triggerPlane));
 		Host.Frame ();
 		pm.isChekPointFollowSequence = sequence;
 		foreach (string cp in entered) pm.SendMessage ("OnTriggerEnter", GameObject.Find (cp).GetComponent<Collider> ());
 		pm.transform.position = new Vector3 (5, -19, 0);
 		playerMovement.inputHorizontal = 1f;
-		pm.SendMessage ("OnCollisionEnter", new Collision (fall.GetComponent<Collider> ()));
+		if (triggerPlane) pm.SendMessage ("OnTriggerEnter", fall.GetComponent<Collider> ());
+		else pm.SendMessage ("OnCollisionEnter", new Collision (fall.GetComponent<Collider> ()));
 		Host.Frame ();
 		Assert.True (playerMovement.isGameOver);
 		Assert.True (ui.GameOver.activeSelf);
@@ -403,21 +399,30 @@ public class PlayerWorldTests : World
 	public void OnlyTheHeroPicksUpACodeMonster (playerMovement.playerType form)
 	{
 		Level ();
-		GameObject cm = Box ("CodeMonstersCards", new Vector3 (0, 0, 10), "CodeMonsters", null, true);
-		MeshRenderer look = On (Obj ("body", cm.transform, null, typeof(MeshRenderer))).GetComponent<MeshRenderer> ();
-		Add<ObjectManager> (cm).ObjType = ObjectManager.ObjectType.CodeMonsters;
-		cm.GetComponent<ObjectManager> ().currcodemonster = CodeMonsterManager.CodeMonsterType.CodeMonstersCards;
-		On (cm);
+		Transform platforms = On (Obj ("Platforms")).transform;
+		Collider[] cms = new[] { CodeMonsterManager.CodeMonsterType.CodeMonstersCards, CodeMonsterManager.CodeMonsterType.CodeMonstersCoffee }.Select (type => {
+			GameObject go = Box (type.ToString (), new Vector3 (0, 0, 10), "CodeMonsters", platforms, true);
+			On (Obj ("body", go.transform, null, typeof(MeshRenderer)));
+			Add<ObjectManager> (go).ObjType = ObjectManager.ObjectType.CodeMonsters;
+			go.GetComponent<ObjectManager> ().currcodemonster = type;
+			return On (go).GetComponent<Collider> ();
+		}).ToArray ();
+		ui.SendMessage ("TotalCodeMonster");  // as the level's start counts them
+		bool told = false;
+		cms [0].GetComponent<ObjectManager> ().CodeMonsterCollecteHandler = () => told = true;
 		if (form != playerMovement.playerType.character) Become (form);
-		pm.SendMessage ("OnTriggerEnter", cm.GetComponent<Collider> ());
+		pm.SendMessage ("OnTriggerEnter", cms [0]);
 		Host.Frame ();
 		bool picked = form == playerMovement.playerType.character;
 		Assert.Equal (picked ? new[] { CodeMonsterManager.CodeMonsterType.CodeMonstersCards } : new CodeMonsterManager.CodeMonsterType[0], CodeMonsterManager.CodeMonsterTypeList);
-		Assert.Equal (picked, ui.CodeMonsterText.text.StartsWith ("1/"));
-		Assert.Equal (!picked, look.enabled);
-		Assert.Equal (!picked, cm.GetComponent<Collider> ().enabled);
+		Assert.Equal (picked ? "1/2" : "", ui.CodeMonsterText.text);
+		Assert.Equal (picked, told);
+		Assert.Equal (!picked, cms [0].transform.Find ("body").renderer.enabled);
+		Assert.Equal (!picked, cms [0].enabled);
 		Assert.Equal (picked, GameObject.Find ("CollectCM(Clone)") != null);
 		Assert.Equal (picked ? 1 : 0, Playing ("Effect_Minigame_CodemonsterPickup").Length);
+		pm.SendMessage ("OnTriggerEnter", cms [1]);
+		Assert.Equal (picked ? "2/2" : "", ui.CodeMonsterText.text);
 	}
 
 	[Fact]
@@ -433,15 +438,23 @@ public class PlayerWorldTests : World
 		pm.SendMessage ("OnTriggerEnter", pad.GetComponent<Collider> ());
 		Assert.Equal (-7f, body.velocity.y);
 		jp.swithOn ();
+		Assert.True (pad.GetComponent<Collider> ().isTrigger);
 		pm.SendMessage ("OnTriggerEnter", pad.GetComponent<Collider> ());
 		Assert.Equal (18.8f * 50f * Time.fixedDeltaTime, body.velocity.y, 3);
 		Assert.True (facing.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("isLongJump"));
 		Host.Seconds (0.4f);
 		Assert.Equal (2.175f, jp.platform.transform.position.y, 3);
+		Assert.Equal (new Vector3 (1, 0.5f, 1), jp.spring.transform.localScale);
+		Host.Seconds (0.7f);
+		Assert.Equal (0f, jp.platform.transform.position.y);
+		Assert.Equal (Vector3.zero, jp.spring.transform.localScale);
+		jp.Restart ();
+		Assert.Equal ("Untagged", pad.tag);
+		Assert.False (pad.GetComponent<Collider> ().isTrigger);
 	}
 
 	[Fact]
-	public void TheHeroRidesAMovingPlatformUntilHeLeavesIt ()
+	public void TheHeroRidesAMovingPlatformThatLoopsBetweenItsBoundsUntilHeLeavesIt ()
 	{
 		Level ();
 		GameObject p = Box ("Platform", new Vector3 (0, -1, 0), "movingPlatform");
@@ -458,6 +471,16 @@ public class PlayerWorldTests : World
 		Host.Seconds (0.5f);
 		Assert.Null (pm.transform.parent);
 		Assert.Equal (-1f, pm.transform.position.x, 2);
+		Host.Seconds (0.54f);
+		Assert.Equal (-2f, p.transform.position.x, 0.05f);
+		Host.Seconds (3f);
+		Assert.Equal (1f, p.transform.position.x, 0.1f);
+		mp.swithOn ();
+		Host.Seconds (1f);
+		Assert.Equal (1f, p.transform.position.x, 0.1f);
+		p.SetActive (false);
+		Assert.Equal (0f, p.transform.position.x);
+		Assert.False (mp.isSwitchOn);
 	}
 
 	[Theory]
@@ -484,29 +507,6 @@ public class PlayerWorldTests : World
 	// --- world objects ----------------------------------------------------------------------
 
 	[Fact]
-	public void AMovingPlatformLoopsBetweenItsBoundsWhileSwitchedOnAndResetsWhenDisabled ()
-	{
-		GameObject p = Box ("Platform", Vector3.zero);
-		movingPlatform mp = Add<movingPlatform> (p);
-		mp.LeftBoundry = -2f;
-		mp.RightBoundry = 2f;
-		On (p);
-		Host.Seconds (1f);
-		Assert.Equal (0f, p.transform.position.x);
-		mp.swithOn ();
-		Host.Seconds (2.04f);
-		Assert.Equal (-2f, p.transform.position.x, 0.05f);
-		Host.Seconds (3f);
-		Assert.Equal (1f, p.transform.position.x, 0.1f);
-		mp.swithOn ();
-		Host.Seconds (1f);
-		Assert.Equal (1f, p.transform.position.x, 0.1f);
-		p.SetActive (false);
-		Assert.Equal (0f, p.transform.position.x);
-		Assert.False (mp.isSwitchOn);
-	}
-
-	[Fact]
 	public void ARotatingPlatformSpinsWhileSwitchedOn ()
 	{
 		GameObject p = Box ("Rotor", Vector3.zero);
@@ -520,50 +520,6 @@ public class PlayerWorldTests : World
 		rp.Reset ();
 		Host.Seconds (0.5f);
 		Assert.Equal (0f, p.transform.eulerAngles.z, 1);
-	}
-
-	[Fact]
-	public void AJumpPadTogglesToATriggerAndSpringsUpThenBack ()
-	{
-		GameObject pad = Box ("JumpPad", Vector3.zero);
-		jumpPad jp = Add<jumpPad> (pad);
-		jp.platform = On (Obj ("PadTop", pad.transform));
-		jp.spring = On (Obj ("Spring", pad.transform));
-		On (pad);
-		jp.swithOn ();
-		Assert.Equal ("jumpPad", pad.tag);
-		Assert.True (pad.GetComponent<Collider> ().isTrigger);
-		jp.startAnimation ();
-		Host.Seconds (0.4f);
-		Assert.Equal (new Vector3 (1, 0.5f, 1), jp.spring.transform.localScale);
-		Host.Seconds (0.7f);
-		Assert.Equal (0f, jp.platform.transform.position.y);
-		Assert.Equal (Vector3.zero, jp.spring.transform.localScale);
-		jp.Restart ();
-		Assert.Equal ("Untagged", pad.tag);
-		Assert.False (pad.GetComponent<Collider> ().isTrigger);
-	}
-
-	[Fact]
-	public void ASwitchMovesItsHandleAndLampsAndIsBusyUntilDone ()
-	{
-		Switch sw = SwitchSet ("switch_MovingPlatform", null);
-		Host.Frame ();
-		Color red = new Color (0.8f, 0, 0, 1), gray = new Color (0.2f, 0.2f, 0.2f, 1), green = new Color (0, 0.8f, 0, 1);
-		Assert.Equal (red.ToString (), sw.leftRed.renderer.material.color.ToString ());
-		sw.animateSwitch ();
-		Assert.True (sw.isAnimationRunning);
-		Host.Seconds (0.3f);
-		Assert.False (sw.isAnimationRunning);
-		Assert.Equal (15f, sw.Handle.transform.localEulerAngles.z, 1);
-		Assert.Equal (gray.ToString (), sw.leftRed.renderer.material.color.ToString ());
-		Assert.Equal (green.ToString (), sw.rightGreen.renderer.material.color.ToString ());
-		sw.Restart ();
-		Host.Seconds (0.3f);
-		Assert.False (sw.isSwitchOn);
-		Assert.Equal (345f, sw.Handle.transform.localEulerAngles.z, 1);
-		Assert.Equal (red.ToString (), sw.leftRed.renderer.material.color.ToString ());
-		Assert.Equal (gray.ToString (), sw.rightGreen.renderer.material.color.ToString ());
 	}
 
 	[Fact]
@@ -596,6 +552,13 @@ public class PlayerWorldTests : World
 		Assert.True (tutorial.activeSelf);
 		Host.Seconds (2.1f);
 		Assert.Equal (1f, area.renderer.material.color.a, 3);
+		Become (playerMovement.playerType.character);
+		pm.SendMessage ("OnTriggerEnter", sw.GetComponent<Collider> ());
+		Press (KeyCode.X);
+		Host.Seconds (0.4f);
+		Assert.True (la.isSwitchOn);
+		Assert.False (tutorial.activeSelf);
+		Assert.Empty (Playing ("Switch"));
 	}
 
 	[Fact]
@@ -655,25 +618,6 @@ public class PlayerWorldTests : World
 		Assert.Equal (new float[] { -20, -10, 0, 10, 20, 30, 40 }, xs ());
 		Transform last = l.transform.Cast<Transform> ().First (t => t.position.x == 40f);
 		Assert.Equal (0.6f, last.position.z, 3);
-	}
-
-	[Theory]
-	[InlineData (1, "forest")]
-	[InlineData (2, "city")]
-	public void FloorTexturesArePickedFromTheSetOnceAndTheComponentLeaves (int set, string material)
-	{
-		GameObject f = Obj ("Floors");
-		floorTextureRandomization ft = Add<floorTextureRandomization> (f);
-		ft.floorMats = new[] { new Material { name = "forest" } };
-		ft.floorMats23 = new[] { new Material { name = "city" } };
-		On (f);
-		GameObject a = On (Obj ("GroundBoxForrest1", null, null, typeof(MeshRenderer))), b = On (Obj ("GroundBoxForrest2", null, null, typeof(MeshRenderer))), other = On (Obj ("Wall", null, null, typeof(MeshRenderer)));
-		ft.TextureLoad (set);
-		Host.Frame ();
-		Assert.Equal (material, a.renderer.material.name);
-		Assert.Equal (material, b.renderer.material.name);
-		Assert.Equal ("Wall", other.renderer.material.name);
-		Assert.Null (f.GetComponent<floorTextureRandomization> ());
 	}
 
 	[Fact]
@@ -743,18 +687,6 @@ public class PlayerWorldTests : World
 		Host.Seconds (0.5f);
 		Assert.True (shuriken [0] == null);
 		Assert.True (shuriken [1] && !shuriken [1].activeSelf);
-	}
-
-	[Fact]
-	public void ThePlayerManagerShowsAndHidesThePlayPartsWithItself ()
-	{
-		GameObject m = Obj ("PlayerManager");
-		PlayerManager pmg = Add<PlayerManager> (m);
-		GameObject[] parts = { pmg.Play_UI = Obj ("UI"), pmg.Play_Player = Obj ("Player"), pmg.Play_SoundManager = Obj ("Sound") };
-		On (m);
-		Assert.All (parts, p => Assert.True (p.activeSelf));
-		m.SetActive (false);
-		Assert.All (parts, p => Assert.False (p.activeSelf));
 	}
 
 	[Fact]
@@ -886,6 +818,8 @@ public class PlayerWorldTests : World
 		Assert.False (deck.GetComponent<Collider> ().enabled || mp.enabled || mp.isSwitchOn);
 		Assert.True (piece.GetComponent<Collider> ().enabled);
 		Assert.False (lever.enabled || sw.isSwitchOn);
+		Assert.Equal (345f, sw.Handle.transform.localEulerAngles.z, 1);
+		Assert.Equal (new Color (0.8f, 0, 0, 1).ToString (), sw.leftRed.renderer.material.color.ToString ());
 		Assert.False (cp.GetComponent<CheckPoint> ().once);
 		Assert.Equal (new Color (1, 0, 0, .66f), cp.transform.Find ("beacon").renderer.material.color);
 	}

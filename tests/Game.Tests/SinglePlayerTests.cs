@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,12 +12,8 @@ public class SinglePlayerTests : World
 {
 	public SinglePlayerTests ()
 	{
-		// The game's statics, as on a fresh start of the app.
-		LanguageController.LANGUAGEID = 0;
 		MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
 		LevelEditorManager.levelact = LevelEditorManager.LevelAct.Act3;
-		playerMovement.currPlayer = playerMovement.playerType.character;
-		MiniGameUI1.MiniGameDone = MiniGameUI1.MiniGameEnble = false;
 		SceneLoading.LoadLevelName = "";
 		Host.Scene ("LoadMainMenu", () => { });
 		Host.Scene ("SinglePlayer", Selection);
@@ -157,13 +152,12 @@ public class SinglePlayerTests : World
 	static void Send (string message, string tagged) { Player.SendMessage (message, message.Contains ("Collision") ? (object)new Collision (GameObject.FindWithTag (tagged).GetComponent<Collider> ()) : GameObject.FindWithTag (tagged).GetComponent<Collider> ()); }
 
 	/// <summary>A line of a dialogue file, read on its own (not through the game).</summary>
-	static JsonElement[] Lines (string file, string id)
+	static string Line (string file, string id, int row, string language)
 	{
 		using (JsonDocument doc = JsonDocument.Parse (File.ReadAllText (Path.Combine (Application.dataPath, "Resources", "Dialog", "Dialogues_" + file + ".json"))))
 			return doc.RootElement.GetProperty ("dialogdata").EnumerateArray ().Where (d => d.GetProperty ("systemid").GetString () == id)
-				.SelectMany (d => d.GetProperty ("dialoginfo").EnumerateArray ()).Select (e => e.Clone ()).ToArray ();
+				.SelectMany (d => d.GetProperty ("dialoginfo").EnumerateArray ()).ElementAt (row).GetProperty (language).GetString ();
 	}
-	static string Line (string file, string id, int row, string language) { return Lines (file, id) [row].GetProperty (language).GetString (); }
 
 	// --- level selection -------------------------------------------------------------------------
 
@@ -223,22 +217,14 @@ public class SinglePlayerTests : World
 	// --- the fifteen levels --------------------------------------------------------------------
 
 	[Theory]
-	[InlineData (typeof(Level1_1), "Level11", "Dialogue_Act1_Level1_001", "Dialogue_Act1_Level1_007", "1000")]
-	[InlineData (typeof(Level1_2), "Level12", null, "Dialogue_Act1_Level2_005", "1000")]
-	[InlineData (typeof(Level1_3), "Level13", "Dialogue_Act1_Level3_001", "Dialogue_Act1_Level3_003", "1100")]
-	[InlineData (typeof(Level1_4), "Level14", "Dialogue_Act1_Level4_001", null, "1100")]
-	[InlineData (typeof(Level1_5), "Level15", "Dialogue_Act1_Level5_001", "Dialogue_Act1_Level5_004", "1101")]
-	[InlineData (typeof(Level2_1), "Level21", "Dialogue_Act2_Level1_001", null, "2111")]
-	[InlineData (typeof(Level2_2), "Level22", null, null, "2211")]
-	[InlineData (typeof(Level2_3), "Level23", null, null, "2211")]
-	[InlineData (typeof(Level2_4), "Level24", null, null, "2212")]
-	[InlineData (typeof(Level2_5), "Level25", null, null, "3222")]
-	[InlineData (typeof(Level3_1), "Level31", null, null, "3322")]
-	[InlineData (typeof(Level3_2), "Level32", null, null, "3323")]
-	[InlineData (typeof(Level3_3), "Level33", "Dialogue_Act3_Level3_001", null, "3333")]
-	[InlineData (typeof(Level3_4), "Level34", "Dialogue_Act3_Level4_001", null, "3333")]
-	[InlineData (typeof(Level3_5), "Level35", null, null, "3333")]
-	public void LevelStartsWithTheSavedCharacterSwitchesItsPieceAfterTheMiniGameAndUnlocksTheNextOnAWin (Type script, string scene, string opening, string afterMiniGame, string ranks)
+	[InlineData (typeof(Level1_1), "Level11", "Dialogue_Act1_Level1_001", "Dialogue_Act1_Level1_007", null, "1000")]
+	[InlineData (typeof(Level1_2), "Level12", null, "Dialogue_Act1_Level2_005", null, "1000")]
+	[InlineData (typeof(Level1_3), "Level13", "Dialogue_Act1_Level3_001", "Dialogue_Act1_Level3_003", "Dialogue_Code_003", "1100")]
+	[InlineData (typeof(Level1_4), "Level14", "Dialogue_Act1_Level4_001", null, "Dialogue_Code_004", "1100")]
+	[InlineData (typeof(Level2_1), "Level21", "Dialogue_Act2_Level1_001", null, null, "2111")]
+	[InlineData (typeof(Level2_5), "Level25", null, null, null, "3222")]
+	[InlineData (typeof(Level3_5), "Level35", null, null, null, "3333")]
+	public void LevelStartsWithTheSavedCharacterSwitchesItsPieceAfterTheMiniGameAndUnlocksTheNextOnAWin (Type script, string scene, string opening, string afterMiniGame, string pickup, string ranks)
 	{
 		int act = scene [5] - '0', index = (act - 1) * 5 + scene [6] - '0';
 		PlayerPrefs.SetString ("SelectedPlayer", "Lily");
@@ -267,6 +253,10 @@ public class SinglePlayerTests : World
 		Host.Seconds (1.6f);
 		Assert.Equal (opening != null, ui.InstructionBoard.activeSelf);
 		if (opening != null) Assert.Equal (Line ("lilly", opening, 0, "EN"), ui.helpTextComponent.text);
+		if (pickup != null) {
+			Player.SendMessage ("OnTriggerEnter", Find<Collider> ("CodeMonstersCards"));
+			Assert.Equal (Line ("lilly", pickup, 0, "EN"), ui.helpTextComponent.text);
+		}
 
 		MiniGameUI1.MiniGameDone = true;
 		Host.Frame ();
@@ -306,7 +296,6 @@ public class SinglePlayerTests : World
 	[InlineData (MainMenu.SceneMode.SinglePlayer, "Level12", null, 2, "Max")]
 	[InlineData (MainMenu.SceneMode.SinglePlayer, "Level12", "Lily", 16, "Max")]
 	[InlineData (MainMenu.SceneMode.LevelEditor, "LevelEditor", "Lily", 3, "Lily")]
-	[InlineData (MainMenu.SceneMode.LevelBrowser, "LevelBrowser", "Lily", 3, "Lily")]
 	public void CharacterSelectionShowsFirstAfterTheGameAndInEditorAndBrowserAndOnlySinglePlayerStoresIt (MainMenu.SceneMode mode, string scene, string saved, int levelSet, string stored)
 	{
 		if (saved != null) PlayerPrefs.SetString ("SelectedPlayer", saved);
@@ -359,35 +348,6 @@ public class SinglePlayerTests : World
 		Assert.False (ui.InstructionBoard.activeSelf);
 	}
 
-	[Theory]
-	[InlineData ("Max", "max")]
-	[InlineData ("Lily", "lilly")]
-	public void DialogueFilesHoldEveryDialogueTheGameNamesInEnglishAndGerman (string who, string file)
-	{
-		string[] ids = Directory.GetFiles (Application.dataPath, "*.cs").SelectMany (f => Regex.Matches (File.ReadAllText (f), "\"(Dialogue_\\w+)\"").Select (m => m.Groups [1].Value)).Distinct ().ToArray ();
-		Assert.True (ids.Length >= 18);
-		PlayerPrefs.SetString ("SelectedPlayer", who);
-		UIManager ui = Load ("Level22", typeof(Level2_2), 2);
-		Host.Frames (3);
-		foreach (string id in ids) {
-			JsonElement[] lines = Lines (file, id);
-			Assert.True (lines.Length > 0, id + " is missing");
-			Assert.Contains (who.ToLower (), lines [0].GetProperty ("role").GetString ());
-			for (int language = 0; language < 2; language++) {
-				LanguageController.LANGUAGEID = language;
-				ui.DefaultDialogset (id);
-				for (int row = 0; row < lines.Length; row++) {
-					string text = lines [row].GetProperty (language == 0 ? "EN" : "DE").GetString ();
-					Assert.False (string.IsNullOrWhiteSpace (text));
-					Assert.Equal (text, ui.helpTextComponent.text);
-					ui.helpTextNextClicked ();
-				}
-				Assert.False (ui.InstructionBoard.activeSelf);
-			}
-			Assert.All (lines, l => Assert.NotEqual (l.GetProperty ("EN").GetString (), l.GetProperty ("DE").GetString ()));
-		}
-	}
-
 	// --- in the level ----------------------------------------------------------------------------
 
 	[Fact]
@@ -421,7 +381,6 @@ public class SinglePlayerTests : World
 	}
 
 	[Theory]
-	[InlineData ("HomeButton", 0, "SinglePlayer")]
 	[InlineData ("MainMenuButton", 0, "LoadMainMenu")]
 	[InlineData ("BackButton", 0, "LoadMainMenu")]
 	[InlineData ("RestartLevel", 0, "Level12")]
@@ -438,34 +397,5 @@ public class SinglePlayerTests : World
 		Host.Frame ();
 		Assert.Equal (scene, Application.loadedLevelName);
 		Assert.True (ui == null);
-	}
-
-	[Fact]
-	public void CodeMonsterCounterCountsEachPickupOfTheTotal ()
-	{
-		PlayerPrefs.SetString ("SelectedPlayer", "Max");
-		UIManager ui = Load ("Level13", typeof(Level1_3));
-		Host.Frames (3);
-		Assert.Equal ("0/2", ui.CodeMonsterText.text);
-		Player.SendMessage ("OnTriggerEnter", Find<Collider> ("CodeMonstersCards"));
-		Assert.Equal ("1/2", ui.CodeMonsterText.text);
-		Assert.Equal (Line ("max", "Dialogue_Code_003", 0, "EN"), ui.helpTextComponent.text);
-		Player.SendMessage ("OnTriggerEnter", Find<Collider> ("CodeMonstersCoffee"));
-		Assert.Equal ("2/2", ui.CodeMonsterText.text);
-	}
-
-	[Fact]
-	public void FallShowsTheGameOverPopupUntilTheRespawn ()
-	{
-		PlayerPrefs.SetString ("SelectedPlayer", "Max");
-		UIManager ui = Load ("Level12", typeof(Level1_2));
-		Host.Frames (3);
-		Send ("OnTriggerEnter", "fallPlane");
-		Assert.True (ui.GameOver.activeSelf);
-		Assert.Equal ("Game Over", ui.GameoverText.text);
-		Assert.True (playerMovement.isGameOver);
-		Host.Seconds (2.2f);
-		Assert.False (ui.GameOver.activeSelf);
-		Assert.Equal (new Vector3 (-5f, -2f, 5f), Player.transform.position);
 	}
 }

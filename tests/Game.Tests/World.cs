@@ -18,6 +18,23 @@ public abstract class World : IDisposable
 	protected World ()
 	{
 		Scenes.Setup (prefsFile);
+		// The game keeps these in statics: each test starts from their values on a fresh start of the app.
+		LanguageController.LANGUAGEID = 0;
+		MainMenu.sc = default(MainMenu.SceneMode);
+		LevelEditorManager.levelact = default(LevelEditorManager.LevelAct);
+		LevelEditorManager.miniGameDifficulty = default(LevelEditorManager.MiniGameDifficulty);
+		LevelManager.levels = default(LevelManager.Level);
+		CodeMonsterManager.CodeMonsterTypeList.Clear ();
+		MiniGameUI1.MiniGameEnble = MiniGameUI1.MiniGameDone = MiniGameUI1.IsCompile = false;
+		playerMovement.isGameOver = playerMovement.isGameWon = false;
+		playerMovement.currPlayer = default(playerMovement.playerType);
+		playerMovement.currMainChracter = default(playerMovement.MainCharacter);
+		playerMovement.inputHorizontal = 0f;
+		SceneLoading.LoadLevelName = null;
+		LevelEditor.levelname = LevelEditor.levelsize = LevelEditor.levelact = null;
+		LevelEditor.miniGameDifficultyeditor = 0;
+		LevelBrowserUI.LevelDataParse = LevelBrowserUI.LevelId = null;
+		LevelBrowserUI.levelMetaData = null;
 	}
 
 	public virtual void Dispose ()
