@@ -37,7 +37,7 @@ public class SinglePlayerTests : World
 		Scenes.SoundManager ().SetActive (true);
 	}
 
-	public static void Selection ()
+	static void Selection ()
 	{
 		Common ();
 		Transform canvas = Host.Create ("Canvas", null, typeof(RectTransform), typeof(Canvas)).transform;
