@@ -230,6 +230,16 @@ public class LevelEditorTests : World
 		return monster;
 	}
 
+	/// <summary>A piece placed in the level, in its editor state: its box collider on, its working part (child 0) with
+	/// its collider off (a box for a switch's lever, a mesh otherwise) and the given script.</summary>
+	static T Placed<T> (ObjectManager.ObjectType type, string part) where T : Component
+	{
+		GameObject go = Part (part, Part (type.ToString (), GameObject.Find ("Platforms").transform, type).transform, collider: typeof(T) == typeof(Switch));
+		if (go.collider == null) go.AddComponent<MeshCollider> ();
+		go.collider.enabled = false;
+		return go.AddComponent<T> ();
+	}
+
 	static List<ObjectManager> Pieces (ObjectManager.ObjectType type)
 	{
 		return GameObject.Find ("Platforms").GetComponentsInChildren<ObjectManager> ().Where (o => o.ObjType == type).ToList ();
@@ -427,6 +437,18 @@ public class LevelEditorTests : World
 		Transform light = GameObject.FindWithTag ("LevelEnterPortal").transform.Find ("Leuchte");
 		ObjectManager terminal = Pieces (ObjectManager.ObjectType.Terminal).Single ();
 		Transform tree = GameObject.FindWithTag ("Level1").transform.Find ("Trees/Tree");
+		GameObject checkpoint = GameObject.Find ("CheckPoint_01");
+		movingPlatform mover = Placed<movingPlatform> (ObjectManager.ObjectType.HorizontalMover1X, "Deck");
+		mover.enabled = false;
+		mover.LeftBoundry = -2f;
+		rotatingPlatform rotor = Placed<rotatingPlatform> (ObjectManager.ObjectType.Rotate, "Rotor");
+		Switch lever = Placed<Switch> (ObjectManager.ObjectType.SwitchHorizontal, "SwitchUpdated");
+		lever.Handle = Part ("Handle", lever.transform, collider: false);
+		lever.leftRed = Part ("Red", lever.transform, collider: false);
+		lever.rightGreen = Part ("Green", lever.transform, collider: false);
+		Component[] parts = { mover, rotor, lever };
+		On (parts.Select (p => p.transform.parent.gameObject).ToArray ());
+		Host.Frame ();
 
 		ui.PlayGame ();
 		Host.Frame ();
@@ -439,8 +461,18 @@ public class LevelEditorTests : World
 		Assert.False (Camera.main.GetComponent<MoveObj> ().enabled);
 		Assert.True (Find<UIManager> ("UIManager").enabled);
 		Assert.Equal (LevelManager.Level.Level35, LevelManager.levels);
+		Assert.All (parts, p => Assert.True (p.collider.enabled && !p.transform.parent.collider.enabled));
+		Assert.True (mover.enabled);
+		Assert.Equal (90f, rotor.transform.localEulerAngles.z, 1);
+		mover.swithOn ();
+		rotor.swithOn ();
+		lever.animateSwitch ();
+		checkpoint.GetComponent<CheckPoint> ().CheckPointEnter (checkpoint);
+		Host.Seconds (1f);
+		Assert.Equal (140f, rotor.transform.localEulerAngles.z, 0.5f);
 
 		ui.LevelEditorBack ();
+		Assert.Equal (0f, mover.transform.localPosition.x);
 		Host.Frame ();
 		Assert.Equal (new Color (1, 0, 0, .66f), light.renderer.material.color);
 		Assert.True (terminal.GetComponent<BoxCollider> ().enabled);
@@ -450,6 +482,34 @@ public class LevelEditorTests : World
 		Assert.True (Camera.main.GetComponent<MoveObj> ().enabled);
 		Assert.False (Find<UIManager> ("UIManager").enabled);
 		Assert.False (tree.GetComponent<MeshRenderer> ().enabled);
+		Host.Seconds (0.3f);
+		Assert.All (parts, p => Assert.True (!p.collider.enabled && p.transform.parent.collider.enabled));
+		Assert.False (mover.enabled || mover.isSwitchOn || rotor.isSwitchOn || lever.isSwitchOn);
+		Assert.Equal (0f, rotor.transform.eulerAngles.z);
+		Assert.Equal (345f, lever.Handle.transform.localEulerAngles.z, 1);
+		Assert.Equal (new Color (0.8f, 0, 0, 1).ToString (), lever.leftRed.renderer.material.color.ToString ());
+		Assert.False (checkpoint.GetComponent<CheckPoint> ().once);
+		Assert.Equal (new Color (1, 0, 0, .66f), checkpoint.transform.Find ("beacon").renderer.material.color);
+	}
+
+	[Fact]
+	public void TheEditorCameraPansAgainstASwipeOverNoPieceWithinTheLevelsLimits ()
+	{
+		StartLevel (Editor ());
+		Transform cam = Camera.main.transform;
+		Input.mousePosition = new Vector3 (500, 400, 0);
+		Input.SetMouseButton (0, true);
+		Host.Frame ();
+		Input.mousePosition = new Vector3 (450, 380, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (24, 4, -10), cam.position);
+		Input.mousePosition = new Vector3 (-2000, 2000, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (56, 0.75f, -10), cam.position);  // the Small level's limits: x 14 in from its ends, y 6.25 above its floor
+		Release ();
+		Input.mousePosition = new Vector3 (500, 400, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (56, 0.75f, -10), cam.position);
 	}
 
 	[Fact]

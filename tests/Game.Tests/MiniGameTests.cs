@@ -276,6 +276,28 @@ public class MiniGameTests : World
 	}
 
 	[Fact]
+	public void CompileScrollsAFilledSlotToTheMiddleStepByStepThenStops ()
+	{
+		Open ();
+		Find<RectTransform> ("MiniGame").sizeDelta = new Vector2 (100, 200);
+		RectTransform content = (RectTransform)ui.CurrentGame.transform;
+		content.sizeDelta = new Vector2 (100, 1000);
+		content.localPosition = new Vector3 (0, -400, 0);
+		Slot (0).transform.localPosition = new Vector3 (0, 300, 0);
+		Drag (icons [3], Slot (0).gameObject);
+		System.Func<float> screenY = () => Find<Camera> ("MiniGameCamera").WorldToScreenPoint (Slot (0).transform.position).y;
+		Assert.Equal (300f, screenY (), 1);
+		ui.CheckCorrect ();
+		Host.Frame ();
+		Assert.InRange (screenY (), 301f, 320f);
+		Host.Seconds (0.5f);
+		float y = screenY ();
+		Assert.InRange (400f - y, 0f, 50f);
+		Host.Seconds (0.5f);
+		Assert.Equal (y, screenY ());
+	}
+
+	[Fact]
 	public void OneClickShowsTheShortCardForFiveSecondsADoubleClickTheBigCardWhichCyclesAndASlotOpensItsCard ()
 	{
 		Open ();

@@ -507,22 +507,6 @@ public class PlayerWorldTests : World
 	// --- world objects ----------------------------------------------------------------------
 
 	[Fact]
-	public void ARotatingPlatformSpinsWhileSwitchedOn ()
-	{
-		GameObject p = Box ("Rotor", Vector3.zero);
-		rotatingPlatform rp = Add<rotatingPlatform> (p);
-		On (p);
-		Host.Seconds (0.5f);
-		Assert.Equal (0f, p.transform.eulerAngles.z, 1);
-		rp.swithOn ();
-		Host.Seconds (1f);
-		Assert.Equal (50f, p.transform.eulerAngles.z, 0.5f);
-		rp.Reset ();
-		Host.Seconds (0.5f);
-		Assert.Equal (0f, p.transform.eulerAngles.z, 1);
-	}
-
-	[Fact]
 	public void ALightAreaFadesOutForLumenAndBackWhenHeLeavesOnceTheLeverIsIdle ()
 	{
 		Level ();
@@ -618,33 +602,6 @@ public class PlayerWorldTests : World
 		Assert.Equal (new float[] { -20, -10, 0, 10, 20, 30, 40 }, xs ());
 		Transform last = l.transform.Cast<Transform> ().First (t => t.position.x == 40f);
 		Assert.Equal (0.6f, last.position.z, 3);
-	}
-
-	[Fact]
-	public void TheEditorCameraPansAgainstTheSwipeWithinItsLimits ()
-	{
-		Add<EasyTouch> (On (Obj ("EasyTouch")));
-		GameObject cam = Obj ("Main Camera", null, "MainCamera", typeof(Camera));
-		cam.transform.position = new Vector3 (20, 10, -10);
-		Add<CameraMovement> (cam);
-		On (cam);
-		Host.Frame ();
-		CameraMovement.CamStartPos = Vector3.zero;
-		CameraMovement.CamEndPos = new Vector3 (100, 50, 0);
-		Input.mousePosition = new Vector3 (500, 400, 0);
-		Input.SetMouseButton (0, true);
-		Host.Frame ();
-		Input.mousePosition = new Vector3 (450, 380, 0);
-		Host.Frame ();
-		Assert.Equal (new Vector3 (25, 12, -10), cam.transform.position);
-		Input.mousePosition = new Vector3 (-2000, 2000, 0);
-		Host.Frame ();
-		Assert.Equal (new Vector3 (86, 6.25f, -10), cam.transform.position);
-		Input.SetMouseButton (0, false);
-		Host.Frame ();
-		Input.mousePosition = new Vector3 (500, 400, 0);
-		Host.Frame ();
-		Assert.Equal (new Vector3 (86, 6.25f, -10), cam.transform.position);
 	}
 
 	[Fact]
@@ -746,81 +703,5 @@ public class PlayerWorldTests : World
 		Assert.InRange (left, 0f, 1f);
 		Host.Seconds (1f);
 		Assert.Equal (left, timer.seconds);
-	}
-
-	[Fact]
-	public void TheScrollCentersOnTheItemStepByStepThenStops ()
-	{
-		GameObject cam = Obj ("MiniGameCamera", null, null, typeof(Camera));
-		cam.transform.position = new Vector3 (0, 0, -10);
-		cam.GetComponent<Camera> ().orthographic = true;
-		cam.GetComponent<Camera> ().orthographicSize = 400f;
-		On (cam);
-		GameObject view = Obj ("View", null, null, typeof(RectTransform), typeof(ScrollRect));
-		RectTransform vr = (RectTransform)view.transform;
-		vr.sizeDelta = new Vector2 (100, 200);
-		RectTransform content = (RectTransform)On (Obj ("Content", view.transform, null, typeof(RectTransform))).transform;
-		content.sizeDelta = new Vector2 (100, 1000);
-		content.localPosition = new Vector3 (0, -400, 0);
-		view.GetComponent<ScrollRect> ().content = content;
-		RectTransform item = (RectTransform)On (Obj ("Item", content, null, typeof(RectTransform))).transform;
-		item.localPosition = new Vector3 (0, 300, 0);
-		ScrollRect3DCenter center = Add<ScrollRect3DCenter> (view);
-		On (view);
-		Func<float> screenY = () => cam.GetComponent<Camera> ().WorldToScreenPoint (item.position).y;
-		Assert.Equal (300f, screenY (), 1);
-		center.StartCoroutine (center.CenterOnItem (item));
-		Host.Frame ();
-		Assert.InRange (screenY (), 301f, 320f);
-		Host.Seconds (0.5f);
-		float y = screenY ();
-		Assert.InRange (400f - y, 0f, 50f);
-		Host.Seconds (0.5f);
-		Assert.Equal (y, screenY ());
-	}
-
-	[Fact]
-	public void ObjectManagerSwitchesPiecesBetweenEditorAndPlayState ()
-	{
-		GameObject mover = Obj ("Mover", null, null, typeof(BoxCollider));
-		mover.AddComponent<ObjectManager> ().ObjType = ObjectManager.ObjectType.HorizontalMover1X;
-		GameObject deck = Obj ("Deck", mover.transform, null, typeof(MeshCollider));
-		deck.GetComponent<Collider> ().enabled = false;
-		movingPlatform mp = Add<movingPlatform> (deck);
-		mp.enabled = false;
-		mp.LeftBoundry = -2f;
-		On (deck);
-		On (mover);
-		Switch sw = SwitchSet ("switch_MovingPlatform", null);
-		GameObject piece = sw.transform.parent.gameObject;
-		piece.AddComponent<ObjectManager> ().ObjType = ObjectManager.ObjectType.SwitchHorizontal;
-		Collider lever = sw.GetComponent<Collider> ();
-		lever.enabled = false;
-		On (Scenes.SoundManager ());
-		GameObject cp = CheckPointAt ("CheckPoint_01", new Vector3 (0, 0, 5));
-		cp.AddComponent<ObjectManager> ().ObjType = ObjectManager.ObjectType.CheckPoint;
-		Host.Frame ();
-
-		foreach (GameObject g in new[] { mover, piece }) g.GetComponent<ObjectManager> ().SetObj ();
-		Assert.False (mover.GetComponent<Collider> ().enabled);
-		Assert.True (deck.GetComponent<Collider> ().enabled && mp.enabled);
-		Assert.False (piece.GetComponent<Collider> ().enabled);
-		Assert.True (lever.enabled);
-		mp.swithOn ();
-		sw.animateSwitch ();
-		cp.GetComponent<CheckPoint> ().CheckPointEnter (cp);
-		Host.Seconds (0.5f);
-
-		foreach (GameObject g in new[] { mover, piece, cp }) g.GetComponent<ObjectManager> ().Reset ();
-		Assert.Equal (0f, deck.transform.position.x);
-		Host.Seconds (0.3f);
-		Assert.True (mover.GetComponent<Collider> ().enabled);
-		Assert.False (deck.GetComponent<Collider> ().enabled || mp.enabled || mp.isSwitchOn);
-		Assert.True (piece.GetComponent<Collider> ().enabled);
-		Assert.False (lever.enabled || sw.isSwitchOn);
-		Assert.Equal (345f, sw.Handle.transform.localEulerAngles.z, 1);
-		Assert.Equal (new Color (0.8f, 0, 0, 1).ToString (), sw.leftRed.renderer.material.color.ToString ());
-		Assert.False (cp.GetComponent<CheckPoint> ().once);
-		Assert.Equal (new Color (1, 0, 0, .66f), cp.transform.Find ("beacon").renderer.material.color);
 	}
 }
