@@ -29,21 +29,6 @@ public class HardwareSoundTests : World
 
 	// ---- scene building ----
 
-	/// <summary>A new object under parent, active in itself (it wakes with its parent).</summary>
-	static GameObject Obj (string name, Transform parent, params Type[] types)
-	{
-		GameObject go = Host.Create (name, parent, types);
-		go.SetActive (true);
-		return go;
-	}
-
-	static T Ui<T> (string name, Transform parent) where T : Component
-	{
-		T c = Scenes.Add<T> (name, parent);
-		c.gameObject.SetActive (true);
-		return c;
-	}
-
 	static void Clips (params string[] names)
 	{
 		foreach (string n in names) Host.Resource ("Sound/" + n, new AudioClip ());
@@ -82,7 +67,7 @@ public class HardwareSoundTests : World
 	/// <summary>The hero standing on a ground box: Max (child 0), Lily (child 1) and the Bot holder.</summary>
 	static playerMovement Player (Transform parent)
 	{
-		BoxCollider ground = Obj ("Ground", parent, typeof(BoxCollider)).GetComponent<BoxCollider> ();
+		BoxCollider ground = Child ("Ground", parent, typeof(BoxCollider)).GetComponent<BoxCollider> ();
 		ground.size = new Vector3 (40f, 1f, 2f);
 		ground.transform.position = new Vector3 (0f, -0.6f, 5f);
 		GameObject p = Host.Create ("Player", parent);
@@ -94,9 +79,9 @@ public class HardwareSoundTests : World
 		pm.walkSpeed = 5f;
 		pm.jumpSpeed = 1.2f;
 		pm.cameraFollowSpeed = 0.1f;
-		pm.Max = Obj ("Max", p.transform, typeof(Animator));
-		pm.Lily = Obj ("Lily", p.transform, typeof(Animator));
-		Obj ("Bot", p.transform);
+		pm.Max = Child ("Max", p.transform, typeof(Animator));
+		pm.Lily = Child ("Lily", p.transform, typeof(Animator));
+		Child ("Bot", p.transform);
 		pm.BotCharacter = new GameObject[0];
 		p.SetActive (true);
 		return pm;
@@ -145,23 +130,23 @@ public class HardwareSoundTests : World
 	/// <summary>A level as the controller meets it: hero, a jump pad lever, the touch buttons and UIManager, and the scene's own ArduinoController copy last.</summary>
 	void Level ()
 	{
-		Obj ("EventSystem", null, typeof(EventSystem));
-		Obj ("LanguageController", null, typeof(LanguageController));
-		Obj ("LevelManager", null, typeof(LevelManager));
-		Obj ("ParticalManager", null, typeof(ParticalManager));
+		Child ("EventSystem", null, typeof(EventSystem));
+		Child ("LanguageController", null, typeof(LanguageController));
+		Child ("LevelManager", null, typeof(LevelManager));
+		Child ("ParticalManager", null, typeof(ParticalManager));
 		Host.Resource ("Particals/JumpLanding", Host.Create ("JumpLanding"));
 		Sound ();
 		Cam ("Main Camera", "MainCamera");
 		player = Player (null);
 		GameObject pad = Host.Create ("JumpPadPlatform");
-		GameObject lever = Obj ("Switch", Obj ("SwitchHolder", pad.transform).transform, typeof(BoxCollider));
+		GameObject lever = Child ("Switch", Child ("SwitchHolder", pad.transform).transform, typeof(BoxCollider));
 		lever.transform.position = new Vector3 (3f, 0.5f, 5f);
 		lever.tag = "switch_jumpPad";
 		lever.GetComponent<BoxCollider> ().isTrigger = true;
 		this.lever = lever.AddComponent<Switch> ();
-		this.lever.Handle = Obj ("Handle", lever.transform);
-		this.lever.leftRed = Obj ("Red", lever.transform, typeof(MeshRenderer));
-		this.lever.rightGreen = Obj ("Green", lever.transform, typeof(MeshRenderer));
+		this.lever.Handle = Child ("Handle", lever.transform);
+		this.lever.leftRed = Child ("Red", lever.transform, typeof(MeshRenderer));
+		this.lever.rightGreen = Child ("Green", lever.transform, typeof(MeshRenderer));
 		this.lever.leftRed.renderer.material = new Material ();
 		this.lever.rightGreen.renderer.material = new Material ();
 		pad.SetActive (true);
@@ -175,8 +160,8 @@ public class HardwareSoundTests : World
 		foreach (string r in new[] { "05_Kelvin_new", "02_Newton_new", "02_Lumen_new", "02_Dezibel_new" }) Robot (r, group);
 		GameObject uiObject = Host.Create ("UIManager");
 		ui = uiObject.AddComponent<UIManager> ();
-		ui.gameplay = Obj ("GameplayPanel", playUi.transform, typeof(RectTransform));
-		ui.ChracterSelection = Obj ("CharacterSelection", playUi.transform, typeof(RectTransform));
+		ui.gameplay = Child ("GameplayPanel", playUi.transform, typeof(RectTransform));
+		ui.ChracterSelection = Child ("CharacterSelection", playUi.transform, typeof(RectTransform));
 		ui.CharacterSelectiontxt = Ui<Text> ("CharacterSelectionText", playUi.transform);
 		ui.NewtonRankText = Ui<Text> ("NewtonRank", playUi.transform);
 		ui.KelvinRankText = Ui<Text> ("KelvinRank", playUi.transform);
@@ -212,14 +197,14 @@ public class HardwareSoundTests : World
 
 	HardwareMenu Hardware ()
 	{
-		Obj ("LanguageController", null, typeof(LanguageController));
+		Child ("LanguageController", null, typeof(LanguageController));
 		GameObject root = Host.Create ("HardwareMenu", null, typeof(RectTransform));
 		HardwareMenu menu = root.AddComponent<HardwareMenu> ();
 		foreach (FieldInfo f in typeof(HardwareMenu).GetFields ())
 			if (f.FieldType == typeof(Text)) f.SetValue (menu, Ui<Text> (f.Name, root.transform));
 		menu.HardwareObj = Enumerable.Range (0, 17).Select (i => Host.Create ("Slide" + i, root.transform)).ToArray ();
-		menu.back = Obj ("Back", root.transform).transform;
-		menu.next = Obj ("Next", root.transform).transform;
+		menu.back = Child ("Back", root.transform).transform;
+		menu.next = Child ("Next", root.transform).transform;
 		return menu;
 	}
 
@@ -480,25 +465,25 @@ public class HardwareSoundTests : World
 		for (int n = 1; n <= 3; n++) {
 			GameObject level = Host.Resource ("Prefabs/Levels/Level_" + n, Host.Create ("Level_" + n));
 			level.SetActive (true);
-			layerManager grass = Obj ("frontGrass Manager", level.transform).AddComponent<layerManager> ();
+			layerManager grass = Child ("frontGrass Manager", level.transform).AddComponent<layerManager> ();
 			grass.enabled = false;
 			grass.prefabGameObject = new[] { tile };
 			grass.noOfGameObjectsInScene = 3;
 			grass.xOffset = 2f;
 			grass.checkingTimeRate = 1f;
-			Obj ("GroundBoxForrest", level.transform, typeof(MeshRenderer));
+			Child ("GroundBoxForrest", level.transform, typeof(MeshRenderer));
 		}
-		Obj ("EventSystem", null, typeof(EventSystem));
+		Child ("EventSystem", null, typeof(EventSystem));
 		Cam ("Main Camera", "MainCamera");
 		Cam ("UICamera2");
 		GameObject gameplay = Host.Create ("Gameplay");
 		Player (gameplay.transform);
 		GameObject canvas = Host.Create ("Canvas", null, typeof(RectTransform));
-		GameObject panel = Obj ("Level And Chracter Selection", canvas.transform, typeof(RectTransform));
+		GameObject panel = Child ("Level And Chracter Selection", canvas.transform, typeof(RectTransform));
 		ToggleGroup characters = Ui<ToggleGroup> ("CharacterSelection", panel.transform);
 		Robot ("SelectMax", characters).isOn = true;
 		Robot ("SelectLily", characters);
-		foreach (string n in new[] { "Max_in", "Lily_in", "01_PlayerMax_new", "01_PlayerLily_new" }) Obj (n, canvas.transform, typeof(RectTransform));
+		foreach (string n in new[] { "Max_in", "Lily_in", "01_PlayerMax_new", "01_PlayerLily_new" }) Child (n, canvas.transform, typeof(RectTransform));
 		GameObject flow = Host.Create ("GamePlayUI");
 		GamePlayUI ui = flow.AddComponent<GamePlayUI> ();
 		ui.LevelAndChracterSelection = panel;

@@ -28,13 +28,6 @@ public class MiniGameTests : World
 		return (RectTransform)go.transform;
 	}
 
-	static T Add<T> (string name, Transform parent, bool active = true) where T : Component
-	{
-		T c = Scenes.Add<T> (name, parent);
-		c.gameObject.SetActive (active);
-		return c;
-	}
-
 	/// <summary>Builds the level's mini game UI with the given monsters collected, and runs its first frame.</summary>
 	void Build (MainMenu.SceneMode mode = MainMenu.SceneMode.SinglePlayer, params CM[] collected)
 	{
@@ -60,8 +53,8 @@ public class MiniGameTests : World
 		Transform r = root.transform;
 		ui = root.AddComponent<MiniGameUI1> ();
 		drag = root.AddComponent<CodeMonsterDrag> ();
-		ui.BlackBg = Add<Image> ("BlackBg", r, false).gameObject;
-		RectTransform bg = Add<Image> ("MiniGameBg", r).rectTransform;
+		ui.BlackBg = Ui<Image> ("BlackBg", r, false).gameObject;
+		RectTransform bg = Ui<Image> ("MiniGameBg", r).rectTransform;
 		bg.anchoredPosition = new Vector2 (-1766f, 0f);
 		GameObject mini = Host.Create ("MiniGame", bg, typeof(RectTransform), typeof(ScrollRect));
 		mini.AddComponent<ScrollRect3DCenter> ();
@@ -70,11 +63,11 @@ public class MiniGameTests : World
 			GameObject layout = Rect (new[] { "Easy", "Medium", "Hard" } [l], mini.transform, l == 0).gameObject;
 			ui.MiniGametype [l] = layout;
 			for (int s = 0; s < Layouts [l].Length; s++) {
-				CodeMonsterFill slot = Add<Image> ("Slot" + s, layout.transform).gameObject.AddComponent<CodeMonsterFill> ();
+				CodeMonsterFill slot = Ui<Image> ("Slot" + s, layout.transform).gameObject.AddComponent<CodeMonsterFill> ();
 				slot.ctype = Layouts [l] [s];
 				slot.tag = "MiniGameBox";
 				slot.transform.localPosition = new Vector3 (300f * s, 0f, 0f);
-				Add<Text> ("Text", slot.transform).enabled = false;
+				Ui<Text> ("Text", slot.transform).enabled = false;
 			}
 		}
 		mini.GetComponent<ScrollRect> ().content = ui.MiniGametype [0].GetComponent<RectTransform> ();
@@ -83,10 +76,10 @@ public class MiniGameTests : World
 		side.anchoredPosition = new Vector2 (1178f, 0f);
 		ui.CodeMonsterButton = new GameObject[17];
 		for (int i = 0; i < 17; i++) {
-			Button button = Add<Button> ("Button" + i, side);
+			Button button = Ui<Button> ("Button" + i, side);
 			button.gameObject.AddComponent<Image> ();
 			((RectTransform)button.transform).anchoredPosition = new Vector2 (0f, 100f * i);
-			GameObject icon = Add<Image> ("Icon" + i, button.transform).gameObject;
+			GameObject icon = Ui<Image> ("Icon" + i, button.transform).gameObject;
 			icon.AddComponent<CanvasGroup> ();
 			icon.AddComponent<CodeMonsterProperty> ().CodeMonstervalue = (CM)i;
 			icon.tag = "CM_Icon";
@@ -94,18 +87,18 @@ public class MiniGameTests : World
 			icons [i] = icon;
 			button.onClick.AddListener (() => ui.ButtonClick (icon));
 		}
-		ui.SmallPopup = Add<Image> ("SmallPopup", r, false).gameObject;
-		ui.SmallText = Add<Text> ("SmallText", ui.SmallPopup.transform).gameObject;
-		ui.BigPopup = Add<Image> ("BigPopup", r, false).gameObject;
-		ui.BigText = Add<Text> ("BigText", ui.BigPopup.transform).gameObject;
-		ui.Nametxt = Add<Text> ("Name", ui.BigPopup.transform);
-		ui.CodemonsterName = Add<Text> ("Headline", ui.BigPopup.transform).gameObject;
-		ui.CodemonsterIconPopup = Add<Image> ("Icon", ui.BigPopup.transform).gameObject;
-		ui.Correct_Popup = Add<Image> ("CorrectPopup", r, false).gameObject;
-		ui.Level_Editor_Correct_Text = Add<Text> ("CorrectText", ui.Correct_Popup.transform);
-		ui.Compilebtn = Add<Button> ("Compile", r, false).gameObject;
-		ui.CompileText = Add<Text> ("CompileText", r).gameObject;
-		ui.TempExit = Add<Image> ("TempExit", r, false).gameObject;
+		ui.SmallPopup = Ui<Image> ("SmallPopup", r, false).gameObject;
+		ui.SmallText = Ui<Text> ("SmallText", ui.SmallPopup.transform).gameObject;
+		ui.BigPopup = Ui<Image> ("BigPopup", r, false).gameObject;
+		ui.BigText = Ui<Text> ("BigText", ui.BigPopup.transform).gameObject;
+		ui.Nametxt = Ui<Text> ("Name", ui.BigPopup.transform);
+		ui.CodemonsterName = Ui<Text> ("Headline", ui.BigPopup.transform).gameObject;
+		ui.CodemonsterIconPopup = Ui<Image> ("Icon", ui.BigPopup.transform).gameObject;
+		ui.Correct_Popup = Ui<Image> ("CorrectPopup", r, false).gameObject;
+		ui.Level_Editor_Correct_Text = Ui<Text> ("CorrectText", ui.Correct_Popup.transform);
+		ui.Compilebtn = Ui<Button> ("Compile", r, false).gameObject;
+		ui.CompileText = Ui<Text> ("CompileText", r).gameObject;
+		ui.TempExit = Ui<Image> ("TempExit", r, false).gameObject;
 		root.SetActive (true);
 		Host.Frame ();
 	}

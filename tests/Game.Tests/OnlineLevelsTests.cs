@@ -145,16 +145,9 @@ public class OnlineLevelsTests : World
 	static Transform Stars (string name, Transform parent)
 	{
 		Transform stars = Host.Create (name, parent, typeof(RectTransform)).transform;
-		for (int k = 0; k < 5; k++) Scenes.Add<Image> ("Star" + k, stars).gameObject.SetActive (true);
+		for (int k = 0; k < 5; k++) Ui<Image> ("Star" + k, stars);
 		stars.gameObject.SetActive (true);
 		return stars;
-	}
-
-	static Text Label (string name, Transform parent)
-	{
-		Text text = Scenes.Add<Text> (name, parent);
-		text.gameObject.SetActive (true);
-		return text;
 	}
 
 	/// <summary>The browser scene: list, rows (a prefab), the level popup and the only-own toggle.</summary>
@@ -166,31 +159,31 @@ public class OnlineLevelsTests : World
 		Transform c = canvas.transform;
 		GameObject browserObject = Host.Create ("LevelBrowserUI");
 		LevelBrowserUI ui = browserObject.AddComponent<LevelBrowserUI> ();
-		ui.LoadingText = Label ("LoadingText", c).gameObject;
+		ui.LoadingText = Ui<Text> ("LoadingText", c).gameObject;
 		ui.LevelBrowserUIObj = Host.Create ("LevelBrowserList", c, typeof(RectTransform));
 		ScrollRect scroll = Scenes.Add<ScrollRect> ("Scroll", ui.LevelBrowserUIObj.transform);
 		Host.Create ("Data", scroll.transform, typeof(RectTransform)).SetActive (true);
 		scroll.gameObject.SetActive (true);
-		Scenes.Add<Scrollbar> ("LevelBrowserScrollbar", ui.LevelBrowserUIObj.transform).gameObject.SetActive (true);
+		Ui<Scrollbar> ("LevelBrowserScrollbar", ui.LevelBrowserUIObj.transform);
 
 		GameObject row = Host.Create ("Row", null, typeof(RectTransform), typeof(Image), typeof(Button));
-		Label ("Level_Name", row.transform);
-		Label ("Level_Date", row.transform);
+		Ui<Text> ("Level_Name", row.transform);
+		Ui<Text> ("Level_Date", row.transform);
 		Stars ("Ratings", row.transform);
 		row.SetActive (true);
 		ui.LevelDatashow = Host.Prefab (row);
 
 		ui.LevelBrowserPopup = Host.Create ("LevelBrowserPopup", c, typeof(RectTransform));
 		Transform popup = ui.LevelBrowserPopup.transform;
-		foreach (string t in new[] { "LevelDate", "CreatedUser", "LevelName" }) Label (t, popup);
+		foreach (string t in new[] { "LevelDate", "CreatedUser", "LevelName" }) Ui<Text> (t, popup);
 		Stars ("Ratings", popup);
 		foreach (string box in new[] { "Type", "Size" }) {
 			Transform b = Host.Create (box, popup, typeof(RectTransform)).transform;
-			Scenes.Add<Image> ("Icon", b).gameObject.SetActive (true);
-			Label ("Text", b);
+			Ui<Image> ("Icon", b);
+			Ui<Text> ("Text", b);
 			b.gameObject.SetActive (true);
 		}
-		Scenes.Add<Button> ("Yes", popup).gameObject.SetActive (true);
+		Ui<Button> ("Yes", popup);
 
 		ui.onlyOwn = Scenes.Add<Toggle> ("OnlyOwn", c);
 		ui.onlyOwn.gameObject.SetActive (true);
@@ -437,7 +430,7 @@ public class OnlineLevelsTests : World
 		mini.enabled = false;
 		mini.CodeMonsterButton = new GameObject[0];
 		mini.MiniGametype = new[] { Host.Create ("Easy", c), Host.Create ("Medium", c), Host.Create ("Hard", c) };
-		mini.CompileText = Label ("CompileText", c).gameObject;
+		mini.CompileText = Ui<Text> ("CompileText", c).gameObject;
 		Wire (mini, c);
 		miniGameUI.SetActive (true);
 
@@ -450,7 +443,7 @@ public class OnlineLevelsTests : World
 
 		GameObject loader = Host.Create ("LevelLoad");
 		LevelLoad load = loader.AddComponent<LevelLoad> ();
-		load.LoadingText = Label ("LoadingText", c).gameObject;
+		load.LoadingText = Ui<Text> ("LoadingText", c).gameObject;
 		load.Player = Host.Create ("Player");
 		load.Player.tag = "Player";
 		Wire (load, c);

@@ -24,13 +24,6 @@ public class SinglePlayerTests : World
 
 	static readonly string[] hidden = { "ExitPopup", "GameOver", "GameWin", "InstructionBoard", "LevelEndScreenUI", "gameplay", "pausemenu", "unlock", "loading", "IntroObj", "Intro2Obj", "IntroController", "SmallPopup", "BigPopup", "TempExit" };
 
-	static GameObject Child (string name, Transform parent, params Type[] types)
-	{
-		GameObject go = Host.Create (name, parent, types);
-		go.SetActive (true);
-		return go;
-	}
-
 	static void Common ()
 	{
 		Host.Create ("LanguageController").AddComponent<LanguageController> ().gameObject.SetActive (true);

@@ -53,6 +53,22 @@ public abstract class World : IDisposable
 		}
 	}
 
+	/// <summary>A new object under parent, active in itself (it wakes with its parent).</summary>
+	protected static GameObject Child (string name, Transform parent, params Type[] types)
+	{
+		GameObject go = Host.Create (name, parent, types);
+		go.SetActive (true);
+		return go;
+	}
+
+	/// <summary>A UI object holding a T, active in itself unless asked otherwise.</summary>
+	protected static T Ui<T> (string name, Transform parent, bool active = true) where T : Component
+	{
+		T c = Scenes.Add<T> (name, parent);
+		c.gameObject.SetActive (active);
+		return c;
+	}
+
 	/// <summary>A UI object with an image and a text, and a text child (GetChild(0)).</summary>
 	protected static GameObject Panel (string name, Transform parent, bool active)
 	{
