@@ -272,9 +272,9 @@ namespace ParseX {
 				}
 				if (ParseUser.CurrentUser == null) {
 					Debug.LogWarning("CurrentUser == Null");
+					return;
 				}
-				// These checks only log. Line 491 still reads CurrentUser, so a null user throws
-				// here.
+				// These checks only log.
 				if (!ParseUser.current.ContainsKey("_id")) {
 					Debug.LogWarning("_id ist not contained in current");
 				}

@@ -83,7 +83,7 @@ namespace ParseX {
 
 		public DateTime? CreatedAt {
 		    get {
-		    	return Get<DateTime>("createdAt");
+		    	return Get<DateTime?>("createdAt");
 		    }
 		}
 

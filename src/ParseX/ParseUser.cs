@@ -43,7 +43,11 @@ namespace ParseX {
 		public static Task<ParseUser> LogInAsync(string username, string password) {
 			ParseQuery<ParseObject> q = ParseObject.GetQuery("User");
 			q.WhereEqualTo("username", username);
+			q.WhereEqualTo("password", password);
 			return q.FirstAsync().ContinueWith(t => {
+				if(t.Result == null) {
+					throw new System.Exception("Wrong username or password");
+				}
 				current = new ParseUser(t.Result);
 				Backend.Instance.saveCurrentUser = true;
 				return current;

@@ -72,6 +72,22 @@ public class OnlineLevelsTests : World
 		Assert.Equal ("SplashScreen", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void LogInTakesOnlyAKnownUserWithItsPassword ()
+	{
+		StartBackend ();
+		ParseUser user = new ParseUser ();
+		user.Username = "Tom";
+		user.Password = "PW";
+		user.SignUpAsync ().Wait ();
+		string id = ParseUser.CurrentUser.ObjectId;
+		ParseUser.LogOut ();
+		Assert.True (ParseUser.LogInAsync ("Tom", "Wrong").ContinueWith (t => t.IsFaulted).Result);
+		Assert.True (ParseUser.LogInAsync ("Nobody", "PW").ContinueWith (t => t.IsFaulted).Result);
+		Assert.Null (ParseUser.CurrentUser);
+		Assert.Equal (id, ParseUser.LogInAsync ("Tom", "PW").Result.ObjectId);
+	}
+
 	// --- upload from the editor ---------------------------------------------------------------
 
 	static GameObject Piece (string name, ObjectManager.ObjectType type, string tag, Vector3 at, Transform parent)
