@@ -202,6 +202,8 @@ public class ArduinoController : MonoBehaviour
 
         Debug.Log("Data: " + data);
         var json = NGUIJson.jsonDecode(data) as Hashtable;
+        if (json == null)
+            return;
 
         foreach (var o in json.Keys)
         {
@@ -300,6 +302,7 @@ public class ArduinoController : MonoBehaviour
             if (id != lastId)
             {
                 lastSensorValue = new List<float>();
+                lastId = id;
             }
 
             //Use local list for collecting all Sensor Values (no cache), always amount of lastSensorValuesUsed

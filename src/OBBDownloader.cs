@@ -15,6 +15,8 @@ public class OBBDownloader : MonoBehaviour {
 	
 	private bool downloadStarted = false;
 	
+	private bool fetchStarted = false;
+	
 	public string nextScene = "Main";
 	
 	// background image while downloading
@@ -102,7 +104,8 @@ public class OBBDownloader : MonoBehaviour {
 				}
 			}
 			
-			if (mainPath == null) {
+			if (mainPath == null && !fetchStarted) {
+				fetchStarted = true;
 				GooglePlayDownloader.FetchOBB();
 				StartCoroutine(loadLevel());
 			}

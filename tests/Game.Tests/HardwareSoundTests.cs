@@ -318,6 +318,9 @@ public class HardwareSoundTests : World
 		Host.Frame ();
 		Assert.Equal (-2, controller.encoder);
 		Assert.Equal (ArduinoController.SensorType.Dezibel, controller.sensorType);
+		Send ("{\"Links\":}");
+		Send ("{\"Links\":0}");
+		Assert.Equal ("0", controller.cache ["Links"]);
 	}
 
 	[Fact]
@@ -426,7 +429,7 @@ public class HardwareSoundTests : World
 		Downloader ();
 		Host.Seconds (1f);
 		Assert.Contains ("texture obb_background", GUI.shown);
-		Assert.True (GooglePlayDownloader.FetchCount > 0);
+		Assert.Equal (1, GooglePlayDownloader.FetchCount);
 		Assert.Equal ("", Application.loadedLevelName);
 		MainFile ();
 		Host.Seconds (0.6f);
