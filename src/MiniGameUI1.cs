@@ -469,6 +469,9 @@ public class MiniGameUI1 : MonoBehaviour
         CompileText.GetComponent<Text>().text = string.Empty;
         BigpopupCancel();
         SmallpopupCancel();
+        StopCoroutine("CorrectPopupOpen");
+        Correct_Popup.SetActive(false);
+        MiniGameDone = false;
         TempExit.SetActive(false);
     }
 
@@ -560,12 +563,14 @@ public class MiniGameUI1 : MonoBehaviour
 
     }
     /// <summary>
-    /// Only CompileCode is stopped here. Scrolling is turned back on because CheckCode turns it
-    /// off.
+    /// CheckCode and CompileCode are stopped here and IsCompile cleared. Scrolling is turned back on
+    /// because CheckCode turns it off.
     /// </summary>
     void StopCompile()
     {
+        StopCoroutine("CheckCode");
         StopCoroutine("CompileCode");
+        IsCompile = false;
         if (GameObject.Find("MiniGame"))
         {
             GameObject.Find("MiniGame").GetComponent<UnityEngine.UI.ScrollRect>().enabled = true;

@@ -149,9 +149,8 @@ public class MoveObj : MonoBehaviour {
     {
       int x=  Getarrayindex(gtemp).X;
       int y=Getarrayindex(gtemp).Y;
-       // Only the height is bounded here, to 8 rows. x still needs to stay inside the grid array's
-       // width.
-       if (x>=0 && y>=0 && y<8)
+       // Bounded to 8 rows and to the level's columns.
+       if (x>=0 && y>=0 && y<8 && x < LevelEditorManager.Widthnumber + 1)
        {
            y = Mathf.Clamp(y, 0, 7);
            return gLevelEditor.gridobjarray[x, y];

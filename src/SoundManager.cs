@@ -169,8 +169,8 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The first idle player among SFX1 to SFX6 takes the clip. When all six are busy, the sound is
-	/// dropped without notice.
+	/// The first idle player among SFX1 to SFX6 takes the clip; one that PauseSounds paused is busy.
+	/// When all six are busy, the sound is dropped without notice.
 	/// </summary>
 	IEnumerator PlayMusicSfx(string SoundName,bool loop)
     {
@@ -178,25 +178,25 @@ public class SoundManager : MonoBehaviour
 		AudioClip Clip = (AudioClip)Resources.Load("Sound/" + SoundName);
 
 		yield return Clip;
-		if(!Sfx1.GetComponent<AudioSource>().audio.isPlaying)
+		if(!Sfx1.GetComponent<AudioSource>().audio.isPlaying && !wasSfxPlaying[0])
 		{
 			Sfx1.GetComponent<AudioSource>().loop = loop;
 			Sfx1.GetComponent<AudioSource>().clip = Clip;
 			Sfx1.GetComponent<AudioSource>().audio.Play();
 
-		}else if(!Sfx2.GetComponent<AudioSource>().audio.isPlaying)
+		}else if(!Sfx2.GetComponent<AudioSource>().audio.isPlaying && !wasSfxPlaying[1])
 		{
 			Sfx2.GetComponent<AudioSource>().loop = loop;
 			Sfx2.GetComponent<AudioSource>().clip = Clip;
 			Sfx2.GetComponent<AudioSource>().audio.Play();
 
-		}else if(!Sfx3.GetComponent<AudioSource>().audio.isPlaying)
+		}else if(!Sfx3.GetComponent<AudioSource>().audio.isPlaying && !wasSfxPlaying[2])
 		{
 			Sfx3.GetComponent<AudioSource>().loop = loop;
 			Sfx3.GetComponent<AudioSource>().clip = Clip;
 			Sfx3.GetComponent<AudioSource>().audio.Play();
 		}
-		else if(!Sfx4.GetComponent<AudioSource>().audio.isPlaying)
+		else if(!Sfx4.GetComponent<AudioSource>().audio.isPlaying && !wasSfxPlaying[3])
 		{
 			Sfx4.GetComponent<AudioSource>().loop = loop;
 			Sfx4.GetComponent<AudioSource>().clip = Clip;

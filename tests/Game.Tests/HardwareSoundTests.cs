@@ -390,6 +390,13 @@ public class HardwareSoundTests : World
 		Assert.Equal ("Jump", Playing ("SFX1"));
 		Assert.Equal ("Switch", Playing ("SFX2"));
 		Assert.Null (Playing ("SFX3"));
+
+		sound.PauseSounds ();
+		sound.playSwitch ();
+		Host.Frame ();
+		Assert.Equal ("Switch", Playing ("SFX3"));
+		sound.ResumeSound ();
+		Assert.Equal ("Jump", Playing ("SFX1"));
 	}
 
 	[Fact]

@@ -372,6 +372,12 @@ public class LevelEditorTests : World
 		Assert.True (monster == null);
 		Assert.True (slot.transform.GetChild (0).GetComponent<Image> ().enabled);
 		Assert.True (slot.GetComponent<CanvasGroup> ().blocksRaycasts);
+
+		// Past the right edge of the grid as well.
+		monster = PlaceMonster (ui, slot, 9);
+		Drag (Cell (9, 1), Cell (200, 1));
+		Assert.True (monster == null);
+		Assert.True (slot.transform.GetChild (0).GetComponent<Image> ().enabled);
 	}
 
 	[Fact]

@@ -206,6 +206,8 @@ public class MiniGameTests : World
 		Assert.True (digits.GetComponentInParent<Button> ().interactable);
 		Assert.Equal (home, digits.transform.localPosition);
 		Assert.False (ui.Compilebtn.activeSelf);
+		Drag (Slot (1).gameObject, Slot (0).gameObject);
+		Assert.Null (Slot (0).MonsterObj);
 
 		// Let go over something that is no slot, and a drag from an empty slot, which carries nothing.
 		Drag (digits, GameObject.Find ("SideBar"));
@@ -432,6 +434,16 @@ public class MiniGameTests : World
 		Assert.True (icons [3].GetComponent<Image> ().enabled);
 		Assert.Equal (new[] { "Effect_Incorrect_Mini" }, Heard ());
 		Assert.True (Find<ScrollRect> ("MiniGame").enabled);
+		Assert.False (MiniGameUI1.IsCompile);
+
+		// Closing the panel stops the check: no result comes later, and the next press checks again.
+		Drag (icons [3], Slot (0).gameObject);
+		Drag (icons [4], Slot (1).gameObject);
+		ui.CheckCorrect ();
+		Host.Seconds (0.3f);
+		ui.MiniGameDisable ();
+		Host.Seconds (2f);
+		Assert.False (ui.Correct_Popup.activeSelf);
 		Assert.False (MiniGameUI1.IsCompile);
 	}
 }
