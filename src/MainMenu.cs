@@ -153,7 +153,7 @@ public class MainMenu : MonoBehaviour
 		LanguageSet();
 	}
 	public void BackToHome(){
-		iTween.Stop("credit");
+		iTween.StopByName("credit");
 	}
 
 	/// <summary>
@@ -167,7 +167,7 @@ public class MainMenu : MonoBehaviour
 			Destroy(tween);
 		}
 		RectTransform rect = creditTextobj.GetComponent<RectTransform>();
-		// The name "credit" is what BackToHome passes to iTween.Stop.
+		// The name "credit" is what BackToHome passes to iTween.StopByName.
 		iTween.ValueTo(creditTextobj,iTween.Hash 
 		               (
 				"name", "credit",

@@ -14,10 +14,11 @@ public class TextSizeAdaptor : MonoBehaviour {
     }
 
     void Update() {
-        // Runs once, after the text generator has laid out characters, since character widths are
-        // not known before then.
+        // Runs once, after the text generator has laid out characters and the text holds the
+        // keyword, since character widths are not known before then.
         if (!init && t.cachedTextGenerator.characters.Count > 0) {
             charIdx = t.text.IndexOf(key);
+            if (charIdx < 0) return;
             width = 0;
             string s = string.Empty;
             for (int i = 0; i < key.Length; i++) {

@@ -557,8 +557,6 @@ public class UIManager : MonoBehaviour
 		player.GetComponent<playerMovement>().MainCharacterSet();
 		
 		gameplay.SetActive(true);
-		// TotalCM is reset only in OnEnable, so each extra run of this coroutine adds to the count
-		// again.
 		TotalCodeMonster();
 		CodeMonsterText.text = CMCount.ToString()+"/"+TotalCM;
 		if(playerMovement.currMainChracter ==playerMovement.MainCharacter.Max){
@@ -623,6 +621,7 @@ public class UIManager : MonoBehaviour
 	}
 	void TotalCodeMonster()
 	{
+		TotalCM = 0;
 		foreach (Transform child in GameObject.Find("Platforms").GetComponentsInChildren<Transform>())
 		{
 			if(child.CompareTag("CodeMonsters"))

@@ -117,13 +117,13 @@ public class obstacle : MonoBehaviour {
 					}
 					else
 					{
-						// Clamped to 4 so the index into coal and glassBroken stays in range; coal
-						// is indexed by life, glassBroken by 4 - life.
+						// Clamped to 4 so the index 4 - life into coal and glassBroken stays in
+						// range.
 						if(myLife.GlobalLife > 4)
 						{
 							myLife.GlobalLife = 4;
 						}
-						renderer.material = coal[myLife.GlobalLife];
+						renderer.material = coal[4 - myLife.GlobalLife];
 						// Renaming changes which material set, sound and CheckObject test apply to
 						// later hits.
 						transform.name = "Coal";
@@ -285,6 +285,12 @@ public class obstacle : MonoBehaviour {
 	{
 		gameObject.transform.GetComponent<BoxCollider>().enabled = true;
 		gameObject.transform.renderer.enabled = true;
+		// Brings back the child sprites hidden when the block was worn down to zero.
+		foreach (SpriteRenderer sprite in GetComponentsInChildren<SpriteRenderer>())
+		{
+			if (sprite.transform != transform)
+				sprite.enabled = true;
+		}
 		myLife.KelvinLife = 5;
 		myLife.NewtonLife = 5;
 		myLife.GlobalLife = 5;

@@ -1,6 +1,6 @@
 // A small working replacement of the outside iTween plug-in (Unity tweening), written for this
 // project from what its callers in src/ use: iTween.Hash, iTween.ValueTo (float values),
-// iTween.ScaleTo (Hashtable), iTween.Stop(string name), the EaseType and LoopType enums, and
+// iTween.ScaleTo (Hashtable), iTween.StopByName(string name), the EaseType and LoopType enums, and
 // GetComponent(s)<iTween>() to see whether a tween runs.
 // A tween is an iTween component on the target GameObject. It runs in Update on scaled time
 // (Time.deltaTime), and removes itself (Destroy) when it finishes or is stopped.
@@ -120,7 +120,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>Stops (and removes) every running tween in the scene whose "name" is the given name.</summary>
-	public static void Stop(string name)
+	public static void StopByName(string name)
 	{
 		foreach (iTween tween in UnityEngine.Object.FindObjectsOfType<iTween>())
 		{

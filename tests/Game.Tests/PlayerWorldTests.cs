@@ -187,7 +187,7 @@ public class PlayerWorldTests : World
 
 	[Theory]
 	[InlineData (LevelManager.Level.Level11, playerMovement.playerType.Newton, "Wood", "sorry", "Wood", 5, "Wood")]
-	[InlineData (LevelManager.Level.Level33, playerMovement.playerType.Lumen, "Wood", "hit", "Coal", 4, "Coal4")]
+	[InlineData (LevelManager.Level.Level33, playerMovement.playerType.Lumen, "Wood", "hit", "Coal", 4, "Coal0")]
 	[InlineData (LevelManager.Level.Level31, playerMovement.playerType.Kelvin, "Stone", "hit", "Glass", 4, "Glass0")]
 	public void TheRobotsActionHitsOrRefusesByItsPowerOverTheObstacle (LevelManager.Level level, playerMovement.playerType robot, string kind, string state, string nameAfter, int life, string material)
 	{
