@@ -80,8 +80,7 @@ namespace ParseX {
 				var obj = t.Result;
 				string id = obj.Get<string>("_id");
 				Debug.Log(id);
-				int i = 345;
-				obj ["serverName"] = "" + i;
+				obj ["serverName"] = "345";
 				obj ["level"] = 567;
 				obj.SaveAsync ();
 			});
@@ -117,7 +116,7 @@ namespace ParseX {
 					Debug.Log("Sending to Backend: " + function + " " + json);
 					// The handler is added for every request and removed again on each exit path
 					// below, so requests that overlap keep it registered while they run.
-					ServicePointManager.ServerCertificateValidationCallback += (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+					ServicePointManager.ServerCertificateValidationCallback += ValidateRemoteCertificateTrustEverything;
 					HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Instance.baseUrl + "/" + function);
 					request.Method = "POST";
 					request.MediaType = "HTTP/1.1";
@@ -152,12 +151,12 @@ namespace ParseX {
 						}
 						error = "Error sending " + function + ": " + e.Status + " " + e.Message + "    " + s;
 						Debug.LogError ("Error sending " + function + ": " + e.Status + " " + e.Message + "    " + s);
-						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						ServicePointManager.ServerCertificateValidationCallback -= ValidateRemoteCertificateTrustEverything;
 						return default(T);
 					} catch (Exception e) {
 						error = "Error sending " + function + ": " + e.Message;
 						Debug.LogError ("Error sending " + function + ": " + e.Message);
-						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						ServicePointManager.ServerCertificateValidationCallback -= ValidateRemoteCertificateTrustEverything;
 						return default(T);
 					}
 					Debug.Log("Backend answer");
@@ -171,15 +170,15 @@ namespace ParseX {
 					} catch (WebException e) {
 						error = "Error reading answer " + function + ": " + e.Status + " " + e.Message;
 						Debug.LogError ("Error reading answer " + function + ": " + e.Status + " " + e.Message);
-						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						ServicePointManager.ServerCertificateValidationCallback -= ValidateRemoteCertificateTrustEverything;
 						return default(T);
 					} catch (Exception e) {
 						error = "Error reading answer " + function + ": " + e.Message;
 						Debug.LogError ("Error reading answer " + function + ": " + e.Message);
-						ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+						ServicePointManager.ServerCertificateValidationCallback -= ValidateRemoteCertificateTrustEverything;
 						return default(T);
 					}
-					ServicePointManager.ServerCertificateValidationCallback -= (RemoteCertificateValidationCallback) ValidateRemoteCertificateTrustEverything;
+					ServicePointManager.ServerCertificateValidationCallback -= ValidateRemoteCertificateTrustEverything;
 					Debug.Log("Backend answer for " + function + ": " + res);
 					object o = convertToParseObjects (Prime31.Json.decode(res));
 					// A reply holding the key invalidUser makes Update drop the stored user and
@@ -195,8 +194,7 @@ namespace ParseX {
 						Debug.Log ("Result is not " + typeof(T).FullName + " but " +  o.GetType().FullName);
 						return default(T);
 					}
-					T r = (T) o;
-					return r;
+					return (T) o;
 				} catch (Exception e) {
 					error = "Error in Backend: " + function + ": " + e.Message;
 					Debug.LogError ("Error in Backend: " + function + ": " + e.Message);

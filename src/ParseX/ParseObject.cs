@@ -107,7 +107,7 @@ namespace ParseX {
 			List<ParseObject> restContents = new List<ParseObject>();
 			foreach(T o in objects) {
 				if(o is ParseObject) {
-					restContents.Add(o as ParseObject);
+					restContents.Add(o);
 				}
 			}
 			return Task.Run(() => Backend.Instance.send<object>("save", restContents).Result);

@@ -55,9 +55,8 @@ namespace ParseX {
 		}
 
 		public Task SignUpAsync() {
-			ParseObject contents = this;
 			return Task.Run(() => {
-				IDictionary<string, object> result = Backend.Instance.send<IDictionary<string, object>>("signup", contents).Result;
+				IDictionary<string, object> result = Backend.Instance.send<IDictionary<string, object>>("signup", this).Result;
 				if(!(bool)result["success"]) {
 					throw new System.Exception((string)result["message"]);
 				}
@@ -81,7 +80,7 @@ namespace ParseX {
 				current = null;
 				return;
 			}
-			// Build out a temporary user with the obectId that was stored in PlayerPrefs
+			// Build out a temporary user with the objectId that was stored in PlayerPrefs
 			// Check to verify user info exists and is valid on the server!
 			current = new ParseUser();
 			current["_id"] = restoredObjectId;
