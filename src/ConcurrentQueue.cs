@@ -77,7 +77,7 @@ class ConcurrentQueue<T> {
     }
 
     /// <summary>
-    /// Initilizes the queue with IEnumerable values
+    /// Initializes the queue with IEnumerable values
     /// </summary>
     public static ConcurrentQueue<T> InitFromArray(IEnumerable<T> initValues) {
         var cq = new ConcurrentQueue<T>();

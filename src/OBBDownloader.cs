@@ -13,7 +13,7 @@ public class OBBDownloader : MonoBehaviour {
 	
 	private bool alreadyLogged = false;
 	
-	private bool downloadStarted = false;
+	private bool levelLoadStarted = false;
 	
 	private bool fetchStarted = false;
 	
@@ -43,30 +43,30 @@ public class OBBDownloader : MonoBehaviour {
 			log("waiting mainPath " + mainPath);
 		} while(mainPath == null);
 		
-        // if not strt already, start loading
-		if(!downloadStarted){
+        // if not started already, start loading
+		if(!levelLoadStarted){
 			// Set before loading so that other loadLevel coroutines still running do not load the
 			// scene a second time.
-			downloadStarted = true;
+			levelLoadStarted = true;
         	Application.LoadLevel(nextScene);
 		}
     }
 	
 	void DrawBackGround(){	
-		float temph  = background.height;
-		float tempw = background.width;
-		float oldh = Screen.height;
-		float oldw = Screen.width;
-		float oldratio = oldw/oldh;
-		float ratio = tempw/temph;
+		float textureHeight  = background.height;
+		float textureWidth = background.width;
+		float screenHeight = Screen.height;
+		float screenWidth = Screen.width;
+		float screenRatio = screenWidth/screenHeight;
+		float ratio = textureWidth/textureHeight;
 		float h;
 		float w;
-		w = oldw;
+		w = screenWidth;
 		// Fills the screen width and keeps the texture's aspect, centred vertically. Example: a
 		// 1024x512 texture on 1280x720 gives w=1280, h=640, X=0, Y=40.
-		h = oldw / ratio;
-		float X = (oldw * 0.5f) - (w * 0.5f);
-		float Y = (oldh * 0.5f) - (h * 0.5f);
+		h = screenWidth / ratio;
+		float X = (screenWidth * 0.5f) - (w * 0.5f);
+		float Y = (screenHeight * 0.5f) - (h * 0.5f);
 		GUI.DrawTexture(new Rect(X, Y, w, h), background);
 	}
 	
