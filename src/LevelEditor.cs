@@ -106,9 +106,7 @@ public class LevelEditor : MonoBehaviour
     {
 
 
-        var path = Application.dataPath + "/../" + "testData/";
-
-        return path;
+        return Application.dataPath + "/../" + "testData/";
     }
     
     /// <summary>

@@ -60,7 +60,7 @@ public class LevelEditorManager : MonoBehaviour
 
     private int boxvalue;
     private int checkpointvalue;
-    private int val = 1;
+    private int checkpointNumber = 1;
 
     private GameObject actobj;
     private GameObject actobjdis;
@@ -150,9 +150,9 @@ public class LevelEditorManager : MonoBehaviour
         {
             if (i == 3)
             {
-                GameObject spotal = Instantiate(StartPortal, new Vector3((-17) + i * 3, -2.5f, 5f),Quaternion.Euler(270, 0, 0)) as GameObject;
-                spotal.transform.SetParent(GameObject.Find("Platforms").transform);
-                levelobjarray[i, 1] = spotal;
+                GameObject SPortal = Instantiate(StartPortal, new Vector3((-17) + i * 3, -2.5f, 5f),Quaternion.Euler(270, 0, 0)) as GameObject;
+                SPortal.transform.SetParent(GameObject.Find("Platforms").transform);
+                levelobjarray[i, 1] = SPortal;
                 levelobjarray[i, 0].layer = 10;
             }
             if (i == boxvalue - 3)
@@ -169,11 +169,11 @@ public class LevelEditorManager : MonoBehaviour
             if (i>2 && i < boxvalue - 3 && checkpointvalue > 0)
             {
                 var cPoint = Instantiate(CheckPoint, new Vector3((-17) + (i*4) * 3, -2.5f, 5f),Quaternion.identity) as GameObject;
-                cPoint.name = "CheckPoint_0" + val;
+                cPoint.name = "CheckPoint_0" + checkpointNumber;
                 cPoint.transform.SetParent(GameObject.Find("Platforms").transform);
                 levelobjarray[(i * 4), 1] = cPoint;
                 levelobjarray[(i*4), 0].layer = 10;
-                val++;
+                checkpointNumber++;
                 checkpointvalue--;
             }
             
@@ -186,12 +186,12 @@ public class LevelEditorManager : MonoBehaviour
                 // ObjectManager are enabled.
                 TMN.GetComponent<BoxCollider>().enabled = false;
 
-                var lccodemonsters = TMN.GetComponentsInChildren<BoxCollider>();
-                foreach (var codemonsters in lccodemonsters)
+                var childColliders = TMN.GetComponentsInChildren<BoxCollider>();
+                foreach (var childCollider in childColliders)
                 {
-                    if (codemonsters.transform != TMN.transform && codemonsters.GetComponent<ObjectManager>() != null)
+                    if (childCollider.transform != TMN.transform && childCollider.GetComponent<ObjectManager>() != null)
                     {
-                        codemonsters.enabled = true;
+                        childCollider.enabled = true;
                     }
                 }
                 // The grid slot holds the terminal's first child, not the terminal root.

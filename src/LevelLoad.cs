@@ -35,8 +35,8 @@ public class LevelLoad : MonoBehaviour
 	public GameObject Loading;
 	public GameObject LoadingText;
 	private GameObject[] Obstaclesobj;
-	private float tempoffsetx = 14f;
-	private float tempoffsety = 6.5f;
+	private float cameraOffsetX = 14f;
+	private float cameraOffsetY = 6.5f;
 	private float Zpos = 5f;
 	private int CheckpointCount = 1;
 	private LevelEditorObj Load;
@@ -103,16 +103,16 @@ public class LevelLoad : MonoBehaviour
 		}
 
 		// With offsets 14 and 6.5 the camera starts at (-17, -6, -10).
-		CameraMovement.CamStartPos = new Vector3( -3f-tempoffsetx , 0.5f-tempoffsety , -10f);
+		CameraMovement.CamStartPos = new Vector3( -3f-cameraOffsetX , 0.5f-cameraOffsetY , -10f);
 		// End x grows with level size. Small gives 266+14 = 280 and y = 19.5+6.5-10.5 = 15.5. Any
 		// size other than Small or Medium gets the large 580 range.
 		if (Load.LevelSize == "Small") {
-            CameraMovement.CamEndPos=new Vector3( 266f+tempoffsetx , 19.5f+tempoffsety-10.5f , -10f);   
+            CameraMovement.CamEndPos=new Vector3( 266f+cameraOffsetX , 19.5f+cameraOffsetY-10.5f , -10f);   
 		} else if(Load.LevelSize == "Medium") {
-            CameraMovement.CamEndPos = new Vector3(416f+tempoffsetx, 19.5f+tempoffsety-10.5f, -10f);
+            CameraMovement.CamEndPos = new Vector3(416f+cameraOffsetX, 19.5f+cameraOffsetY-10.5f, -10f);
 		}
 		else{
-			CameraMovement.CamEndPos=new Vector3( 566f+tempoffsetx , 19.5f+tempoffsety-10.5f , -10f);
+			CameraMovement.CamEndPos=new Vector3( 566f+cameraOffsetX , 19.5f+cameraOffsetY-10.5f , -10f);
 		} 
 		yield return new WaitForEndOfFrame();
 
@@ -146,7 +146,7 @@ public class LevelLoad : MonoBehaviour
 		// before this load.
 		Transform[] platformobjchilds = GameObject.Find("Platforms").GetComponentsInChildren<Transform> ();
 		foreach(Transform tempobj in platformobjchilds){
-			if(tempobj.GetComponent<ObjectManager>() as ObjectManager !=null){
+			if(tempobj.GetComponent<ObjectManager>() !=null){
 				tempobj.GetComponent<ObjectManager>().SetObj();
 			} 	
 		}
@@ -359,13 +359,11 @@ public class LevelLoad : MonoBehaviour
 	private int getObjPosX(int X){
 		// Maps an editor grid cell to a world x on a 3-unit grid offset by 17, e.g. X=10 gives
 		// 10*3-17 = 13.
-		int temp = Mathf.RoundToInt ( X * 3 - 17f );
-		return temp;
+		return Mathf.RoundToInt ( X * 3 - 17f );
 	}
 	private int getObjPosY(int Y){
 		// Same 3-unit grid with a 5-unit offset, e.g. Y=4 gives 4*3-5 = 7.
-		int temp = Mathf.RoundToInt (Y * 3 - 5f);
-		return temp;
+		return Mathf.RoundToInt (Y * 3 - 5f);
 	}
 	private void EndpointPos(float Posx) {
 		GameObject.Find("endPoint").transform.position = new Vector3(Posx + 4.5f, GameObject.Find("endPoint").transform.position.y, GameObject.Find("endPoint").transform.position.z);

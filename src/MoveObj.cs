@@ -175,7 +175,7 @@ public class MoveObj : MonoBehaviour {
        {
            GameObject temp = gLevelEditor.gridobjarray[x, y];
            Reset();
-           if (gtemp.GetComponent<ObjectManager>().ObjType == 0)
+           if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
            {
                // Floors may only go on rows 0, 3 and 6.
                if (y == 0 || y == 3 || y == 6)
@@ -464,8 +464,8 @@ public class MoveObj : MonoBehaviour {
         print("KAI: " + x + " " + y);
          if (x >= 0 && y >= 0 && y < LevelEditorManager.heightnumber + 1 && x < LevelEditorManager.Widthnumber + 1)
         {
-            bool flag = false;
-            if (gtemp.GetComponent<ObjectManager>().ObjType == 0)
+            bool destroyed = false;
+            if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
             {
                 if (y == 0 || y == 3 || y == 6)
                 {
@@ -481,7 +481,7 @@ public class MoveObj : MonoBehaviour {
                         CheckForFloor(gtemp);
                         CheckObjcets();
                         Destroy(gtemp);
-                        flag = true;
+                        destroyed = true;
                     }
                 }
                 else
@@ -489,7 +489,7 @@ public class MoveObj : MonoBehaviour {
                     CheckForFloor(gtemp);
                     CheckObjcets();
                     Destroy(gtemp);
-                    flag = true;
+                    destroyed = true;
                 }
             }
             else if ((gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Obstacle))
@@ -501,7 +501,7 @@ public class MoveObj : MonoBehaviour {
                 else
                 {
                     Destroy(gtemp);
-                    flag = true;
+                    destroyed = true;
                 }
             }
             else if ((gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Terminal) ||
@@ -532,7 +532,7 @@ public class MoveObj : MonoBehaviour {
                         DefaultObjectFloorCM();
                         GameObject.Find("LevelEditorManager").GetComponent<LevelEditorUI>().CodeMonsterDragEndObj(true, gtemp.GetComponent<ObjectManager>().currcodemonster.ToString());
                         Destroy(gtemp);
-                        flag = true;
+                        destroyed = true;
                        LevelEditorUI.FirstTimeCodeMonster = false;
                     }
                     else
@@ -569,7 +569,7 @@ public class MoveObj : MonoBehaviour {
                     {
                         Debug.Log("COME TO GOOD PARENT");
                         Destroy(gtemp);
-                        flag = true;
+                        destroyed = true;
                     }
                 }
             else
@@ -601,7 +601,7 @@ public class MoveObj : MonoBehaviour {
                     else
                     {
                         Destroy(gtemp);
-                        flag = true;
+                        destroyed = true;
                     }
                 }
                 
@@ -620,13 +620,13 @@ public class MoveObj : MonoBehaviour {
                             else
                             {
                                 Destroy(gtemp.transform.parent.gameObject);
-                                flag = true;
+                                destroyed = true;
                             }
                         }
                         else
                         {
                             Destroy(gtemp.transform.parent.gameObject);
-                            flag = true;
+                            destroyed = true;
                         }
                     }
             
@@ -647,7 +647,7 @@ public class MoveObj : MonoBehaviour {
                     else
                     {
                         Destroy(gtemp.transform.parent.gameObject);
-                        flag = true;
+                        destroyed = true;
                     }
                 }
                else
@@ -672,7 +672,7 @@ public class MoveObj : MonoBehaviour {
                         else
                         {
                             Destroy(gtemp);
-                            flag = true;
+                            destroyed = true;
                         }
                     }
             
@@ -695,13 +695,13 @@ public class MoveObj : MonoBehaviour {
                             else
                             {
                                 Destroy(gtemp.transform.parent.gameObject);
-                                flag = true;
+                                destroyed = true;
                             }
                         }
                         else
                         {
                             Destroy(gtemp.transform.parent.gameObject);
-                            flag = true;
+                            destroyed = true;
                         }
                     }
 
@@ -726,7 +726,7 @@ public class MoveObj : MonoBehaviour {
                             else
                             {
                                 Destroy(gtemp);
-                                flag = true;
+                                destroyed = true;
                             }
                         }
                             else if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.VerticalMover1X)
@@ -744,13 +744,13 @@ public class MoveObj : MonoBehaviour {
                                     else
                                     {
                                         Destroy(gtemp.transform.parent.gameObject);
-                                        flag = true;
+                                        destroyed = true;
                                     }
                                 }
                                 else
                                 {
                                     Destroy(gtemp.transform.parent.gameObject);
-                                    flag = true;
+                                    destroyed = true;
                                 }
                             }
                                 else if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.VerticalMoverParent2X)
@@ -775,7 +775,7 @@ public class MoveObj : MonoBehaviour {
                                     else
                                     {
                                         Destroy(gtemp);
-                                        flag = true;
+                                        destroyed = true;
                                     }
                                 }
                                 else if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.VerticalMover2X)
@@ -792,13 +792,13 @@ public class MoveObj : MonoBehaviour {
                                         else
                                         {
                                             Destroy(gtemp.transform.parent.gameObject);
-                                            flag = true;
+                                            destroyed = true;
                                         }
                                     }
                                     else
                                     {
                                         Destroy(gtemp.transform.parent.gameObject);
-                                        flag = true;
+                                        destroyed = true;
                                     }
                                 }
                                 else if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.HorizontalMoverParent)
@@ -823,7 +823,7 @@ public class MoveObj : MonoBehaviour {
                                     else
                                     {
                                         Destroy(gtemp);
-                                        flag = true;
+                                        destroyed = true;
                                     }
                                 }
                                     else if ((gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.HorizontalMover1X) || (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.HorizontalMover2X) || (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.HorizontalMover3X))
@@ -841,13 +841,13 @@ public class MoveObj : MonoBehaviour {
                                             else
                                             {
                                                 Destroy(gtemp.transform.parent.gameObject);
-                                                flag = true;
+                                                destroyed = true;
                                             }
                                         }
                                         else
                                         {
                                             Destroy(gtemp.transform.parent.gameObject);
-                                            flag = true;
+                                            destroyed = true;
                                         }
                                     }
                                         else if (gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.LightAreaParent)
@@ -870,7 +870,7 @@ public class MoveObj : MonoBehaviour {
                                             else
                                             {
                                                 Destroy(gtemp);
-                                                flag = true;
+                                                destroyed = true;
                                             }
                                         }
                                             else if ((gtemp.GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.LightArea))
@@ -882,11 +882,11 @@ public class MoveObj : MonoBehaviour {
                                                 else
                                                 {
                                                     Destroy(gtemp.transform.parent.gameObject);
-                                                    flag = true;
+                                                    destroyed = true;
                                                 }
                                             }
-            // Objects that were destroyed, or returned via startPos, are not snapped again.
-            if (!flag)
+            // Objects that were destroyed are not snapped again.
+            if (!destroyed)
                 if (gtemp.tag != "DESTROYED")
                     ObjectSetInGrid(gtemp);
         }
@@ -1269,8 +1269,8 @@ public class MoveObj : MonoBehaviour {
 
     void Reset()
     {
-        MeshRenderer [] b =GameObject.Find ("Grid").GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer one in b)
+        MeshRenderer [] renderers =GameObject.Find ("Grid").GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer one in renderers)
         {
             // Restores the default grid tint, RGB (0, 66, 185) out of 255.
             one.material.color = new Color(0, 66.0f / 255.0f, 185.0f / 255.0f);
@@ -1469,62 +1469,62 @@ public class MoveObj : MonoBehaviour {
     {
         // Temporary objects are created just to turn positions into cells, then destroyed in the
         // same call.
-        GameObject A1 = new GameObject();
-        A1.transform.position = startPos;
-        int x = Getarrayindex(A1).X;
-        int y = Getarrayindex(A1).Y;
+        GameObject startMarker = new GameObject();
+        startMarker.transform.position = startPos;
+        int x = Getarrayindex(startMarker).X;
+        int y = Getarrayindex(startMarker).Y;
 
         if (inRange(x, y - 1) && gLevelEditor.levelobjarray[x, y - 1] != null)
         {
-            if (gLevelEditor.levelobjarray[x, y - 1].GetComponent<ObjectManager>().ObjType == 0)
+            if (gLevelEditor.levelobjarray[x, y - 1].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
             {
                 gLevelEditor.levelobjarray[x, y - 1].layer = 0;
             }
         }
 
-        GameObject A2 = new GameObject();
-        A2.transform.position = Endpos;
-        int x1 = Getarrayindex(A2).X;
-        int y1 = Getarrayindex(A2).Y;
+        GameObject endMarker = new GameObject();
+        endMarker.transform.position = Endpos;
+        int x1 = Getarrayindex(endMarker).X;
+        int y1 = Getarrayindex(endMarker).Y;
         if (inRange(x1, y1 - 1) && gLevelEditor.levelobjarray[x1, y1 - 1] != null)
         {
-            if (gLevelEditor.levelobjarray[x1, y1 - 1].GetComponent<ObjectManager>().ObjType == 0)
+            if (gLevelEditor.levelobjarray[x1, y1 - 1].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
             {
                 gLevelEditor.levelobjarray[x1, y1 - 1].layer = 10;
             }
         }
-        Destroy(A1);
-        Destroy(A2);
+        Destroy(startMarker);
+        Destroy(endMarker);
     }
 
     void DefaultObjectFloorCM()
     {
-        GameObject A1 = new GameObject();
-        A1.transform.position = startPos;
-        int x = Getarrayindex(A1).X;
-        int y = Getarrayindex(A1).Y;
+        GameObject startMarker = new GameObject();
+        startMarker.transform.position = startPos;
+        int x = Getarrayindex(startMarker).X;
+        int y = Getarrayindex(startMarker).Y;
 
         if (inRange(x, y - 1) && gLevelEditor.levelobjarray[x, y - 1] != null)
         {
-            if (gLevelEditor.levelobjarray[x, y - 1].GetComponent<ObjectManager>().ObjType == 0)
+            if (gLevelEditor.levelobjarray[x, y - 1].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
             {
                 gLevelEditor.levelobjarray[x, y - 1].layer = 0;
             }
         }
-        Destroy(A1);
+        Destroy(startMarker);
     }
 
     void CheckObjcets()
     {
-        GameObject A1 = new GameObject();
-        A1.transform.position = startPos;
-        int x = Getarrayindex(A1).X;
-        int y = Getarrayindex(A1).Y;
+        GameObject startMarker = new GameObject();
+        startMarker.transform.position = startPos;
+        int x = Getarrayindex(startMarker).X;
+        int y = Getarrayindex(startMarker).Y;
 
-        GameObject A2 = new GameObject();
-        A2.transform.position = Endpos;
-        int x1 = Getarrayindex(A2).X;
-        int y1 = Getarrayindex(A2).Y;
+        GameObject endMarker = new GameObject();
+        endMarker.transform.position = Endpos;
+        int x1 = Getarrayindex(endMarker).X;
+        int y1 = Getarrayindex(endMarker).Y;
 
 
 
@@ -1560,8 +1560,8 @@ public class MoveObj : MonoBehaviour {
                     }
                 }
             }
-            Destroy(A1);
-            Destroy(A2);
+            Destroy(startMarker);
+            Destroy(endMarker);
 
         
         
@@ -1578,7 +1578,7 @@ public class MoveObj : MonoBehaviour {
          {
              if (inRange(x-1, y - 1) && (gLevelEditor.levelobjarray[x-1, y - 1] != null))
              {
-                    if (gLevelEditor.levelobjarray[x-1, y - 1].GetComponent<ObjectManager>().ObjType == 0)
+                    if (gLevelEditor.levelobjarray[x-1, y - 1].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                         return true;
                 }
              }
@@ -1597,7 +1597,7 @@ public class MoveObj : MonoBehaviour {
         {
             if (inRange(x, y - 1) && (gLevelEditor.levelobjarray[x, y - 1] != null))
             {
-                if (gLevelEditor.levelobjarray[x, y - 1].GetComponent<ObjectManager>().ObjType == 0)
+                if (gLevelEditor.levelobjarray[x, y - 1].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                     return true;
             }
         }
@@ -1657,7 +1657,7 @@ public class MoveObj : MonoBehaviour {
             // parent, which matches where the handle child is written.
             if (inRange(x - repeat, y) && (gLevelEditor.levelobjarray[x - repeat, y] != null))
             {
-                if (gLevelEditor.levelobjarray[x - repeat, y].GetComponent<ObjectManager>().ObjType == 0)
+                if (gLevelEditor.levelobjarray[x - repeat, y].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                     return true;
             }
         }
@@ -1675,7 +1675,7 @@ public class MoveObj : MonoBehaviour {
             {
                 if (inRange (x - 1, y) && (gLevelEditor.levelobjarray[x - 1, y] != null))
                 {
-                    if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == 0)
+                    if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                         return true;
                 }
             }
@@ -1691,7 +1691,7 @@ public class MoveObj : MonoBehaviour {
             {
                 if (inRange (x - 1, y) && (gLevelEditor.levelobjarray[x - 1, y] != null))
             {
-                if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == 0)
+                if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                         return true;
                 }
             }
@@ -1706,11 +1706,10 @@ public class MoveObj : MonoBehaviour {
             int y = Getarrayindex(Gtemp).Y;
         if (y == 0 || y == 3)
         {
-            // The jump pad parent needs a floor one column to its left on row 0 or 3. Those rows
-            // are the only ones where floors are allowed.
+            // The jump pad parent needs a floor one column to its left on row 0 or 3.
             if (x > 0 && inRange(x - 1, y) && (gLevelEditor.levelobjarray[x - 1, y] != null))
             {
-                if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == 0)
+                if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                     return true;
             }
         }
@@ -1899,7 +1898,7 @@ public class MoveObj : MonoBehaviour {
                 // keeps x - 3 non-negative.
                 if (x > 2 && inRange(x - 3, y - 1) && (gLevelEditor.levelobjarray[x - 3, y - 1] != null))
                 {
-                    if (gLevelEditor.levelobjarray[x - 3, y - 1].GetComponent<ObjectManager>().ObjType == 0)
+                    if (gLevelEditor.levelobjarray[x - 3, y - 1].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                         return true;
                 }
             }
@@ -1914,7 +1913,7 @@ public class MoveObj : MonoBehaviour {
             {
                 if (inRange(x - 1, y) && (gLevelEditor.levelobjarray[x - 1, y] != null))
                 {
-                    if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == 0)
+                    if (gLevelEditor.levelobjarray[x - 1, y].GetComponent<ObjectManager>().ObjType == ObjectManager.ObjectType.Floor)
                         return true;
                 }
             }
