@@ -78,8 +78,7 @@ public class Dialogue : MonoBehaviour
         print("Dialog Id " + DialogId + ". AllData has " + DialogAlldata.dialogdata.Count);
 
         // Find returns null for an unknown id, so accessing dialoginfo then throws.
-        List<Dialoginfo> Dialogentry = DialogAlldata.dialogdata.Find(x => x.systemid == DialogId).dialoginfo;
-        return Dialogentry;
+        return DialogAlldata.dialogdata.Find(x => x.systemid == DialogId).dialoginfo;
     }
 
 }

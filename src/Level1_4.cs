@@ -26,7 +26,7 @@ public class Level1_4 : MonoBehaviour {
         // for Single Player always use SinglePlayer
         MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
 
-        // this is only for Single Peroid
+        // this is only for Single Period
         LevelEditorManager.levelact = LevelEditorManager.LevelAct.Act1;
         LevelManager.levels = LevelManager.Level.Level14;
         GameObject.Find("UIManager").GetComponent<UIManager>().enabled = true;

@@ -24,7 +24,7 @@ public class Level2_5 : MonoBehaviour {
         // for Single Player always use SinglePlayer
         MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
 
-        // this is only for Single Peroid (not planning to change)
+        // this is only for Single Period (not planning to change)
         LevelEditorManager.levelact = LevelEditorManager.LevelAct.Act2;
         LevelManager.levels = LevelManager.Level.Level25;
         GameObject.Find("UIManager").GetComponent<UIManager>().enabled = true;

@@ -24,7 +24,7 @@ public class Level3_1 : MonoBehaviour {
         // for Single Player always use SinglePlayer
         MainMenu.sc = MainMenu.SceneMode.SinglePlayer;
 
-        // this is only for Single Peroid (not planning to change)
+        // this is only for Single Period (not planning to change)
         LevelEditorManager.levelact = LevelEditorManager.LevelAct.Act3;
         LevelManager.levels = LevelManager.Level.Level31;
         GameObject.Find("UIManager").GetComponent<UIManager>().enabled = true;

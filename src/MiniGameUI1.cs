@@ -21,7 +21,7 @@ public class MiniGameUI1 : MonoBehaviour
     private Vector3 StartPos;
     private GameObject ClickObj;
 
-    // Codemonter Gameobject
+    // Codemonster Gameobject
     public GameObject CurrentGame;
 
   
@@ -34,13 +34,13 @@ public class MiniGameUI1 : MonoBehaviour
     // codemonster public value
     
     private Sprite[] CodeMonsterIcon;
-    private int next, privous;
+    private int popupId, privous;
     private bool ClickSet;
 
-    // popup imgae
+    // popup image
     public GameObject TempExit,CompileText;
 
-    //scrol count
+    //scroll count
     private int ScrollCount;
     private UnityEngine.UI.ScrollRect ScrollRectObj;
     public static bool MiniGameEnble,MiniGameDone;
@@ -325,7 +325,7 @@ public class MiniGameUI1 : MonoBehaviour
         SmallPopup.SetActive(false);
         BigPopup.SetActive(true);
         PopUpData(id);
-        next = id;
+        popupId = id;
 
     }
 
@@ -366,17 +366,17 @@ public class MiniGameUI1 : MonoBehaviour
     /// </summary>
     public void BigPopupNext()
     {
-        if (next >= 16)
+        if (popupId >= 16)
         {
-            next = 0;
+            popupId = 0;
         }
         else
         {
-            next = next + 1;
+            popupId = popupId + 1;
         }
 
 
-        PopUpData(next);
+        PopUpData(popupId);
 
     }
 
@@ -385,16 +385,16 @@ public class MiniGameUI1 : MonoBehaviour
     /// </summary>
     public void BigPopupPrivous()
     {
-        if (next <= 0)
+        if (popupId <= 0)
         {
-            next = 16;
+            popupId = 16;
         }
         else
         {
-            next = next - 1;
+            popupId = popupId - 1;
         }
 
-        PopUpData(next);
+        PopUpData(popupId);
 
     }
 
@@ -431,8 +431,7 @@ public class MiniGameUI1 : MonoBehaviour
         CodeMonsterFill CM = Box.GetComponent<CodeMonsterFill>();
         if (CM.MonsterObj != null)
         {
-            int idvalue = CM.userctype;
-            BigPopupOpen(idvalue);
+            BigPopupOpen(CM.userctype);
         }
     }
 

@@ -35,7 +35,7 @@ public class ParticalManager : MonoBehaviour {
         Instantiate(HitObstacle, new Vector3(HitObstaclePos.x, HitObstaclePos.y, HitObstaclePos.z - 1), Quaternion.identity);
     }
 
-    public void JumpLandingInstance(Vector3 HitObstaclePos) {
+    public void JumpLandingInstance(Vector3 JumpLandingPos) {
         GameObject Player = GameObject.FindGameObjectWithTag("Player");
         GameObject jump= Instantiate(JumpLanding, new Vector3(Player.transform.position.x, Player.transform.position.y - 0.3f, Player.transform.position.z - 1f), Quaternion.identity) as GameObject;
     }

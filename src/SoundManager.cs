@@ -513,10 +513,7 @@ public class SoundManager : MonoBehaviour
 	
 	public bool isWalkPlaying()
 	{
-		bool isWalk;
-		isWalk = WalkSound.GetComponent<AudioSource>().audio.isPlaying;
-		
-		return isWalk;
+		return WalkSound.GetComponent<AudioSource>().audio.isPlaying;
 	}
 
 	/// <summary>

@@ -15,7 +15,7 @@ public class UIManager : MonoBehaviour
 	private bool rightArrowClicked = false;
 	private float speed;
 
-	//PArt of help text
+	//Part of help text
 	private int helpTextCurr=0;
 	private List<Dialogue.Dialoginfo> helpdata;
 	

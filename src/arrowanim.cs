@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class arrowanim : MonoBehaviour {
 
-    bool right;
+    bool movingDown;
     Vector3 StartPos;
 
     public float TopBoundry;
@@ -21,7 +21,7 @@ public class arrowanim : MonoBehaviour {
 
     private void UpSideMove()
     {
-        right = false;
+        movingDown = false;
         // The oncomplete and onupdate handlers are found by method name, so renaming these methods
         // breaks the loop.
         iTween.ValueTo(this.gameObject, iTween.Hash("name", "PlatformmovementVertical", "from", this.gameObject.transform.position.y, "to", TopBoundry, "time", .5f, "easetype", iTween.EaseType.linear, "oncomplete", "DownSideMove", "onupdate", "ObjectPosSety", "onupdatetarget", this.gameObject, "movetopath", false));
@@ -33,7 +33,7 @@ public class arrowanim : MonoBehaviour {
     /// </summary>
     private void DownSideMove()
     {
-        right = true;
+        movingDown = true;
         iTween.ValueTo(this.gameObject, iTween.Hash("name", "PlatformmovementVertical", "from", this.gameObject.transform.position.y, "to", BottomBoundry, "time", .5f, "easetype", iTween.EaseType.linear, "oncomplete", "UpSideMove", "onupdate", "ObjectPosSety", "onupdatetarget", this.gameObject, "movetopath", false));
     }
 

@@ -24,7 +24,7 @@ public class layerManager : MonoBehaviour {
 		prefabDefaultPosition = prefabGameObject [0].transform.position;
 		// 1 for an even count, 0 for an odd one; with 5 tiles and xOffset 2 the first tile starts
 		// at -4, with 4 tiles it starts at -2.
-		int temp = (1 - noOfGameObjectsInScene % 2); //added to make palform center in the start if odd number of platform 
+		int temp = (1 - noOfGameObjectsInScene % 2); //added to make platform center in the start if odd number of platform 
 		for (int i = 0; i < noOfGameObjectsInScene; i++) {
 			int prefabIndex = 0;
 			if(prefabGameObject.Length > 1)

@@ -468,7 +468,7 @@ public class playerMovement : MonoBehaviour
         }
     }
     /// <summary>
-    /// Checks the type of bot and destorys the object if possible 
+    /// Checks the type of bot and destroys the object if possible 
     /// </summary>
     private void checkForObstacle(RaycastHit hit)
     {
